@@ -1,0 +1,11 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class AshesData
+{
+    public AshesData()
+    {}    
+
+
+}

@@ -1,0 +1,29 @@
+using System;
+using UnityEngine;
+
+
+[Serializable]
+public class CricketPlayer 
+{
+	protected int teamIndex;
+	public TeamInfo myTeam;
+	
+	protected Cricketer myCricketer;
+    
+	public Cricketer GetCricketer()
+	{
+		return myCricketer;
+	}
+	
+    public string GetName(bool lastName=true, int ind = 1)
+    {
+        if(lastName)
+            return myCricketer.PrefName();
+        else
+        {
+            if(ind == 1)
+                return myCricketer.lastName;
+            return myCricketer.firstName;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DeleteSaveData : MonoBehaviour 
+{
+	public void DeleteSaveFileAndSaveNew()
+	{
+		SaveLoad.CreateBackUpAndSaveNew();
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DisplayTestMatchData : MonoBehaviour
+{
+	void Start()
+	{
+		
+	}
+	
+	void Update()
+	{
+		
+	}
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class GoToTournamentOverview : MonoBehaviour {
+
+    /// <summary>
+    /// Picks the overview level from the current tournament or sequence, with Menu as the fallback.
+    /// "Loading" always opens and reads LoadingScreen.levelName. If neither tournament nor sequence
+    /// is set, the previous levelName stays.
+    /// </summary>
+    public void Trigger()
+    {
+        switch(PlayerData.currentTournamentType)
+        {
+            case PlayerData.TournamentType.Tournament:
+                if (TournamentData.saveData.tournament != null)
+                {
+                    try { LoadingScreen.levelName = "TOverview_" + TournamentData.saveData.tournament.name; }
+                    catch (UnityEngine.UnityException ex) { LoadingScreen.levelName = "Menu"; }
+                }
+                break;
+            case PlayerData.TournamentType.Sequence:
+                if (SeqData.sequence != null)
+                {
+                    try
+                    {
+                        if (SeqData.sequence.ID != null)
+                            LoadingScreen.levelName = "SOverview_" + SeqData.sequence.ID;
+                        else
+                            LoadingScreen.levelName = "Menu";
+                    }
+                    catch (UnityEngine.UnityException ex) { LoadingScreen.levelName = "Menu"; }
+                }
+                break;
+        }
+
+        SceneManager.LoadScene("Loading");
+    }
+	
+}

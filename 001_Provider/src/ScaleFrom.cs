@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class ScaleFrom : MonoBehaviour
+{
+    public Vector3 deltaFrom = new Vector3(0f,0f,-50f);
+    public float speed = 5.0f, waitTime;
+    Vector3 deltaTo;
+    float waiting;
+
+    void Start()
+    {
+        deltaTo = transform.localScale;
+        transform.localScale = Vector3.Scale(transform.localScale, deltaFrom);
+        waiting = waitTime;
+    }
+
+    void Update()
+    {
+        if (waiting <= 0)
+        {
+            transform.localScale = Vector3.Lerp(transform.localScale, deltaTo, speed * Time.deltaTime);
+        }
+        else
+        {
+            waiting -= Time.deltaTime;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.IO;
+
+public class TakeScreenshot : MonoBehaviour {
+	
+	private int screenshotCount = 0;
+	
+	/// <summary>
+	/// F9 saves a screenshot under the next name not already taken.
+	/// </summary>
+	void Update () {
+		if (Input.GetKeyDown ("f9")) {
+			
+			string screenShotOccurrence;
+			
+			//Find next valid screenshot filename
+			do {
+				//Increment screenshotCount to try a different number
+				screenshotCount++;
+				
+				screenShotOccurrence = "screenshot" + screenshotCount + ".png";
+			} while (File.Exists (screenShotOccurrence));
+			
+			// Supersize 3 captures at three times the screen resolution.
+			Application.CaptureScreenshot(screenShotOccurrence, 3);
+		}
+	}
+}

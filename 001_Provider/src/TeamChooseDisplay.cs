@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TeamChooseDisplay : MonoBehaviour {
+
+    public Team team;
+	
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TournamentStub : MonoBehaviour {
+
+	public TournamentPool pool;
+}
