@@ -7,6 +7,13 @@ public class ApplyCreditCode : MonoBehaviour {
 
     public Text rewardAmount;
     public GameObject rewardCompleteGameObject;
+    public TextAsset codesFile;
+
+    void Awake()
+    {
+        if (!UnlockCodeManager.hasDownloadedData)
+            UnlockCodeManager.LoadCodesFromFile(codesFile);
+    }
 
     public void Trigger(InputField textBox)
     {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SampleClassLibrary;
 
 /// <summary>
 /// This script stores everything related to the batter (their scores, how they were out, etc).

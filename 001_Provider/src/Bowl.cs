@@ -141,12 +141,12 @@ public class Bowl : MonoBehaviour {
 		// Spin Bowlers use skill for speed: 100kph max - turn
 		// Medium Bowlers do a bit of both. Their Pace-only IDEAL speed is 105kph!
 
-		if (referee.teamBowling.GetBowler().GetCricketer().bowl_Type == BowlerType.Pace || referee.teamBowling.GetBowler().GetCricketer().bowl_Type == BowlerType.Medium) {
+		if (referee.teamBowling.GetBowler().GetCricketer().bowl_Type == BowlerType.Fast || referee.teamBowling.GetBowler().GetCricketer().bowl_Type == BowlerType.Medium) {
 			// Pace and medium speed is clamped to 115-200 before scaling, so a listed 160 gives
 			// exactly theoreticalTopSpeed (32) and a listed 100 is treated as 115, giving 23.
 			baseSpeed = theoreticalTopSpeed * (Mathf.Clamp(referee.teamBowling.GetBowler().GetCricketer().bowl_Speed, 115, 200) / 160f);
 
-			if(referee.teamBowling.GetBowler().GetCricketer().bowl_Type == BowlerType.Pace)
+			if(referee.teamBowling.GetBowler().GetCricketer().bowl_Type == BowlerType.Fast)
 				runupMultiplier = 1f;
 			else
 				runupMultiplier = 0.85f;
@@ -369,7 +369,7 @@ public class Bowl : MonoBehaviour {
 
 		Cricketer bowler = referee.teamBowling.GetBowler ().GetCricketer ();
 
-		if (bowler.bowl_Type == BowlerType.Pace || bowler.bowl_Type == BowlerType.Medium) {
+		if (bowler.bowl_Type == BowlerType.Fast || bowler.bowl_Type == BowlerType.Medium) {
 			// Swing is only set for skill above 80 and is never cleared here, so an earlier value
 			// can carry over to a later ball.
 			if (bowler.bowl_Skill > 80f && nextBall_pitch == -999f) {
@@ -419,7 +419,7 @@ public class Bowl : MonoBehaviour {
 
 		Cricketer bowler = referee.teamBowling.GetBowler ().GetCricketer ();
 
-		if (bowler.bowl_Type == BowlerType.Pace || bowler.bowl_Type == BowlerType.Medium) {
+		if (bowler.bowl_Type == BowlerType.Fast || bowler.bowl_Type == BowlerType.Medium) {
 			throwPosition.Rotate (Vector3.left * pitch);
 
 			if (bowler.bowl_Skill > 80f && nextBall_pitch == -999f) {

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine.SceneManagement;
 
 /// <summary>

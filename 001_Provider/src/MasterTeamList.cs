@@ -21,6 +21,32 @@ public class MasterTeamList : MonoBehaviour
 
     public List<League> leagues;
 
+    void OnEnable()
+    {
+        TeamsData.OnLoadedData += Register;
+    }
+
+    void OnDisable()
+    {
+        TeamsData.OnLoadedData -= Register;
+    }
+
+    // Registers this list and its leagues' teams, keyed by ID, once the squad data is loaded.
+    void Register()
+    {
+        MasterList.masterList = this;
+        MasterList.teamDatabase = new Dictionary<int, Team>();
+        DownloadTeamsData.MakeAllCricketers();
+        foreach (League l in leagues)
+        {
+            foreach (Team t in l.teams)
+            {
+                t.Load();
+                MasterList.teamDatabase[t.info.ID] = t;
+            }
+        }
+    }
+
     public League GetLeagueFromName(string name)
     {
         foreach (League l in leagues)

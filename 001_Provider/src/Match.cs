@@ -8,7 +8,7 @@ public class Match
     public string tournamentName;
     public int overs;
 
-	public enum DifficultyMode { Amateur, Professional, Legend }
+	public enum DifficultyMode { Amateur, Professional, Legend, CWC2015_qualification }
 	public Match.DifficultyMode difficulty ;
 	public float difficultyMultiplier = 1.0f;
 

@@ -12,7 +12,7 @@ public class MatchOutcomeDisplay : MonoBehaviour {
 		// set before it is read below.
 		if(MatchData.match != null || !saveMatch.hasBeenTriggered)
 			saveMatch.Trigger();
-		if(PlayerData.currentTournamentType == PlayerData.TournamentType.Sengoku)
+		if(PlayerData.currentTournamentType == PlayerData.TournamentType.Tournament)
 		{
 			// Chasing means the player won; winBy then counts wickets, while after Defending it
 			// counts runs.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using System.IO;
 using System.Linq;
-using Hotline.Bugsense;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Cloud.Analytics;
@@ -791,7 +790,7 @@ public class MatchReferee : MonoBehaviour
     public void WideBall()
     {
         // Wides are only scored in ODI matches. In other match types the call does nothing.
-        if (MatchData.match.type == Match.MatchType.ODI)
+        if (MatchData.match.type == Match.MatchType.LimitedOvers)
             WidesScored(1);
     }
 

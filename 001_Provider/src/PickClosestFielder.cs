@@ -108,7 +108,7 @@ public class PickClosestFielder : MonoBehaviour
         {
             // Seam and medium bowlers get SetPosition(false) and spinners SetPosition(true); any
             // other bowler type leaves the keeper where the previous call put it.
-            if (referee.teamBowling.GetBowler().GetCricketer().bowl_Type == BowlerType.RightArmSeam ||
+            if (referee.teamBowling.GetBowler().GetCricketer().bowl_Type == BowlerType.Fast ||
                 referee.teamBowling.GetBowler().GetCricketer().bowl_Type == BowlerType.Medium)
             {
                 wicketKeeper.GetComponent<KeeperStandingPosition>().SetPosition(false);

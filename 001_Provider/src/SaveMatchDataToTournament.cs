@@ -11,7 +11,7 @@ public class SaveMatchDataToTournament : MonoBehaviour
 
     public void Trigger()
     {
-        if (PlayerData.currentTournamentType == PlayerData.TournamentType.Simple)
+        if (PlayerData.currentTournamentType == PlayerData.TournamentType.Tournament)
         {
             if (MatchData.match != null && MatchData.match.tournamentName == "Multiplayer_Chase_5")
             {
@@ -32,7 +32,7 @@ public class SaveMatchDataToTournament : MonoBehaviour
         }
         else if(PlayerData.currentTournamentType == PlayerData.TournamentType.Sequence && SeqData.sequence != null)
         {
-            if (MatchData.match.outcome == Match.Outcome.CHASED)
+            if (MatchData.match.outcome == Match.MatchOutcome.Chasing)
             {
                 StarredMatch curMatch = SeqData.sequence.GetCurrentMatch();
                 foreach (StarGoal goal in curMatch.goals)

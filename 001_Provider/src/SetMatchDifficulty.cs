@@ -18,7 +18,7 @@ public class SetMatchDifficulty : MonoBehaviour {
 
     private void Display()
     {
-        if(PlayerData.currentTournamentType == PlayerData.TournamentType.RegularTeam)
+        if(PlayerData.currentTournamentType == PlayerData.TournamentType.Tournament)
         {
             // Locks only when this is the tournament's current match and the tournament forbids
             // changes.
@@ -51,7 +51,7 @@ public class SetMatchDifficulty : MonoBehaviour {
         }
         else    //If its tournament, set difficulty to tournament difficulty and do not change afterwards
         {
-            if (PlayerData.currentTournamentType == PlayerData.TournamentType.RegularTeam)
+            if (PlayerData.currentTournamentType == PlayerData.TournamentType.Tournament)
             {
                 MatchData.match.difficulty = TournamentData.saveData.tournament.difficulty;
                 // Saving the tournament difficulty makes the next free match start from it.

@@ -19,7 +19,7 @@ public class SetMatchOvers : MonoBehaviour {
 
         Debug.Log("MATCH OVER UNCHANGEABLE? " + MatchData.match.oversUnchangeable);
 
-        if(PlayerData.currentTournamentType == PlayerData.TournamentType.RegularTeam)
+        if(PlayerData.currentTournamentType == PlayerData.TournamentType.Tournament)
         {
             if (MatchData.match == TournamentData.saveData.GetCurrentMatch())
             {
@@ -53,7 +53,7 @@ public class SetMatchOvers : MonoBehaviour {
         }
         else //match from Career > Tournaments > ... , user cannot change overs
         {
-            if (PlayerData.currentTournamentType == PlayerData.TournamentType.RegularTeam)
+            if (PlayerData.currentTournamentType == PlayerData.TournamentType.Tournament)
             {
                 MatchData.match.overs = TournamentData.saveData.tournament.overs;
 

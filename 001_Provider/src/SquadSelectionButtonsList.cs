@@ -148,7 +148,7 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 			teams.chasing.team.cricketers [chosenSwapSpot2] = cricketer;
 
 			//If Tournament.
-			if (PlayerData.currentTournamentType == PlayerData.TournamentType.League)
+			if (PlayerData.currentTournamentType == PlayerData.TournamentType.Tournament)
 			{
 				// The team is written into the current match before MatchData.match is re-read
 				// from it.
@@ -176,7 +176,7 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 			teams.defending.team.cricketers[chosenSwapSpot2] = cricketer2;
 
 			//If Tournament.
-			if (PlayerData.currentTournamentType == PlayerData.TournamentType.League)
+			if (PlayerData.currentTournamentType == PlayerData.TournamentType.Tournament)
 			{
 				TournamentData.saveData.GetCurrentMatch().defending = teams.defending;
 				TournamentData.saveData.SetMyTeam(teams.defending.team);

@@ -152,7 +152,7 @@ namespace Torlara.Domain.Environment
         }
 
         static void HandleOnOfflineSessionsUploaded(SessionUploadResponse response) {
-            if(response.GetScenario() == SessionUploadResponse.Scenario.SomeFailed)
+            if(response.GetScenario() == SessionUploadResponse.Scenario.Fail)
                 Console.Log("Some offline sessions could not upload. They have been backed up and their upload will be attempted again.");
             else
                 Console.Log("All offline sessin uploaded successfully.");
@@ -173,7 +173,7 @@ namespace Torlara.Domain.Environment
         }
 
         void OnReceivedResponseHandler(AdServerResponse response) {
-            if(response.responseValues.ResponseCase == AdServerResponse.ResponseValues.Case.Success) {
+            if(response.responseValues.ResponseCase == HermesResponseCase.Success) {
                 LocalData.ClearStoredCampaign();
                 campaign = Campaign.CreateFromAppnextBasedServerResponse(response.responseValues.JSONResponse);
                 campaign.CheckForInconsistencies();

@@ -1,0 +1,1 @@
+public enum BowlerType { Fast, Medium, OffSpin, LegSpin }

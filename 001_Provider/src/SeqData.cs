@@ -1,0 +1,4 @@
+public static class SeqData
+{
+	public static SequenceMatchesData sequence = null;
+}

@@ -1,0 +1,4 @@
+public static class TournamentData
+{
+	public static TournamentSaveData saveData = null;
+}

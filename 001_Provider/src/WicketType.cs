@@ -1,0 +1,1 @@
+public enum WicketType { Bowled, Caught, LBW, RunOut, Stumped }

@@ -1,0 +1,8 @@
+namespace Torlara.DataAccess {
+    enum BackupReadResultScenario {
+        FileParsingSuccess,
+        FileReadFailed,
+        FileNotFound,
+        FileCorrupted
+    }
+}

@@ -1,0 +1,8 @@
+namespace Torlara.Remote.AdServer
+{
+    internal enum HermesResponseCase
+    {
+        Success,
+        Fail
+    }
+}

@@ -1,0 +1,7 @@
+// Stands in for the vignetting image effect: holds its settings (no renderer here).
+using UnityEngine;
+
+public class Vignetting : MonoBehaviour
+{
+    public float chromaticAberration;
+}
