@@ -18,6 +18,8 @@ public class TeamsData : MonoBehaviour
 
     void Awake()
     {
+        if (!SaveLoad.__hasLoaded)
+            SaveLoad.Load();
         StartCoroutine(OfflineLoad());
     }
 

@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-static class Program
+public static class Program
 {
     const string Usage = @"usage: Player [SCRIPT]   (commands from SCRIPT, else stdin; one a line, # comments)
   new PATH [TYPE ...]           object at a/b/c (parents made) with these components; objects made by
@@ -21,7 +21,8 @@ static class Program
   call PATH TYPE METHOD [ARG..] call a method; IEnumerator -> StartCoroutine; a result prints [call]
   get PATH TYPE MEMBER          print [get] value; PATH - reads a static member of TYPE
   active PATH true|false        SetActive
-  frames N                      run N frames
+  frames N                      run N frames, as fast as they go
+  wait SECONDS                  run frames paced to real time (one per 20 ms), so downloads can land
   input NAME true|false         button       input NAME NUMBER        axis
   input key KEYCODE true|false  input mouse X Y    input mousebutton N true|false
   scene [NAME]                  print the active scene, or load NAME and run one frame
@@ -67,6 +68,19 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
                 LoadTypes(Assembly.Load(r), seen);
     }
 
+    // Runs a host script in this process, as the tests build their scenes.
+    public static void Script(string path)
+    {
+        if (types.Count == 0)
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            LoadTypes(Assembly.Load("Assembly-CSharp"), new HashSet<string>());
+            EngineHost.SceneLoaded += n => loaded.Enqueue(n);
+        }
+        RunFile(path);
+        Activate();
+    }
+
     static void RunFile(string path)
     {
         using (var r = new StreamReader(path)) Run(r, Path.GetDirectoryName(Path.GetFullPath(path)), path);
@@ -89,7 +103,7 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
         }
     }
 
-    static void Exec(string line, string dir)
+    public static void Exec(string line, string dir)
     {
         var ms = Tok.Matches(line);
         var a = ms.Select(m => m.Value).ToArray();
@@ -114,6 +128,14 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
                 g.SetActive(Bool(a[2]));
                 break;
             case "frames": Frames(int.Parse(a[1])); break;
+            case "wait":
+                var sw = System.Diagnostics.Stopwatch.StartNew();
+                for (int i = 1; sw.Elapsed.TotalSeconds < double.Parse(a[1]); i++)
+                {
+                    Frames(1);
+                    System.Threading.Thread.Sleep((int)Math.Max(0, i * 20 - sw.ElapsedMilliseconds));
+                }
+                break;
             case "input":
                 if (a[1] == "key") EngineHost.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), a[2], true), Bool(a[3]));
                 else if (a[1] == "mouse") EngineHost.SetMouse(float.Parse(a[2]), float.Parse(a[3]));
@@ -143,7 +165,7 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
         foreach (var g in l) if (g != null) g.SetActive(true);
     }
 
-    static void Frames(int n)
+    public static void Frames(int n)
     {
         for (int i = 0; i < n; i++)
         {
@@ -288,7 +310,7 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
         if (t.IsPrimitive || t == typeof(decimal)) return Convert.ChangeType(s, t);
         var parts = s.Trim('(', ')').Split(',');
         var ctor = t.GetConstructors().FirstOrDefault(x => Fits(x, parts.Length) && x.GetParameters().All(p => p.ParameterType.IsPrimitive));
-        if (ctor == null && typeof(UnityEngine.Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t))
+        if (ctor == null && typeof(UnityEngine.Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject))
         {
             var asset = (UnityEngine.Object)Activator.CreateInstance(t, true);
             asset.name = s;
