@@ -23,7 +23,7 @@ public class GooglePlayGamesFunctions : MonoBehaviour
     }
     /// <summary>
     /// Receives "Trigger" by name, 0.25 s later, to move on. scriptUnsuccessfull, when set, is
-    /// shown instead whenever a sign-in did not succeed or was not attempted.
+    /// shown instead whenever a sign-in did not succeed.
     /// </summary>
     public MonoBehaviour script;
     public GameObject scriptUnsuccessfull;
@@ -124,12 +124,7 @@ public class GooglePlayGamesFunctions : MonoBehaviour
                 }
             });
         }
-        // If login button was pressed from menu scene
-        else if (scriptUnsuccessfull != null)
-        {
-            scriptUnsuccessfull.SetActive(true);
-        }
-        // Just advance a scene because this attempt was automatic
+        // Already signed in: advance as on success
         else if (script != null)
         {
             script.Invoke("Trigger", 0.25f);
@@ -139,6 +134,7 @@ public class GooglePlayGamesFunctions : MonoBehaviour
     public void SignOut()
     {
         PlayGamesPlatform.Instance.SignOut();
+        PlayerData.signedInToGoogle = false;
     }
 
     /// <summary>

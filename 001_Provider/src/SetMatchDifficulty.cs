@@ -22,7 +22,7 @@ public class SetMatchDifficulty : MonoBehaviour {
         {
             // Locks only when this is the tournament's current match and the tournament forbids
             // changes.
-            if (MatchData.match == TournamentData.saveData.GetCurrentMatch() && TournamentData.saveData.tournament.difficultyUnchangeable)
+            if (TournamentData.saveData != null && MatchData.match == TournamentData.saveData.GetCurrentMatch() && TournamentData.saveData.tournament.difficultyUnchangeable)
             {
                 Debug.Log("Use tournament difficulty instead");
                 // The flag is never cleared here, so once set it holds for later Display calls.

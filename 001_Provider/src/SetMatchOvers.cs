@@ -21,7 +21,7 @@ public class SetMatchOvers : MonoBehaviour {
 
         if(PlayerData.currentTournamentType == PlayerData.TournamentType.Tournament)
         {
-            if (MatchData.match == TournamentData.saveData.GetCurrentMatch())
+            if (TournamentData.saveData != null && MatchData.match == TournamentData.saveData.GetCurrentMatch())
             {
                 useTournamentOversInstead = true;
             }

@@ -14,6 +14,7 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 	/// Chooses whether swaps and button labels use the chasing or the defending team.
 	/// </summary>
 	public Match.MatchOutcome whichOne;
+	TournamentTeam shown { get { return whichOne == Match.MatchOutcome.Defending ? teams.defending : teams.chasing; } }
 	public int chosenSwapSpot1;
 	/// <summary>
 	/// Starts at 1 so the two swap spots differ from the first click.
@@ -72,9 +73,8 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 			transform.GetChild (chosenSwapSpot1).GetComponent <Image> ().color = deselectedColor;
 			chosenSwapSpot1 = index;
 
-			// The stats cards always read the chasing team, even when whichOne is Defending.
 			if (statsCard1)
-				statsCard1.SetCardData (teams.chasing.team.cricketers[chosenSwapSpot1]);
+				statsCard1.SetCardData (shown.team.cricketers[chosenSwapSpot1]);
 
 			swapReady = true;
 		}
@@ -99,7 +99,7 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 			chosenSwapSpot2 = index;
 
 			if (statsCard2)
-				statsCard2.SetCardData (teams.chasing.team.cricketers[chosenSwapSpot2]);
+				statsCard2.SetCardData (shown.team.cricketers[chosenSwapSpot2]);
 
 			swapReady = false;
 		}
@@ -148,7 +148,7 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 			teams.chasing.team.cricketers [chosenSwapSpot2] = cricketer;
 
 			//If Tournament.
-			if (PlayerData.currentTournamentType == PlayerData.TournamentType.Tournament)
+			if (PlayerData.currentTournamentType == PlayerData.TournamentType.Tournament && TournamentData.saveData != null)
 			{
 				// The team is written into the current match before MatchData.match is re-read
 				// from it.
@@ -176,7 +176,7 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 			teams.defending.team.cricketers[chosenSwapSpot2] = cricketer2;
 
 			//If Tournament.
-			if (PlayerData.currentTournamentType == PlayerData.TournamentType.Tournament)
+			if (PlayerData.currentTournamentType == PlayerData.TournamentType.Tournament && TournamentData.saveData != null)
 			{
 				TournamentData.saveData.GetCurrentMatch().defending = teams.defending;
 				TournamentData.saveData.SetMyTeam(teams.defending.team);
@@ -198,13 +198,13 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 	}
 
 	void SetNames () {
-		// The first time buttons exist, the cards show the first two chasing cricketers.
+		// The first time buttons exist, the cards show the first two cricketers of the shown team.
 		if (transform.childCount > 1 && !initialSetupComplete)
 		{
 			if (statsCard1)
-				statsCard1.SetCardData (teams.chasing.team.cricketers [0]);
+				statsCard1.SetCardData (shown.team.cricketers [0]);
 			if (statsCard2)
-				statsCard2.SetCardData (teams.chasing.team.cricketers [1]);
+				statsCard2.SetCardData (shown.team.cricketers [1]);
 
 			initialSetupComplete = true;
 		}
@@ -246,12 +246,11 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 			}
 		}
 
-		// Ratings always come from the chasing team whichever side is shown.
 		if (battingOverallText != null)
-			battingOverallText.text = (int)teams.chasing.team.CalculateBattingSkill() + "";
+			battingOverallText.text = (int)shown.team.CalculateBattingSkill() + "";
 
 		if (bowlingOverallText != null)
-			bowlingOverallText.text = (int)teams.chasing.team.CalculateBowlingSkill() + "";
+			bowlingOverallText.text = (int)shown.team.CalculateBowlingSkill() + "";
 
 		//Set Expected Target to win.
 		SetExpectedTarget ();

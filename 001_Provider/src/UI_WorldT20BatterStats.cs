@@ -42,6 +42,8 @@ public class UI_WorldT20BatterStats : MonoBehaviour
     public GameObject batterObject;
     public TeamChooseDisplay teamChoose;
     public LeaderboardBatterStatObject thisGuyStats;
+    public string leaderboardID = GPGStr.leaderboard_WorldT20Batters;
+    public int rank;
     
     // Start is called before the first frame update
     void Start()
@@ -50,6 +52,13 @@ public class UI_WorldT20BatterStats : MonoBehaviour
         {
             teamChoose = GetComponent<TeamChooseDisplay>();
         }
+        // Shows the score at this card's rank in today's top list.
+        GooglePlayGamesFunctions.LoadWorldT20LeaderboardData(leaderboardID, () =>
+        {
+            System.Collections.Generic.List<GooglePlayGamesFunctions.ScoreWithUser> top;
+            if (GooglePlayGamesFunctions.topPlayersToday.TryGetValue(leaderboardID, out top) && top.Count > rank)
+                SetData(top[rank].profile.userName, top[rank].score);
+        });
     }
 
     public void SetValues(string _username, Cricketer cricketer, int runs, int balls, int teamID, Match.DifficultyMode difficulty, int teamAgainst)
@@ -129,8 +138,8 @@ public class UI_WorldT20BatterStats : MonoBehaviour
     }
 
     /// <summary>
-    /// Metadata is hyphen separated: cricketerID-second field-teamID, then optionally difficulty
-    /// and opponent ID. With fewer than three fields, nothing is shown.
+    /// Metadata is hyphen separated as Batter writes it: cricketerID-balls-teamID-fours-sixes, then
+    /// optionally difficulty and opponent ID. With fewer than three fields, nothing is shown.
     /// </summary>
     internal void SetData(string userName, PlayGamesScore playerScore)
     {
@@ -159,20 +168,20 @@ public class UI_WorldT20BatterStats : MonoBehaviour
                 Int32.TryParse(teamIndex, out teamID);
                 Match.DifficultyMode difficulty = Match.DifficultyMode.Legend;
 
-                if (stringObjects.Length > 3)
+                if (stringObjects.Length > 5)
                 {
                     // Enum.Parse needs an exact DifficultyMode name, otherwise it throws. Without
                     // this field, difficulty stays Legend.
-                    difficulty = (Match.DifficultyMode)Enum.Parse(typeof(Match.DifficultyMode), stringObjects[3]);
+                    difficulty = (Match.DifficultyMode)Enum.Parse(typeof(Match.DifficultyMode), stringObjects[5]);
                 }
 
-                // The opponent defaults to the player's own team ID when the fifth field is
+                // The opponent defaults to the player's own team ID when the seventh field is
                 // absent.
                 int teamThemAgainst = teamID;
 
-                if (stringObjects.Length > 4)
+                if (stringObjects.Length > 6)
                 {
-                    int.TryParse(stringObjects[4], out teamThemAgainst);
+                    int.TryParse(stringObjects[6], out teamThemAgainst);
                 }
 
 

@@ -28,7 +28,7 @@ namespace UnityEngine
         {
             try
             {
-                var u = new Uri(url);
+                var u = new Uri(url.StartsWith("file:////") ? "file:///" + url.Substring(9) : url); // file:////abs/path as the engine reads it
                 if (u.IsFile) return (await File.ReadAllBytesAsync(u.LocalPath).ConfigureAwait(false), null);
                 using var r = await s_client.GetAsync(u).ConfigureAwait(false);
                 byte[] b = await r.Content.ReadAsByteArrayAsync().ConfigureAwait(false);

@@ -6,7 +6,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-    [Collection("Engine")]
     public class TorlaraUtilsTests
     {
         int steps;
