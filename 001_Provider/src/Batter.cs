@@ -329,9 +329,9 @@ public class Batter : CricketPlayer
 
     // Overidden ToString that returns a string containing the displayname and plays out their wicket miannering
     public override string ToString() {
-        // For a caught batter, secondaryWicketTaker must be set. Any batter with balls faced needs
-        // wicketTaker, even if not out.
-        return GetName(false) + " " + GetName(false, 1).ToUpper() + " " + (ballsFaced > 0 ? ((howOut == WicketType.Caught) ? ("c " + secondaryWicketTaker.PrefName()) : string.Empty) + " b " + wicketTaker.PrefName() : " ") + (ballsFaced > 0 ? (" " + GetScore() + " (" +ballsFaced + ")") : string.Empty);
+        // For a caught batter, secondaryWicketTaker must be set. A batter not out (no wicketTaker)
+        // shows no dismissal.
+        return GetName(false) + " " + GetName(false, 1).ToUpper() + " " + (ballsFaced > 0 && wicketTaker != null ? ((howOut == WicketType.Caught) ? ("c " + secondaryWicketTaker.PrefName()) : string.Empty) + " b " + wicketTaker.PrefName() : " ") + (ballsFaced > 0 ? (" " + GetScore() + " (" +ballsFaced + ")") : string.Empty);
     }
 
     internal string PrintStats()

@@ -71,8 +71,7 @@ public class ChoosePlayerTeam : MonoBehaviour
 
             t.AddRange(tr.GetAllTeams());
 
-            // teamsAvailable starts at -1 and is never changed, so any unlocked or purchased team
-            // sets teamIndex to -1, and the check below then turns it into 0.
+            // The first unlocked or purchased team is shown; teamsAvailable keeps its index.
             int teamsAvailable = -1;
 
             foreach (var ID in t)
@@ -89,11 +88,11 @@ public class ChoosePlayerTeam : MonoBehaviour
                 {
                     if (PlayerData.unlockedTeams.Contains(ID.ID))
                     {
-                        teamIndex = teamsAvailable;
+                        teamIndex = teamsAvailable = pool.Count - 1;
                     }
                     if (PlayerData.purchasedTeams.Contains(ID.ID))
                     {
-                        teamIndex = teamsAvailable;
+                        teamIndex = teamsAvailable = pool.Count - 1;
                     }
                 }
             }

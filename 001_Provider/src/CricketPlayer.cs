@@ -8,7 +8,7 @@ public class CricketPlayer
 	protected int teamIndex;
 	public TeamInfo myTeam;
 	
-	protected Cricketer myCricketer;
+	public Cricketer myCricketer;
     
 	public Cricketer GetCricketer()
 	{

@@ -51,7 +51,7 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 		if (PlayerPrefs.GetInt("Multiplayer5overComplete") == 1)
 		{
 			PlayerPrefs.SetInt("Multiplayer5overComplete", 0);
-			P("\n LAST MATCH : " + MatchData.match.ToString());
+			P("\n LAST MATCH : " + mmc.match.ToString());
 
 			// IF MATCH IS NOT OVER, THEN CONTINUE IT:
 			try{
@@ -62,9 +62,12 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 			// fixed by Participants[0] and [1] when the match was created.
 			int myIndex = mmc.participantIDs.IndexOf(receivedMatch.SelfParticipantId);
 			P("\n    my index is " + myIndex);
-			P("\n My Chase was as follows: \n" + MatchData.match.chasingStats.CalculateTotalScore() + ", balls: " + MatchData.match.GetInning().GetBallsBowled());
+			P("\n My Chase was as follows: \n" + mmc.match.chasingStats.CalculateTotalScore() + ", balls: " + mmc.match.GetInning().GetBallsBowled());
 			P("\n Now set chasing stats");
-			mmc.chasingTeams[myIndex] = MatchData.match.chasingStats;
+			mmc.chasingTeams[myIndex] = mmc.match.chasingStats;
+			// The next seat chases the same target afresh.
+			mmc.match.isMatchStarted = false;
+			mmc.match.innings.RemoveAt(mmc.match.innings.Count - 1);
 			
 
 			P("\n Get all the mmc data");
@@ -74,13 +77,16 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 
 			P("\n\n\n TIME TO TAKE A TURN!");
 
+			// The chase is finished once every seat has played.
+			bool finished = !mmc.chasingTeams.Contains(null);
+
 			// TAKE TURN
 			string nextParticipantId = receivedMatch.SelfParticipantId;
-			// With two players this ends on the one who is not self. If none differs, the turn
-			// goes back to self.
+			// With two players this ends on the one who is not self. A finished match keeps the
+			// turn on self, who finishes it.
 			foreach (Participant p in receivedMatch.Participants)
 			{
-				if (!p.ParticipantId.Equals(receivedMatch.SelfParticipantId))
+				if (!finished && !p.ParticipantId.Equals(receivedMatch.SelfParticipantId))
 				{
 					nextParticipantId = p.ParticipantId;
 				}
@@ -100,12 +106,14 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 
 				// CHECK IF CHASE IS FINISHED
 				P("\n Take Turn complete, now check if chasefinished");
-				bool finished = false;
 				int winner = 0;
 				P("\n chasefinished check complete");
 
 				if(finished)
 				{
+					// The higher score wins; level scores tie.
+					int first = mmc.chasingTeams[0].CalculateTotalScore(), second = mmc.chasingTeams[1].CalculateTotalScore();
+					winner = first == second ? -1 : (first > second ? 0 : 1);
 					P("\n MATCH OVER! NOW TO UPLOAD DATA");
 
 					// DEFINE SCORES

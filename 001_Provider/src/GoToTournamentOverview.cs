@@ -17,6 +17,11 @@ public class GoToTournamentOverview : MonoBehaviour {
                 {
                     try { LoadingScreen.levelName = "TOverview_" + TournamentData.saveData.tournament.name; }
                     catch (UnityEngine.UnityException ex) { LoadingScreen.levelName = "Menu"; }
+                    // The current match is the one waiting to be played, as SetData leaves it.
+                    MatchData.match = TournamentData.saveData.GetCurrentMatch();
+                    // A decided tournament ends once in the champions' scene.
+                    if (TournamentData.saveData.tournament.tournamentWinner != null && !TournamentData.saveData.tournament.tournamentComplete)
+                        LoadingScreen.levelName = "Champions";
                 }
                 break;
             case PlayerData.TournamentType.Sequence:

@@ -49,7 +49,7 @@ public class LevelXP
 
     /// <summary>
     /// Returns the last level whose goal is at most _xp. With goals 0, 100, 250, 150 XP gives 1 and
-    /// 300 XP gives 3, which equals goals.Count.
+    /// 300 XP gives 2, the top level.
     /// </summary>
     public int GetLevelForXP(int _xp = -1)
     {
@@ -63,6 +63,6 @@ public class LevelXP
                 return level - 1;
             }
         }
-        return (level);
+        return (level - 1);
     }
 }

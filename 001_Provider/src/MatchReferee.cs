@@ -830,7 +830,7 @@ public class MatchReferee : MonoBehaviour
                 {
                     card_Wicket.DisplayTexts(new string[]{
                     outBatter.GetName(false,0), outBatter.GetName(false,1).ToUpper(), "" + outBatter.GetScore(), outBatter.ballsFaced +" balls",
-                    (outBatter.howOut == WicketType.Caught) ? "c "+((outBatter.secondaryWicketTaker.id == outBatter.wicketTaker.id)?"& ": outBatter.secondaryWicketTaker.PrefName()) : string.Empty, "b " + teamBowling.GetBowler().GetName(true,1), outBatter.fours+ " Fours", outBatter.sixes + " Sixes"}, waitBetweenBalls*5);
+                    (outBatter.howOut == WicketType.Caught) ? "c "+((outBatter.secondaryWicketTaker.id == outBatter.wicketTaker.id)?"& ": outBatter.secondaryWicketTaker.PrefName()) : string.Empty, "b " + outBatter.wicketTaker.PrefName(), outBatter.fours+ " Fours", outBatter.sixes + " Sixes"}, waitBetweenBalls*5);
                 }
 
                 // The wicket card is shown for 5 times the wait, and the countdown is 6 times the

@@ -101,7 +101,10 @@ public class PickClosestFielder : MonoBehaviour
 
         // Deactivate bowler
         if (bowler && bowler.gameObject.activeSelf)
+        {
             bowler.gameObject.SetActive(false);
+            bowlMan.gameObject.SetActive(true);
+        }
 
         // Choose the keeper's position
         if (wicketKeeper && wicketKeeper.GetComponent<KeeperStandingPosition>())
@@ -130,7 +133,7 @@ public class PickClosestFielder : MonoBehaviour
         {
             int thisSetup = currentSetup;
             while (thisSetup == currentSetup) // Make sure it's different
-                thisSetup = (int)Mathf.Clamp(UnityEngine.Random.value * fieldSetups.childCount + 1, 0, fieldSetups.childCount - 1);
+                thisSetup = (int)Mathf.Clamp(UnityEngine.Random.value * fieldSetups.childCount, 0, fieldSetups.childCount - 1);
             ChangeFieldSetup(thisSetup);
         }
     }
@@ -253,15 +256,13 @@ public class PickClosestFielder : MonoBehaviour
 
     void Prediction1()
     {
-        // Uses fielders[i] rather than fielders[chosenInts[i]], so the count of ranked fielders
-        // sets how many move, not which ones.
         for (int i = 0; i < Mathf.Min(4, chosenInts.Count); i++)
             if (referee.currentBall.GetComponent<Rigidbody>().velocity.sqrMagnitude < 4)
-                fielders[i].StartRunningTo(referee.currentBall.transform.position, false);
-            else if (Vector3.Distance(fielders[i].transform.position, ballLandZone.position) < Vector3.Distance(fielders[i].transform.position, rollToArea.position) / 2)
-                fielders[i].StartRunningTo(ballLandZone.position, false); // First move to where the ball will land
+                fielders[chosenInts[i]].StartRunningTo(referee.currentBall.transform.position, false);
+            else if (Vector3.Distance(fielders[chosenInts[i]].transform.position, ballLandZone.position) < Vector3.Distance(fielders[chosenInts[i]].transform.position, rollToArea.position) / 2)
+                fielders[chosenInts[i]].StartRunningTo(ballLandZone.position, false); // First move to where the ball will land
             else
-                fielders[i].StartRunningTo(rollToArea.position, false);
+                fielders[chosenInts[i]].StartRunningTo(rollToArea.position, false);
     }
 
 
@@ -329,9 +330,9 @@ public class PickClosestFielder : MonoBehaviour
         // Just go to the ball's landing area
         for (int i = 0; i < Mathf.Min(4, chosenInts.Count); i++)
             if (referee.currentBall.GetComponent<Rigidbody>().velocity.sqrMagnitude < 4)
-                fielders[i].StartRunningTo(referee.currentBall.transform.position, false);
+                fielders[chosenInts[i]].StartRunningTo(referee.currentBall.transform.position, false);
             else
-                fielders[i].StartRunningTo(rollToArea.position, false);
+                fielders[chosenInts[i]].StartRunningTo(rollToArea.position, false);
     }
 
 

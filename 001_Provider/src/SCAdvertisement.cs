@@ -47,7 +47,7 @@ public class SCAdvertisement : MonoBehaviour
 
     public void ShowInterstitial()
     {
-        if (flymobber == null || !flymobber.CanShow)
+        if (PlayerData.hasDisabledAds || flymobber == null || !flymobber.CanShow)
             return;
         flymobber.Show();
         adsShown++;

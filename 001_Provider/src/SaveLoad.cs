@@ -508,7 +508,8 @@ public class SaveLoad
 
     public static void BackupSave()
     {
-        File.Copy(filePath, Application.persistentDataPath + "/SCHDsavefile_BACKUP.schd", true);
+        if (File.Exists(filePath))
+            File.Copy(filePath, Application.persistentDataPath + "/SCHDsavefile_BACKUP.schd", true);
     }
 
     public static void CreateBackUpAndSaveNew()

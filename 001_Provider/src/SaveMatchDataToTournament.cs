@@ -24,6 +24,7 @@ public class SaveMatchDataToTournament : MonoBehaviour
             {
                 TournamentData.saveData.MatchFinished();
                 finishedMatch = TournamentData.saveData.GetCurrentMatch();
+                TournamentData.saveData.PlayToMyNextMatch();
             }
             else
             {

@@ -20,8 +20,7 @@ public class TournamentSaveData
     public bool hasSetData = false;
 
     /// <summary>
-    /// chosenTeam must be set through SetMyTeam before this call. Play restarts from group 0, match
-    /// 0.
+    /// chosenTeam must be set through SetMyTeam before this call. Play starts at my first match.
     /// </summary>
     public void SetData(TournamentPool _pool)
     {
@@ -29,6 +28,7 @@ public class TournamentSaveData
         currentGroup = 0;
         currentMatch = 0;
         tournament.SetMyTeam(chosenTeam);
+        PlayToMyNextMatch();
 
         MatchData.match = GetCurrentMatch();
 
@@ -104,6 +104,32 @@ public class TournamentSaveData
             GetCurrentMatch().defendingStats = MatchData.match.defendingStats;
             GetCurrentMatch().FinishMatch();
             Debug.LogWarning("SAVED MATCH #" + currentGroup + "/"+currentMatch + ": " + GetCurrentMatch().ToString());
+        }
+    }
+
+    /// <summary>
+    /// Autoplays the other fixtures before my next one and moves the current match to it. A finished
+    /// stage goes on to the next knockout round; once I am out, the rounds are played to the winner.
+    /// </summary>
+    public void PlayToMyNextMatch()
+    {
+        while (tournament.tournamentWinner == null)
+        {
+            int first = tournament.inKnockoutStages ? tournament.groups.Count - 1 : 0, myID = GetMyTeam().team.ID;
+            Match next = null;
+            for (int g = first; g < tournament.groups.Count && next == null; g++)
+                next = tournament.groups[g].matches.Find(m => !m.isMatchComplete && (m.chasing.team.ID == myID || m.defending.team.ID == myID));
+            for (int g = first; g < tournament.groups.Count; g++)
+                foreach (Match m in tournament.groups[g].matches)
+                    if (!m.isMatchComplete && m != next && (next == null || tournament.groups[g].matches.IndexOf(m) < tournament.groups[next.gi].matches.IndexOf(next)))
+                        m.AutoplayMatch();
+            if (next != null)
+            {
+                currentGroup = next.gi;
+                currentMatch = tournament.groups[currentGroup].matches.IndexOf(next);
+                return;
+            }
+            ProcessKnockoutStages();
         }
     }
 

@@ -285,13 +285,13 @@ public class UIMatchNewsTicker : MonoBehaviour
                 if (match.outcome == Match.MatchOutcome.Tie)
                 {
                     headline = "MATCH TIED!";
-                    description = "Match " + (matchDisplayIndex + 1) + ": " + ReturnText(matchTied, match);
+                    description = "Match " + matchDisplayIndex + ": " + ReturnText(matchTied, match);
                     
                 }
                 else
                 {
                     headline = ReturnText(reportHeadline, match);
-                    description = "Match " + (matchDisplayIndex + 1) + ": " + ReturnText(reportDesc, match);
+                    description = "Match " + matchDisplayIndex + ": " + ReturnText(reportDesc, match);
                 }
             }
             else
@@ -299,11 +299,11 @@ public class UIMatchNewsTicker : MonoBehaviour
                 if (!match.isMatchStarted)
                 {
                     headline = ReturnText(hype, match);
-                    description = "Match " + (matchDisplayIndex + 1) + " preview: " + match.chasing.team.name + " vs " + match.defending.team.name;
+                    description = "Match " + matchDisplayIndex + " preview: " + match.chasing.team.name + " vs " + match.defending.team.name;
                 }
                 else
                 {
-                    headline = "Match " + (matchDisplayIndex + 1) + " in progress";
+                    headline = "Match " + matchDisplayIndex + " in progress";
                     description = match.chasing.team.name + " need " + (match.chaseTarget - match.chasingStats.CalculateTotalScore()) + " to win against " + match.defending.team.name;
                 }
             }

@@ -19,7 +19,7 @@ public static class Program
                                 command other than new/set/active/include, then activate in order
   set PATH TYPE MEMBER VALUE    field or property (any access); MEMBER like a.b[2].c, made as needed
   call PATH TYPE METHOD [ARG..] call a method; IEnumerator -> StartCoroutine; a result prints [call]
-  get PATH TYPE MEMBER          print [get] value; PATH - reads a static member of TYPE
+  get PATH TYPE MEMBER          print [get] value; PATH - (get, set, call): a static member of TYPE
   active PATH true|false        SetActive
   frames N                      run N frames, as fast as they go
   wait SECONDS                  run frames paced to real time (one per 20 ms), so downloads can land
@@ -117,10 +117,11 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
                 break;
             case "set":
                 if (ms.Count < 5) throw new IndexOutOfRangeException();
+                if (a[1] == "-") { var sm = Member(FindType(a[2]), Segs(a[3])[0]); SetM(sm, null, SetIn(Get(sm, null), MType(sm), Segs(a[3]), 1, line.Substring(ms[4].Index))); break; }
                 var c = Comp(a[1], a[2]);
                 SetIn(c, c.GetType(), Segs(a[3]), 0, line.Substring(ms[4].Index));
                 break;
-            case "call": Call(Comp(a[1], a[2]), a[3], a.Skip(4).ToArray()); break;
+            case "call": Call(a[1] == "-" ? null : Comp(a[1], a[2]), a[3], a.Skip(4).ToArray(), a[1] == "-" ? FindType(a[2]) : null); break;
             case "get": Console.WriteLine("[get] " + Show(GetPath(a[1], a[2], a[3]))); break;
             case "active":
                 var g = Go(a[1]);
@@ -322,13 +323,13 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
 
     static bool Fits(MethodBase m, int n) => n <= m.GetParameters().Length && n >= m.GetParameters().Count(p => !p.IsOptional);
 
-    static void Call(Component c, string name, string[] args)
+    static void Call(Component c, string name, string[] args, Type st = null)
     {
         var ms = new List<MethodInfo>();
-        for (var t = c.GetType(); t != null; t = t.BaseType)
+        for (var t = st ?? c.GetType(); t != null; t = t.BaseType)
             ms.AddRange(t.GetMethods(All).Where(m => m.Name == name && Fits(m, args.Length)));
         var mi = ms.OrderBy(m => m.GetParameters().Length - args.Length).FirstOrDefault();
-        if (mi == null) throw new Exception(c.GetType().Name + " has no method " + name + " taking " + args.Length + " argument(s)");
+        if (mi == null) throw new Exception((st ?? c.GetType()).Name + " has no method " + name + " taking " + args.Length + " argument(s)");
         var ps = mi.GetParameters();
         var v = ps.Select((p, j) => j < args.Length ? Val(args[j], p.ParameterType) : p.DefaultValue).ToArray();
         object r;

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Torlara.Utils
 {
 	// Runs a routine as a coroutine on one hidden host object kept across scenes.
-	public class Task
+	internal class Task
 	{
 		private class TaskHost : MonoBehaviour {}
 

@@ -2,7 +2,7 @@ using System;
 
 namespace Torlara.Utils
 {
-	public static class TimeManip
+	internal static class TimeManip
 	{
 		// Milliseconds since 1970-01-01 UTC.
 		public static long ToUnixTime (DateTime time)

@@ -318,7 +318,6 @@ namespace Torlara.Domain.Environment
 
         void ManageUploadThreadOnQuit() {
             if(threadedUploadJob != null) {
-                threadedUploadJob.Abort();
                 threadedUploadJob.Join();
                 threadedUploadJob = null;
             }

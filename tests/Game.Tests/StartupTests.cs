@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Jobs 1-4: start-up, the menu, the news panel and the version check, built by the Player's scripts.
+    public class StartupTests
+    {
+        const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
+        string dir;
+
+        public StartupTests()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Game.sln"))) root = Path.GetDirectoryName(root);
+            Directory.SetCurrentDirectory(root);
+            EngineHost.Reset();
+            dir = Path.Combine(Path.GetTempPath(), "startup-" + Guid.NewGuid().ToString("N"));
+            EngineHost.PersistentDataPath = dir;
+            SaveLoad.filePath = dir + "/SCHDsavefile.schd";
+            SaveLoad.__hasLoaded = false;
+            PlayerData.SetupNewPlayerSave();
+            PlayerData.signedInToGoogle = false;
+            ServerSettings.settings = new Dictionary<string, string>();
+            MasterList.teamDatabase = null;
+            SCAdvertisement.Instance = null;
+            typeof(TeamsData).GetField("OnLoadedData", Static).SetValue(null, null);
+            typeof(Program).GetField("sceneDir", Static).SetValue(null, null);
+        }
+
+        // Runs host-script lines in-process, as the Player does.
+        void Run(params string[] lines)
+        {
+            string f = Path.Combine(dir, "script.txt");
+            File.WriteAllLines(f, lines);
+            Program.Script(f);
+        }
+
+        // Frames paced to real time until done holds, so downloads can land.
+        static void Until(Func<bool> done)
+        {
+            for (int i = 0; i < 500 && !done(); i++) { Program.Frames(1); Thread.Sleep(10); }
+            Assert.True(done());
+        }
+
+        static string Text(string path) => EngineHost.Find(path).GetComponent<Text>().text;
+
+        static void SaveProfile()
+        {
+            PlayerData.credits = 250;
+            PlayerData.xpa.AddToXP(new List<XPAccumulate> { new XPAccumulate(1000, "Match", 1, 0) });
+            PlayerData.codesUsed_new.Add("WELCOME-100");
+            ServerSettings.settings["fmo"] = "77";
+            SaveLoad.Save();
+            PlayerData.SetupNewPlayerSave();
+            ServerSettings.settings = new Dictionary<string, string>();
+        }
+
+        [Fact]
+        public void StartUpLoadsTheSavedProfileAndRegistersTheTeams()
+        {
+            SaveProfile();
+
+            Program.Script("stubs/Player/teams.txt");
+            Until(() => MasterList.teamDatabase != null);
+
+            Assert.Equal(250, PlayerData.credits);
+            Assert.Equal(1000, PlayerData.xpa.GetXP());
+            Assert.Equal(new[] { "WELCOME-100" }, PlayerData.codesUsed_new);
+            Assert.Equal("77", ServerSettings.settings["fmo"]);
+            Team practice = MasterList.GetTeam(23);
+            Assert.Equal("Practice Blues", practice.info.name);
+            Assert.Equal(11, practice.info.cricketers.Count);
+            Assert.Equal("Corrbrook", practice.GetPlayer(1).lastName);
+            Assert.Equal(541f / 7, practice.info.battingSkill, 3);
+            Assert.Equal(8, MasterList.masterList.GetLeagueFromID(1).teams.Count);
+            Assert.Equal(110, DownloadTeamsData.GetAllCricketers().Count);
+            Assert.Null(MasterList.GetTeam(99));
+        }
+
+        [Fact]
+        public void LevelTableFallsBackToTheBundledFileAndGivesTheLevelForAnXPTotal()
+        {
+            Run("new Levels DownloadLevelData",
+                "set Levels DownloadLevelData dataFile file:001_Provider/data/leveling.csv",
+                "set Levels DownloadLevelData url \"" + new Uri(Path.Combine(dir, "none.csv")).AbsoluteUri + "\"");
+            Until(() => PlayerData.level.loaded);
+
+            LevelXP l = PlayerData.level;
+            Assert.Equal(0, l.GetLevelForXP(99));
+            Assert.Equal(1, l.GetLevelForXP(100));
+            Assert.Equal(5, l.GetLevelForXP(1349));
+            Assert.Equal(350, l.GetXPToNextLevel(1000));
+            Assert.Equal(19, l.GetLevelForXP(10450));
+            Assert.Equal(19, l.GetLevelForXP(50000));
+        }
+
+        [Fact]
+        public void ServerSettingsAreKeptInPrefsAndRestoredWhenTooSoonToDownloadAgain()
+        {
+            Run("new Advertisement SCAdvertisement");
+            Until(() => ServerSettings.settings.ContainsKey("fmo"));
+
+            Assert.Equal(4821, ServerSettings.GetInt(ServerSettings.FLYMOB));
+            Assert.Equal("true", PlayerPrefs.GetString(ServerSettings.TORLARA));
+            Assert.Equal(3, PlayerPrefs.GetInt("ServerSettingVersion"));
+            Assert.Equal(2, ServerSettings.GetInt(ServerSettings.COINSMULTIPLIER));
+
+            // A restart within ten minutes, with an older value in the saved profile.
+            EngineHost.Reset();
+            SCAdvertisement.Instance = null;
+            ServerSettings.settings["fmo"] = "1";
+            Run("new Advertisement SCAdvertisement");
+            Until(() => ServerSettings.settings["fmo"] == "4821");
+        }
+
+        [Fact]
+        public void SignInLeadsToTheMenuWhichShowsTheProfile()
+        {
+            SaveProfile();
+
+            Run("scenes " + Path.GetFullPath("stubs/Player/scenes"), "scene Start");
+            Until(() => PlayerData.level.loaded && MasterList.teamDatabase != null);
+            Run("call SignIn GooglePlayGamesFunctions SignInAutomatically");
+            Until(() => SceneManager.GetActiveScene().name == "Menu" && Text("Canvas/Superbar/Credits") != "");
+
+            Assert.Equal("250 CR", Text("Canvas/Superbar/Credits"));
+            Assert.Equal("5", Text("Canvas/Superbar/Level"));
+            Assert.Equal("6", Text("Canvas/Superbar/NextLevel"));
+            Assert.Equal("1000 XP", Text("Canvas/Superbar/XP"));
+            Assert.Equal("350 XP", Text("Canvas/Superbar/XPToNext"));
+        }
+
+        [Fact]
+        public void NewsPanelShowsAFreshCachedCopyPagesItAndDownloadsWhenStale()
+        {
+            string key = "newshttp://news.example/temp/news.txt", cached = "First\n---\n\nSecond|http://news.example/x\n---\n\nThird\n---\n";
+            int now = (int)DateTime.UtcNow.TimeOfDay.TotalMinutes;
+            PlayerPrefs.SetString(key, cached);
+            PlayerPrefs.SetInt("NewsDownloadTime", now);
+            Program.Script("stubs/Player/scenes/Menu.txt");
+            Program.Frames(2);
+            DownloadNewsText news = EngineHost.Find("Canvas/News").GetComponent<DownloadNewsText>();
+            Button next = EngineHost.Find("Canvas/News/Next").GetComponent<Button>();
+
+            Assert.Equal("First\n", Text("Canvas/News/Article"));
+            Assert.False(EngineHost.Find("Canvas/News/Link").activeSelf);
+            news.ChangeArticle(1);
+            Assert.Equal("Second", Text("Canvas/News/Article"));
+            Assert.True(EngineHost.Find("Canvas/News/Link").activeSelf);
+            news.ChangeArticle(1);
+            news.ChangeArticle(1);
+            Assert.Equal("Third\n", Text("Canvas/News/Article"));
+            Assert.False(next.interactable);
+            news.ChangeArticle(-1);
+            Assert.Equal("Second", Text("Canvas/News/Article"));
+            Assert.True(next.interactable);
+            Assert.Equal(cached, PlayerPrefs.GetString(key));
+
+            // Two hours later the copy is stale: the server stand-in's news replaces it.
+            EngineHost.Reset();
+            PlayerPrefs.SetInt("NewsDownloadTime", (now + 1320) % 1440);
+            Program.Script("stubs/Player/scenes/Menu.txt");
+            Until(() => Text("Canvas/News/Article").StartsWith("Welcome to the new season!"));
+            Assert.StartsWith("Welcome", PlayerPrefs.GetString(key));
+            Assert.InRange(PlayerPrefs.GetInt("NewsDownloadTime"), now, now + 1);
+        }
+
+        [Theory]
+        [InlineData("90|Night matches", "LATEST UPDATE IS 90", true)]
+        [InlineData("82|Same again", "UP-TO-DATE", false)]
+        [InlineData(null, "UPDATE CHECK FAILED", false)]
+        public void VersionCheckShowsNewerEqualOrFailed(string latest, string shown, bool notified)
+        {
+            string f = Path.Combine(dir, "latestupdate.txt");
+            if (latest != null) File.WriteAllText(f, latest);
+            Program.Script("stubs/Player/scenes/Menu.txt");
+            Run("set Canvas/Version CheckVersionOnline url \"" + new Uri(f).AbsoluteUri + "\"");
+            Until(() => Text("Canvas/Version/Text") != "");
+
+            Assert.StartsWith("VERSION 82\n<color='", Text("Canvas/Version/Text"));
+            Assert.EndsWith(shown + "</color>", Text("Canvas/Version/Text"));
+            Assert.Equal(notified, EngineHost.Find("Canvas/UpdateNotifier").activeSelf);
+            Assert.Equal(notified ? "Night matches" : "", Text("Canvas/UpdateNotifier/Details"));
+        }
+    }
+}
