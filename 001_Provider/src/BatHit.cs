@@ -312,7 +312,7 @@ public class BatHit : MonoBehaviour
 
                 // In the tutorial the player can only aim and swing once the ball is inside the
                 // timing zone.
-                if (timingColour < 0.5f)
+                if (timingColour < 0.5f || swinging)
                 {
                     if (swinging)
                     {

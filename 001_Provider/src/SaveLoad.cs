@@ -503,6 +503,9 @@ public class SaveLoad
             return true;
         }
 
+        // No save yet: the fresh profile in memory is the profile, so a later load (TeamsData) does
+        // not swap in copies and leave a running tournament or scenario saving stale ones.
+        __hasLoaded = true;
         return false;
     }
 

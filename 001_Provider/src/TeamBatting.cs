@@ -50,7 +50,7 @@ public class TeamBatting : MonoBehaviour
     {
         var current = MatchData.match.GetInning();
         current.chasingStats.wicketsFallen++;
-        current.chasingStats.notOut[0] = current.chasingStats.wicketsFallen + 1;
+        current.chasingStats.notOut[0] = current.chasingStats.wicketsFallen < 10 ? current.chasingStats.wicketsFallen + 1 : current.chasingStats.notOut[1];
         UpdateUI();
     }
 

@@ -125,6 +125,8 @@ public class TournamentSaveData
                         m.AutoplayMatch();
             if (next != null)
             {
+                // As in the knockout rounds, my team is moved to the chasing side of the match I play.
+                if (next.defending.team.ID == myID) { TournamentTeam me = next.defending; next.defending = next.chasing; next.chasing = me; }
                 currentGroup = next.gi;
                 currentMatch = tournament.groups[currentGroup].matches.IndexOf(next);
                 return;

@@ -38,6 +38,7 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
     const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
     static readonly Regex Tok = new Regex("\"(?:\\\\.|[^\"\\\\])*\"|\\S+");
     static readonly List<GameObject> pending = new List<GameObject>();
+    static readonly List<GameObject> made = new List<GameObject>();
     static List<Type> types = new List<Type>();
     static readonly Queue<string> loaded = new Queue<string>();
     static string sceneDir;
@@ -111,7 +112,7 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
         switch (a[0])
         {
             case "new":
-                var go = EngineHost.Create(a[1]);
+                var go = Make(a[1].Trim('/'));
                 if (a.Length > 2 && go.activeSelf) { go.SetActive(false); pending.Add(go); }
                 foreach (var t in a.Skip(2)) go.AddComponent(FindType(t, typeof(Component)));
                 break;
@@ -173,6 +174,7 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
             EngineHost.Frame();
             while (loaded.Count > 0)
             {
+                made.Clear();
                 var f = sceneDir == null ? null : Path.Combine(sceneDir, loaded.Dequeue() + ".txt");
                 if (f == null) loaded.Clear();
                 else if (File.Exists(f)) { RunFile(f); Activate(); }
@@ -189,9 +191,21 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
         throw new Exception(m.Count == 0 ? "no type " + n : n + " is ambiguous: " + string.Join(", ", m.Select(t => t.FullName)));
     }
 
+    // A scene's objects are made anew: a kept object of the same name from an earlier scene is not reused.
+    static GameObject Make(string path)
+    {
+        var g = made.LastOrDefault(m => m != null && PathOf(m.transform) == path);
+        if (g != null) return g;
+        int i = path.LastIndexOf('/');
+        g = new GameObject(path.Substring(i + 1));
+        if (i >= 0) g.transform.SetParent(Make(path.Substring(0, i)).transform, false);
+        made.Add(g);
+        return g;
+    }
+
     static GameObject Go(string path)
     {
-        var g = EngineHost.Find(path);
+        var g = made.LastOrDefault(m => m != null && PathOf(m.transform) == path.Trim('/')) ?? EngineHost.Find(path);
         if (g == null) throw new Exception("no object " + path);
         return g;
     }

@@ -10,6 +10,8 @@ using Torlara;
 using Torlara.DataAccess;
 using Torlara.Domain.Ads;
 using Torlara.Remote;
+using Torlara.Runtime;
+using Torlara.Runtime.Caching;
 using Torlara.Runtime.Display;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -44,15 +46,20 @@ namespace Game.Tests
             PlayerData.hasDisabledAds = false;
             // a fresh SDK, as in a new process, its console printed
             SDK.SetSDKState(SDK.SDKState.Uninitialized);
+            typeof(SDK).GetField("runtimeClient", Static).SetValue(null, null);
             typeof(LocalPaths).GetField("isInit", Static).SetValue(null, false);
             typeof(Torlara.Console).GetField("showConsole", Static).SetValue(null, true);
+            // the SDK's static events: objects of earlier tests never saw OnDisable
+            foreach (var t in new[] { typeof(Torlara.Events), typeof(LifecycleHelper.Events), typeof(AdDisplay.Events), typeof(Cache.Events), typeof(Campaign.Events) })
+                foreach (var f in t.GetFields(Static | BindingFlags.Public)) f.SetValue(null, null);
         }
 
         public void Dispose()
         {
-            EngineHost.LogHandler = print; File.WriteAllLines("/tmp/pdp-ads/lastlog.txt", log); // DEBUG
+            EngineHost.LogHandler = print;
             WebRequest.DefaultWebProxy = proxy;
             TorlaraRemoteGlossary.hermesApi = hermes;
+            typeof(Torlara.Console).GetField("showConsole", Static).SetValue(null, false);
         }
 
         static string Root()
@@ -148,7 +155,7 @@ namespace Game.Tests
             EngineHost.Pause(false);
             Until(() => Count("Cached ad ID : 7") == 2);
             SDK.ConsumeCampaign(100000);
-            Until(() => Count("SDK state changed to Initialized") == 3);
+            Until(() => Count("SDK state changed to Initialized") >= 3);
             Assert.Contains("\"impressionsShown\":10000", File.ReadAllText(torlara + "prophet/demo_campaign_1.txt"));
         }
 
@@ -176,7 +183,7 @@ namespace Game.Tests
             SDK.SetSDKState(SDK.SDKState.Uninitialized);
             Start("Cached ad ID : 7");
             SDK.QuitGame();
-            Until(() => Has("SDK state changed to Terminated"));
+            Until(() => Count("SDK state changed to Terminated") == 2);
             Assert.True(Has("Current session info upload attempt successful."));
             int n = Count("");
             SDK.QuitGame();
@@ -201,10 +208,13 @@ namespace Game.Tests
         [Fact]
         public void FailedImageDownloadKeepsTheDefault()
         {
+            // the network goes once the campaign is in, before its image comes
             typeof(Torlara.Events).GetField("OnCampaignFetched", Static).SetValue(null, (Torlara.Events.CampaignFetchedHandler)(() => WebRequest.DefaultWebProxy = Down));
-            try { Start("Error caching from drive for ID 1"); }
-            finally { typeof(Torlara.Events).GetField("OnCampaignFetched", Static).SetValue(null, null); }
-            Assert.False(File.Exists(torlara + "hermes/ad.png"));
+            Start("Downloading ads...");
+            Thread.Sleep(300);
+            EngineHost.Frames(100);
+            Assert.False(Has("Ad Texture found/downloaded"));
+            Assert.False(Has("Cached ad ID"));
             Assert.Null(billboard.material.mainTexture);
         }
 

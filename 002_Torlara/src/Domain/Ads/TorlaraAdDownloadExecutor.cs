@@ -24,7 +24,7 @@ namespace Torlara.Domain.Ads
                 webClient = new WebClient();
 
             webClient.DownloadFileCompleted += (sender, e) => {
-                invokingCampaignDownloadResource.AdDownloaded(torlaraAdToDownload);
+                if (e.Error == null) invokingCampaignDownloadResource.AdDownloaded(torlaraAdToDownload);
             };
 
             webClient.DownloadFileAsync(new Uri(torlaraAdToDownload.ServerPath), targetPath);

@@ -1,0 +1,307 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Jobs 7 and 12: the chase, the tutorial and the nets, in the Player's scene scripts. The test is
+    // the host: it hands the game what the physics engine would (bat, ground, rope, fielder, stumps).
+    public class ChaseTests
+    {
+        const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
+        readonly string script;
+
+        public ChaseTests()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Game.sln"))) root = Path.GetDirectoryName(root);
+            Directory.SetCurrentDirectory(root);
+            EngineHost.Reset();
+            string dir = Path.Combine(Path.GetTempPath(), "chase-" + Guid.NewGuid().ToString("N"));
+            script = Path.Combine(dir, "host.txt");
+            EngineHost.PersistentDataPath = dir;
+            SaveLoad.filePath = dir + "/SCHDsavefile.schd";
+            PlayerData.SetupNewPlayerSave();
+            MatchData.match = null;
+            TournamentData.saveData = null;
+            MasterList.teamDatabase = null;
+            typeof(TeamsData).GetField("OnLoadedData", Static).SetValue(null, null);
+            Do("scenes " + Path.Combine(root, "stubs/Player/scenes"));
+        }
+
+        // Host-script lines, run in-process as the Player runs them.
+        void Do(params string[] lines)
+        {
+            File.WriteAllLines(script, lines);
+            Program.Script(script);
+        }
+
+        static void Frames(int n) => Program.Frames(n);
+
+        static void Until(Func<bool> done, int max = 3000)
+        {
+            for (int i = 0; i < max && !done(); i++) Program.Frames(1);
+            Assert.True(done());
+        }
+
+        static T Get<T>(string path) => EngineHost.Find(path).GetComponent<T>();
+        static string Text(string path) => Get<TextMesh>(path).text;
+        static BallStatus.BallState State => Get<BallStatus>("Referee").state;
+        static BattingStats Batting => MatchData.match.GetInning().chasingStats;
+        static Batter Bat(int i) => Batting.batters[i];
+
+        void Load(string scene)
+        {
+            Do("scene " + scene);
+            Until(() => MasterList.teamDatabase != null);
+        }
+
+        // The Match scene, the first innings played: target runs to win in overs overs; play is pressed.
+        void Chase(int target, int overs)
+        {
+            Load("Match");
+            MatchData.match = new Match("Quick Match", new TournamentTeam(MasterList.GetTeam(10).info), new TournamentTeam(MasterList.GetTeam(11).info), overs, 0, 0);
+            MatchData.match.SetupFirstInning(target - 1, 6);
+            Do("call UI/Play TriggerScript Trigger");
+            Frames(1);
+        }
+
+        static void Bowled() => Until(() => State == BallStatus.BallState.Bowled);
+
+        // The batter aims, holds the shot button as the ball comes, lets go, and the bat meets the ball.
+        void Hit(int h, int v)
+        {
+            Bowled();
+            Do("input Horizontal " + h, "input Vertical " + v, "input Shot true");
+            Frames(50);
+            Do("input Shot false");
+            Frames(2);
+            Do("call Batter/Bat BatHit OnTriggerStay @Ball");
+        }
+
+        void Four()
+        {
+            Hit(0, -1);
+            Do("call Ground LandSpots OnCollisionEnter @Ball", "call Rope BoundaryHit OnCollisionEnter @Ball");
+        }
+
+        void Six()
+        {
+            Hit(-1, 0);
+            Do("call Boundary AirBoundary OnTriggerExit @Ball");
+        }
+
+        // The batter leaves the ball; past the bat it reaches what the message names.
+        void Leave(string message)
+        {
+            Bowled();
+            Frames(60);
+            Do(message);
+            Frames(2);
+        }
+
+        void Dot() => Leave("call Field/Keeper FielderStopBall OnTriggerEnter @Ball");
+        void Wicket() => Leave("call Stumps StumpsBowled OnTriggerEnter @Stumps/Bail");
+
+        // The summary bar waits on "New Over" until the user taps it.
+        void NewOver()
+        {
+            Until(() => Text("Summary") == "New Over");
+            Do("call Referee MatchReferee CountdownNextBall 0");
+        }
+
+        void MatchEnds() => Until(() => SceneManager.GetActiveScene().name == "MatchEnd");
+
+        [Fact]
+        public void ChaseWonWhenTheTargetIsReachedAndMatchEndLoads()
+        {
+            Chase(10, 2);
+            // paused in the run-up: game time stops until resumed
+            Frames(10);
+            Do("input Pause true");
+            Frames(1);
+            Do("input Pause false");
+            Vector3 runUp = Get<Transform>("Bowler").position;
+            Frames(20);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(0f, TimeEvolution.deltaTime);
+            Assert.Equal(runUp, Get<Transform>("Bowler").position);
+            Do("input Pause true");
+            Frames(1);
+            Assert.Equal(1f, Time.timeScale);
+            Do("input Pause false");
+
+            Six();
+            Four();
+            MatchEnds();
+
+            Assert.Equal(Match.MatchOutcome.Chasing, MatchData.match.outcome);
+            Assert.Equal(10, MatchData.match.winBy);
+            Assert.Equal(10, Batting.CalculateTotalScore());
+            Assert.Contains(PlayerData.xpa.xp, x => x.reason == "Won match");
+            Assert.Equal(1, PlayerData.statistics.matchesComplete);
+        }
+
+        [Fact]
+        public void ChaseLostWhenTheOversRunOutShortOfTheTarget()
+        {
+            Chase(30, 1);
+            Four();
+            for (int i = 0; i < 5; i++) Dot();
+            MatchEnds();
+
+            Assert.Equal(Match.MatchOutcome.Defending, MatchData.match.outcome);
+            Assert.Equal(25, MatchData.match.winBy);
+            Assert.Equal(6, MatchData.match.GetInning().GetBallsBowled());
+        }
+
+        [Fact]
+        public void TieWhenTheLastBallLeavesTheChaseOneShort()
+        {
+            Chase(7, 1);
+            Six();
+            for (int i = 0; i < 5; i++) Dot();
+            MatchEnds();
+
+            Assert.Equal(Match.MatchOutcome.Tie, MatchData.match.outcome);
+            Assert.Contains(PlayerData.xpa.xp, x => x.reason == "Tied match");
+        }
+
+        [Fact]
+        public void TenBowledWicketsLoseByTheLoseCondition()
+        {
+            Chase(100, 10);
+            for (int i = 0; i < 10; i++)
+            {
+                Wicket();
+                if (i == 5) NewOver();
+            }
+            MatchEnds();
+
+            Assert.Equal(10, Batting.wicketsFallen);
+            Assert.All(Batting.batters.Take(10), b => Assert.Equal(WicketType.Bowled, b.howOut));
+            Assert.Equal(Match.MatchOutcome.Defending, MatchData.match.outcome);
+            Assert.Equal(99, MatchData.match.winBy);
+        }
+
+        [Fact]
+        public void FoursSixesByesAndRunsAreScoredThroughTheReferee()
+        {
+            Chase(100, 10);
+            Four();
+            Six();
+            // a ball the batter leaves, to the rope: byes
+            Leave("call Rope BoundaryHit OnCollisionEnter @Ball");
+            Bowled();
+            Assert.Equal(10, Bat(0).GetScore());
+            Assert.Equal(1, Bat(0).fours);
+            Assert.Equal(1, Bat(0).sixes);
+            Assert.Equal(6, Batting.extras);
+
+            // swept into the outfield: the nearest fielder runs to it, the runs come from the time taken
+            Vector3 point = Get<Transform>("Field/Point").position, cover = Get<Transform>("Field/Cover").position;
+            Hit(1, 0);
+            Do("call Ground LandSpots OnCollisionEnter @Ball");
+            Frames(250);
+            Assert.Equal(point, Get<Transform>("Field/Point").position);
+            Assert.NotEqual(cover, Get<Transform>("Field/Cover").position);
+            Do("call Field/Cover FielderStopBall OnTriggerEnter @Ball");
+            Bowled();
+            Assert.Equal(12, Bat(0).GetScore());
+            Assert.Equal("18/0", Text("Board/Score"));
+            Assert.Equal("12 (4)", Text("Board/Batter1Score"));
+        }
+
+        [Fact]
+        public void WideCaughtAndTheOverChange()
+        {
+            Chase(100, 10);
+            Cricketer first = Get<TeamBowling>("Board").GetBowler().GetCricketer();
+            Leave("call Wides WideSwapSides OnTriggerEnter @Ball");
+            Assert.Equal("WIDE BALL", Text("Summary"));
+            Assert.Equal(1, Batting.extras);
+            Assert.Equal(0, MatchData.match.GetInning().GetBallsBowled());
+            for (int i = 0; i < 5; i++) Dot();
+
+            // the over's last ball, caught: the card names the catcher and this over's bowler
+            Hit(1, 0);
+            Frames(30);
+            Do("call Field/Cover FielderStopBall OnTriggerEnter @Ball");
+            Until(() => Text("Card/Caught") != "");
+            Assert.Equal(WicketType.Caught, Bat(0).howOut);
+            Assert.Equal(Get<FielderRunTo>("Field/Cover").myCricketer, Bat(0).secondaryWicketTaker);
+            Assert.Equal("c " + Bat(0).secondaryWicketTaker.PrefName(), Text("Card/Caught"));
+            Assert.Equal("b " + first.PrefName(), Text("Card/Bowled"));
+
+            NewOver();
+            Assert.NotEqual(first, Get<TeamBowling>("Board").GetBowler().GetCricketer());
+            Assert.Equal(1, Get<PickClosestFielder>("Field").currentSetup);
+            Bowled();
+            Assert.Equal("1.0", Text("Board/Overs"));
+            for (int i = 0; i < 6; i++) Dot();
+            NewOver();
+            Assert.Equal(0, Get<PickClosestFielder>("Field").currentSetup);
+        }
+
+        // The ball slows right down by the bat; the user taps (or holds), and the bat meets it.
+        void Tap(int hold)
+        {
+            Until(() => Time.timeScale < 0.01f && State == BallStatus.BallState.Bowled);
+            Frames(20);
+            Do("input mousebutton 0 true");
+            Frames(hold);
+            Do("input mousebutton 0 false");
+            Frames(1);
+            Do("call Batter/Bat BatHit OnTriggerStay @Ball");
+        }
+
+        [Fact]
+        public void TutorialGuidesThreeBallsThenThreeShotsToSuccess()
+        {
+            Load("Tutorial");
+            Tutorial tut = Get<Tutorial>("Tutorial");
+            Do("call Tutorial Tutorial SetState @UI/Tutorial/Intro/Step2", "call UI/Tutorial/Intro/Go EnableGameObject Trigger", "call UI/Tutorial/Intro/Go TriggerScript Trigger");
+            Tap(1);
+            Until(() => tut.state == Tutorial.TutorialState.SecondBall);
+            Tap(1);
+            Until(() => tut.state == Tutorial.TutorialState.ThirdBall);
+            Tap(40);
+            Until(() => tut.state == Tutorial.TutorialState.HitShotCount);
+            Assert.Equal("Hit 3 shots", tut.hitShotText.text);
+            Do("call Rope BoundaryHit OnCollisionEnter @Ball");
+            Six();
+            Six();
+            Six();
+            Frames(1);
+
+            Assert.Equal("SUCCESS!", tut.hitShotText.text);
+            Assert.True(tut.exitScreen.activeSelf);
+            Assert.Equal(50, PlayerData.credits);
+            Assert.Equal(1, PlayerPrefs.GetInt("playedTutorial"));
+            Assert.True(File.Exists(SaveLoad.filePath));
+        }
+
+        [Fact]
+        public void NetsBuildThePracticeTeamsAndBowlBallAfterBall()
+        {
+            Load("Nets");
+            Do("call UI/Play TriggerScript Trigger");
+            Frames(1);
+            Assert.Equal(23, MatchData.match.chasing.team.ID);
+            Assert.Equal(36, MatchData.match.defending.team.ID);
+
+            // a shot played out brings the next ball by itself; a bowled ball counts but nobody is out
+            Hit(0, -1);
+            Until(() => State == BallStatus.BallState.PreBowling);
+            Wicket();
+            Bowled();
+            Assert.Equal(0, Batting.wicketsFallen);
+            Assert.Equal(1, MatchData.match.GetInning().GetBallsBowled());
+            Assert.Equal("0/0", Text("Board/Score"));
+        }
+    }
+}
