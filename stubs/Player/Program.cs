@@ -382,7 +382,7 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
 
     static void Prefs()
     {
-        var f = Path.Combine(EngineHost.PersistentDataPath, "playerprefs.json");
+        var f = Path.Combine(EngineHost.PersistentDataPath, "prefs", "playerprefs.json");
         if (!File.Exists(f)) return;
         using (var d = System.Text.Json.JsonDocument.Parse(File.ReadAllText(f)))
             foreach (var kv in d.RootElement.EnumerateObject().SelectMany(g => g.Value.EnumerateObject()).OrderBy(x => x.Name, StringComparer.Ordinal))

@@ -93,7 +93,8 @@ namespace UnityEngine
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
         static Store s_store;
-        static string FilePath => Path.Combine(EngineHost.PersistentDataPath, "playerprefs.json");
+        // In a folder of its own, as on a device the prefs are not among the app's data files.
+        static string FilePath => Path.Combine(EngineHost.PersistentDataPath, "prefs", "playerprefs.json");
         static Store Data => s_store ??= Read();
         static Store Read()
         {
@@ -107,6 +108,7 @@ namespace UnityEngine
             var d = Data;
             d.ints.Remove(key); d.floats.Remove(key); d.strings.Remove(key);
             if (v is int i) d.ints[key] = i; else if (v is float f) d.floats[key] = f; else d.strings[key] = (string)v;
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
             File.WriteAllText(FilePath, JsonSerializer.Serialize(d, new JsonSerializerOptions { WriteIndented = true }));
         }
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
