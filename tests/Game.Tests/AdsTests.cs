@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Threading;
 using Linq2Rest.Provider;
 using Torlara;
@@ -16,6 +15,7 @@ using Torlara.Runtime.Display;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -23,35 +23,31 @@ namespace Game.Tests
     // through http_proxy, as .ci/run sets it) and job 26 (the OData filter).
     public class AdsTests : IDisposable
     {
-        const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Static;
         static readonly IWebProxy Down = new WebProxy("http://127.0.0.1:9");
         readonly IWebProxy proxy = WebRequest.DefaultWebProxy;
         readonly string hermes = TorlaraRemoteGlossary.hermesApi;
         readonly Action<LogType, string> print = EngineHost.LogHandler;
         readonly List<string> log = new List<string>();
-        readonly string dir, torlara;
+        readonly string torlara;
         MeshRenderer billboard;
 
         public AdsTests()
         {
-            EngineHost.Reset();
-            dir = Path.Combine(Path.GetTempPath(), "ads-" + Guid.NewGuid().ToString("N"));
-            EngineHost.PersistentDataPath = dir;
-            torlara = dir + "/test-game/torlara/";
+            Reset();
+            torlara = Dir + "/test-game/torlara/";
             EngineHost.LogHandler = (t, m) => { lock (log) log.Add(m); };
             ServerSettings.settings = new Dictionary<string, string>();
             SCAdvertisement.Instance = null;
             SCAdvertisement.adsShown = 0;
             AdAfterFirstInning.timesFinishedFirstInning = 0;
-            PlayerData.hasDisabledAds = false;
             // a fresh SDK, as in a new process, its console printed
             SDK.SetSDKState(SDK.SDKState.Uninitialized);
-            typeof(SDK).GetField("runtimeClient", Static).SetValue(null, null);
-            typeof(LocalPaths).GetField("isInit", Static).SetValue(null, false);
-            typeof(Torlara.Console).GetField("showConsole", Static).SetValue(null, true);
+            Set(typeof(SDK), "runtimeClient");
+            Set(typeof(LocalPaths), "isInit", false);
+            Set(typeof(Torlara.Console), "showConsole", true);
             // the SDK's static events: objects of earlier tests never saw OnDisable
             foreach (var t in new[] { typeof(Torlara.Events), typeof(LifecycleHelper.Events), typeof(AdDisplay.Events), typeof(Cache.Events), typeof(Campaign.Events) })
-                foreach (var f in t.GetFields(Static | BindingFlags.Public)) f.SetValue(null, null);
+                foreach (var f in t.GetFields(Static)) f.SetValue(null, null);
         }
 
         public void Dispose()
@@ -59,14 +55,7 @@ namespace Game.Tests
             EngineHost.LogHandler = print;
             WebRequest.DefaultWebProxy = proxy;
             TorlaraRemoteGlossary.hermesApi = hermes;
-            typeof(Torlara.Console).GetField("showConsole", Static).SetValue(null, false);
-        }
-
-        static string Root()
-        {
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Game.sln"))) root = Path.GetDirectoryName(root);
-            return root;
+            Set(typeof(Torlara.Console), "showConsole", false);
         }
 
         bool Has(string s) { lock (log) return log.Any(l => l.Contains(s)); }
@@ -133,7 +122,7 @@ namespace Game.Tests
             Assert.True(Has("SDK state changed to Initialized"));
             Assert.True(File.Exists(torlara + "hermes/ad.png"));
             Assert.IsType<Texture2D>(billboard.material.mainTexture);
-            Campaign c = Campaign.CreateFromAppnextBasedServerResponse(File.ReadAllText(Root() + "/stubs/Server/www/adserver.example/api/v4/hermes.json"));
+            Campaign c = Campaign.CreateFromAppnextBasedServerResponse(File.ReadAllText(Root + "/stubs/Server/www/adserver.example/api/v4/hermes.json"));
             Assert.Equal("Orchard Puzzle", c.title);
             Assert.Equal(4.5f, c.rating);
             Assert.Equal("demo_campaign_1", c.Message);
@@ -209,7 +198,7 @@ namespace Game.Tests
         public void FailedImageDownloadKeepsTheDefault()
         {
             // the network goes once the campaign is in, before its image comes
-            typeof(Torlara.Events).GetField("OnCampaignFetched", Static).SetValue(null, (Torlara.Events.CampaignFetchedHandler)(() => WebRequest.DefaultWebProxy = Down));
+            Set(typeof(Torlara.Events), "OnCampaignFetched", (Torlara.Events.CampaignFetchedHandler)(() => WebRequest.DefaultWebProxy = Down));
             Start("Downloading ads...");
             Thread.Sleep(300);
             EngineHost.Frames(100);

@@ -1,10 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -12,51 +12,15 @@ namespace Game.Tests
     // the host: it hands the game what the physics engine would (bat, ground, rope, fielder, stumps).
     public class ChaseTests
     {
-        const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
-        readonly string script;
+        public ChaseTests() => Reset(scenes: true);
 
-        public ChaseTests()
-        {
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Game.sln"))) root = Path.GetDirectoryName(root);
-            Directory.SetCurrentDirectory(root);
-            EngineHost.Reset();
-            string dir = Path.Combine(Path.GetTempPath(), "chase-" + Guid.NewGuid().ToString("N"));
-            script = Path.Combine(dir, "host.txt");
-            EngineHost.PersistentDataPath = dir;
-            SaveLoad.filePath = dir + "/SCHDsavefile.schd";
-            PlayerData.SetupNewPlayerSave();
-            MatchData.match = null;
-            TournamentData.saveData = null;
-            MasterList.teamDatabase = null;
-            typeof(TeamsData).GetField("OnLoadedData", Static).SetValue(null, null);
-            Do("scenes " + Path.Combine(root, "stubs/Player/scenes"));
-        }
-
-        // Host-script lines, run in-process as the Player runs them.
-        void Do(params string[] lines)
-        {
-            File.WriteAllLines(script, lines);
-            Program.Script(script);
-        }
-
-        static void Frames(int n) => Program.Frames(n);
-
-        static void Until(Func<bool> done, int max = 3000)
-        {
-            for (int i = 0; i < max && !done(); i++) Program.Frames(1);
-            Assert.True(done());
-        }
-
-        static T Get<T>(string path) => EngineHost.Find(path).GetComponent<T>();
-        static string Text(string path) => Get<TextMesh>(path).text;
         static BallStatus.BallState State => Get<BallStatus>("Referee").state;
         static BattingStats Batting => MatchData.match.GetInning().chasingStats;
         static Batter Bat(int i) => Batting.batters[i];
 
         void Load(string scene)
         {
-            Do("scene " + scene);
+            Run("scene " + scene);
             Until(() => MasterList.teamDatabase != null);
         }
 
@@ -66,7 +30,7 @@ namespace Game.Tests
             Load("Match");
             MatchData.match = new Match("Quick Match", new TournamentTeam(MasterList.GetTeam(10).info), new TournamentTeam(MasterList.GetTeam(11).info), overs, 0, 0);
             MatchData.match.SetupFirstInning(target - 1, 6);
-            Do("call UI/Play TriggerScript Trigger");
+            Run("call UI/Play TriggerScript Trigger");
             Frames(1);
         }
 
@@ -76,23 +40,23 @@ namespace Game.Tests
         void Hit(int h, int v)
         {
             Bowled();
-            Do("input Horizontal " + h, "input Vertical " + v, "input Shot true");
+            Run("input Horizontal " + h, "input Vertical " + v, "input Shot true");
             Frames(50);
-            Do("input Shot false");
+            Run("input Shot false");
             Frames(2);
-            Do("call Batter/Bat BatHit OnTriggerStay @Ball");
+            Run("call Batter/Bat BatHit OnTriggerStay @Ball");
         }
 
         void Four()
         {
             Hit(0, -1);
-            Do("call Ground LandSpots OnCollisionEnter @Ball", "call Rope BoundaryHit OnCollisionEnter @Ball");
+            Run("call Ground LandSpots OnCollisionEnter @Ball", "call Rope BoundaryHit OnCollisionEnter @Ball");
         }
 
         void Six()
         {
             Hit(-1, 0);
-            Do("call Boundary AirBoundary OnTriggerExit @Ball");
+            Run("call Boundary AirBoundary OnTriggerExit @Ball");
         }
 
         // The batter leaves the ball; past the bat it reaches what the message names.
@@ -100,7 +64,7 @@ namespace Game.Tests
         {
             Bowled();
             Frames(60);
-            Do(message);
+            Run(message);
             Frames(2);
         }
 
@@ -110,8 +74,8 @@ namespace Game.Tests
         // The summary bar waits on "New Over" until the user taps it.
         void NewOver()
         {
-            Until(() => Text("Summary") == "New Over");
-            Do("call Referee MatchReferee CountdownNextBall 0");
+            Until(() => Mesh("Summary") == "New Over");
+            Run("call Referee MatchReferee CountdownNextBall 0");
         }
 
         void MatchEnds() => Until(() => SceneManager.GetActiveScene().name == "MatchEnd");
@@ -122,18 +86,18 @@ namespace Game.Tests
             Chase(10, 2);
             // paused in the run-up: game time stops until resumed
             Frames(10);
-            Do("input Pause true");
+            Run("input Pause true");
             Frames(1);
-            Do("input Pause false");
+            Run("input Pause false");
             Vector3 runUp = Get<Transform>("Bowler").position;
             Frames(20);
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(0f, TimeEvolution.deltaTime);
             Assert.Equal(runUp, Get<Transform>("Bowler").position);
-            Do("input Pause true");
+            Run("input Pause true");
             Frames(1);
             Assert.Equal(1f, Time.timeScale);
-            Do("input Pause false");
+            Run("input Pause false");
 
             Six();
             Four();
@@ -205,15 +169,15 @@ namespace Game.Tests
             // swept into the outfield: the nearest fielder runs to it, the runs come from the time taken
             Vector3 point = Get<Transform>("Field/Point").position, cover = Get<Transform>("Field/Cover").position;
             Hit(1, 0);
-            Do("call Ground LandSpots OnCollisionEnter @Ball");
+            Run("call Ground LandSpots OnCollisionEnter @Ball");
             Frames(250);
             Assert.Equal(point, Get<Transform>("Field/Point").position);
             Assert.NotEqual(cover, Get<Transform>("Field/Cover").position);
-            Do("call Field/Cover FielderStopBall OnTriggerEnter @Ball");
+            Run("call Field/Cover FielderStopBall OnTriggerEnter @Ball");
             Bowled();
             Assert.Equal(12, Bat(0).GetScore());
-            Assert.Equal("18/0", Text("Board/Score"));
-            Assert.Equal("12 (4)", Text("Board/Batter1Score"));
+            Assert.Equal("18/0", Mesh("Board/Score"));
+            Assert.Equal("12 (4)", Mesh("Board/Batter1Score"));
         }
 
         [Fact]
@@ -222,7 +186,7 @@ namespace Game.Tests
             Chase(100, 10);
             Cricketer first = Get<TeamBowling>("Board").GetBowler().GetCricketer();
             Leave("call Wides WideSwapSides OnTriggerEnter @Ball");
-            Assert.Equal("WIDE BALL", Text("Summary"));
+            Assert.Equal("WIDE BALL", Mesh("Summary"));
             Assert.Equal(1, Batting.extras);
             Assert.Equal(0, MatchData.match.GetInning().GetBallsBowled());
             for (int i = 0; i < 5; i++) Dot();
@@ -230,18 +194,18 @@ namespace Game.Tests
             // the over's last ball, caught: the card names the catcher and this over's bowler
             Hit(1, 0);
             Frames(30);
-            Do("call Field/Cover FielderStopBall OnTriggerEnter @Ball");
-            Until(() => Text("Card/Caught") != "");
+            Run("call Field/Cover FielderStopBall OnTriggerEnter @Ball");
+            Until(() => Mesh("Card/Caught") != "");
             Assert.Equal(WicketType.Caught, Bat(0).howOut);
             Assert.Equal(Get<FielderRunTo>("Field/Cover").myCricketer, Bat(0).secondaryWicketTaker);
-            Assert.Equal("c " + Bat(0).secondaryWicketTaker.PrefName(), Text("Card/Caught"));
-            Assert.Equal("b " + first.PrefName(), Text("Card/Bowled"));
+            Assert.Equal("c " + Bat(0).secondaryWicketTaker.PrefName(), Mesh("Card/Caught"));
+            Assert.Equal("b " + first.PrefName(), Mesh("Card/Bowled"));
 
             NewOver();
             Assert.NotEqual(first, Get<TeamBowling>("Board").GetBowler().GetCricketer());
             Assert.Equal(1, Get<PickClosestFielder>("Field").currentSetup);
             Bowled();
-            Assert.Equal("1.0", Text("Board/Overs"));
+            Assert.Equal("1.0", Mesh("Board/Overs"));
             for (int i = 0; i < 6; i++) Dot();
             NewOver();
             Assert.Equal(0, Get<PickClosestFielder>("Field").currentSetup);
@@ -252,11 +216,11 @@ namespace Game.Tests
         {
             Until(() => Time.timeScale < 0.01f && State == BallStatus.BallState.Bowled);
             Frames(20);
-            Do("input mousebutton 0 true");
+            Run("input mousebutton 0 true");
             Frames(hold);
-            Do("input mousebutton 0 false");
+            Run("input mousebutton 0 false");
             Frames(1);
-            Do("call Batter/Bat BatHit OnTriggerStay @Ball");
+            Run("call Batter/Bat BatHit OnTriggerStay @Ball");
         }
 
         [Fact]
@@ -264,7 +228,7 @@ namespace Game.Tests
         {
             Load("Tutorial");
             Tutorial tut = Get<Tutorial>("Tutorial");
-            Do("call Tutorial Tutorial SetState @UI/Tutorial/Intro/Step2", "call UI/Tutorial/Intro/Go EnableGameObject Trigger", "call UI/Tutorial/Intro/Go TriggerScript Trigger");
+            Run("call Tutorial Tutorial SetState @UI/Tutorial/Intro/Step2", "call UI/Tutorial/Intro/Go EnableGameObject Trigger", "call UI/Tutorial/Intro/Go TriggerScript Trigger");
             Tap(1);
             Until(() => tut.state == Tutorial.TutorialState.SecondBall);
             Tap(1);
@@ -272,7 +236,7 @@ namespace Game.Tests
             Tap(40);
             Until(() => tut.state == Tutorial.TutorialState.HitShotCount);
             Assert.Equal("Hit 3 shots", tut.hitShotText.text);
-            Do("call Rope BoundaryHit OnCollisionEnter @Ball");
+            Run("call Rope BoundaryHit OnCollisionEnter @Ball");
             Six();
             Six();
             Six();
@@ -289,7 +253,7 @@ namespace Game.Tests
         public void NetsBuildThePracticeTeamsAndBowlBallAfterBall()
         {
             Load("Nets");
-            Do("call UI/Play TriggerScript Trigger");
+            Run("call UI/Play TriggerScript Trigger");
             Frames(1);
             Assert.Equal(23, MatchData.match.chasing.team.ID);
             Assert.Equal(36, MatchData.match.defending.team.ID);
@@ -301,7 +265,7 @@ namespace Game.Tests
             Bowled();
             Assert.Equal(0, Batting.wicketsFallen);
             Assert.Equal(1, MatchData.match.GetInning().GetBallsBowled());
-            Assert.Equal("0/0", Text("Board/Score"));
+            Assert.Equal("0/0", Mesh("Board/Score"));
         }
     }
 }

@@ -7,6 +7,7 @@ using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -14,59 +15,41 @@ namespace Game.Tests
     // the two-player chase; the scenes are the Player's scene scripts.
     public class ProfileTests : IDisposable
     {
-        const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
-        readonly string root, dir;
         readonly List<string> log = new List<string>();
         readonly Action<LogType, string> console = EngineHost.LogHandler;
 
         public ProfileTests()
         {
-            root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Game.sln"))) root = Path.GetDirectoryName(root);
-            Directory.SetCurrentDirectory(root);
-            EngineHost.Reset();
-            dir = Path.Combine(Path.GetTempPath(), "profile-" + Guid.NewGuid().ToString("N"));
-            EngineHost.PersistentDataPath = dir;
+            Reset(hasLoaded: true);
             EngineHost.LogHandler = (t, m) => log.Add(m);
-            SaveLoad.filePath = dir + "/SCHDsavefile.schd";
-            SaveLoad.__hasLoaded = true;
-            PlayerData.SetupNewPlayerSave();
-            PlayerData.signedInToGoogle = false;
-            MatchData.match = null;
-            TournamentData.saveData = null;
             UnlockCodeManager.hasDownloadedData = false;
-            typeof(UnlockCodeManager).GetField("codes", Static).SetValue(null, null);
-            typeof(PlayGamesPlatform).GetField("instance", Static).SetValue(null, null);
-            typeof(Boombox).GetField("instance", Static).SetValue(null, null);
-            typeof(TeamsData).GetField("OnLoadedData", Static).SetValue(null, null);
-            typeof(Program).GetField("sceneDir", Static).SetValue(null, null);
-            Program.Script("stubs/Player/teams.txt");
-            for (int i = 0; i < 5 && MasterList.teamDatabase == null; i++) Program.Frames(1);
+            Set(typeof(UnlockCodeManager), "codes");
+            Set(typeof(PlayGamesPlatform), "instance");
+            Set(typeof(Boombox), "instance");
+            Teams();
         }
 
         public void Dispose()
         {
             EngineHost.LogHandler = console;
-            Directory.SetCurrentDirectory(root);
-            Directory.Delete(dir, true);
+            Directory.SetCurrentDirectory(Root);
+            Directory.Delete(Dir, true);
         }
 
         // Loads a scene built by its Player scene script, as the game's scene change does.
         void Scene(string name, int frames = 2)
         {
-            typeof(Program).GetField("sceneDir", Static).SetValue(null, Path.Combine(root, "stubs/Player/scenes"));
+            Set(typeof(Program), "sceneDir", Scenes);
             UnityEngine.SceneManagement.SceneManager.LoadScene(name);
             Program.Frames(frames);
         }
 
-        static T Get<T>(string path) where T : Component => EngineHost.Find(path).GetComponent<T>();
-        static string Text(string path) => Get<Text>(path).text;
         static bool Active(string path) => EngineHost.Find(path).activeSelf;
 
         static void SignIn(string name = "Player")
         {
             Environment.SetEnvironmentVariable("GPG_PLAYER_NAME", name);
-            typeof(PlayGamesPlatform).GetField("instance", Static).SetValue(null, null);
+            Set(typeof(PlayGamesPlatform), "instance");
             new GameObject("SignIn").AddComponent<GooglePlayGamesFunctions>().SignInAutomatically();
         }
 
@@ -144,7 +127,7 @@ namespace Game.Tests
                 Scene("Profile");
                 GooglePlayGamesFunctions gpg = Get<GooglePlayGamesFunctions>("Canvas/SignIn");
                 Environment.SetEnvironmentVariable("GPG_PLAYER_NAME", "");
-                typeof(PlayGamesPlatform).GetField("instance", Static).SetValue(null, null);
+                Set(typeof(PlayGamesPlatform), "instance");
 
                 // a declined first sign-in turns auto sign-in off
                 gpg.SignInAutomatically();
@@ -161,7 +144,7 @@ namespace Game.Tests
 
                 // the profile's button signs in; pressed again it just moves on
                 Environment.SetEnvironmentVariable("GPG_PLAYER_NAME", "Tester");
-                typeof(PlayGamesPlatform).GetField("instance", Static).SetValue(null, null);
+                Set(typeof(PlayGamesPlatform), "instance");
                 gpg = Get<GooglePlayGamesFunctions>("Canvas/SignIn");
                 gpg.SignIn();
                 Program.Frames(20);
@@ -250,7 +233,7 @@ namespace Game.Tests
             PlayerData.SetupNewPlayerSave();
             SaveLoad.Load();
             UnlockCodeManager.hasDownloadedData = false;
-            typeof(UnlockCodeManager).GetField("codes", Static).SetValue(null, null);
+            Set(typeof(UnlockCodeManager), "codes");
             Scene("Options");
             redeem = Get<ApplyCreditCode>("Canvas/Code");
             field = Get<InputField>("Canvas/Code/Field");
@@ -283,17 +266,17 @@ namespace Game.Tests
             Assert.False(Get<AudioSource>("Canvas/SFX").isPlaying);
             Get<ButtonToggleSetting>("Canvas/All").Change(1);
             Get<CameraCricket>("Camera").ChooseCameraAngle(1);
-            Assert.Equal("Low", Get<TextMesh>("Canvas/Graphics/Label").text);
+            Assert.Equal("Low", Mesh("Canvas/Graphics/Label"));
             Assert.False(Get<MeshRenderer>("Crowd").enabled);
 
             // a later run: the stored values come back
             PlayerPrefs.SetInt("graphics", 2);
-            EngineHost.PersistentDataPath = dir;
+            EngineHost.PersistentDataPath = Dir;
             Scene("Options");
             Assert.Equal("OFF", Text("Canvas/Music/Value"));
             Assert.Equal("OFF", Text("Canvas/SFX/Value"));
             Assert.Equal(0f, AudioListener.volume);
-            Assert.Equal("High", Get<TextMesh>("Canvas/Graphics/Label").text);
+            Assert.Equal("High", Mesh("Canvas/Graphics/Label"));
             Assert.True(Get<MeshRenderer>("Crowd").enabled);
             Assert.Equal(CameraCricket.CameraAngle.BehindBatter, Get<CameraCricket>("Camera").angle);
 
@@ -331,7 +314,7 @@ namespace Game.Tests
 
             Get<DeleteSaveData>("Canvas/Saves/Delete").DeleteSaveFileAndSaveNew();
             Assert.Equal(0, PlayerData.credits);
-            Assert.Single(Directory.GetFiles(dir, "SCHDsavefile_BROKEN_*.schd"));
+            Assert.Single(Directory.GetFiles(Dir, "SCHDsavefile_BROKEN_*.schd"));
 
             Scene("Options");
             DisplayAllSaveFileData browser = Get<DisplayAllSaveFileData>("Canvas/Saves");
@@ -345,7 +328,7 @@ namespace Game.Tests
 
             browser.Overwrite(broken);
             Assert.Equal(250, PlayerData.credits);
-            Assert.Single(Directory.GetFiles(dir, "SCHDsavefile_BACKUP_*.schd"));
+            Assert.Single(Directory.GetFiles(Dir, "SCHDsavefile_BACKUP_*.schd"));
             PlayerData.SetupNewPlayerSave();
             SaveLoad.Load();
             Assert.Equal(250, PlayerData.credits);
@@ -362,7 +345,7 @@ namespace Game.Tests
             finally { Console.SetOut(console); }
             Assert.Contains("mailto:feedback@studio.example?subject=Beta Feedback (version 82|Android OS 7.0 / API-24 (NRD90M/100)|Generic Handset GH-5)&body=", mail.ToString());
 
-            Directory.SetCurrentDirectory(dir);
+            Directory.SetCurrentDirectory(Dir);
             new GameObject("Screenshot").AddComponent<TakeScreenshot>();
             for (int i = 0; i < 2; i++)
             {
@@ -371,8 +354,8 @@ namespace Game.Tests
                 EngineHost.SetKey(KeyCode.F9, false);
                 Program.Frames(1);
             }
-            Assert.True(File.Exists(Path.Combine(dir, "screenshot1.png")));
-            Assert.True(File.Exists(Path.Combine(dir, "screenshot2.png")));
+            Assert.True(File.Exists(Path.Combine(Dir, "screenshot1.png")));
+            Assert.True(File.Exists(Path.Combine(Dir, "screenshot2.png")));
         }
 
         [Fact]
@@ -387,7 +370,7 @@ namespace Game.Tests
 
             // seat 2 accepts: the same target, its own chase still to play
             GPGMultiplayerFunctions seat = Get<GPGMultiplayerFunctions>("Multiplayer");
-            typeof(Program).GetField("sceneDir", Static).SetValue(null, null);
+            Set(typeof(Program), "sceneDir");
             seat.CheckInvites();
             Assert.Contains("Play Games inbox: match_1 (Active), turn of p_2", log);
             Assert.Equal(24, MatchData.match.chaseTarget);

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -14,60 +14,19 @@ namespace Game.Tests
     // scene scripts (MatchSetup, MatchFirstInning, MatchEnd, AdvertisementBeforeGame).
     public class QuickMatchTests
     {
-        const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
-        readonly string root, dir, script;
-
         public QuickMatchTests()
         {
-            root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Game.sln"))) root = Path.GetDirectoryName(root);
-            Directory.SetCurrentDirectory(root);
-            dir = Path.Combine(Path.GetTempPath(), "qm-" + Guid.NewGuid().ToString("N"));
-            script = Path.Combine(dir, "host.txt");
-            EngineHost.PersistentDataPath = dir;
-            SaveLoad.filePath = dir + "/SCHDsavefile.schd";
-            Restart();
+            Reset(scenes: true);
             AdAfterFirstInning.timesFinishedFirstInning = 0;
-            Do("scenes " + Path.Combine(root, "stubs/Player/scenes"));
-        }
-
-        // A new run of the app on the same profile.
-        static void Restart()
-        {
-            EngineHost.Reset();
-            SaveLoad.__hasLoaded = false;
-            PlayerData.SetupNewPlayerSave();
-            PlayerData.currentTournamentType = PlayerData.TournamentType.Tournament;
-            MatchData.match = null;
-            TournamentData.saveData = null;
-            MasterList.teamDatabase = null;
-            typeof(TeamsData).GetField("OnLoadedData", Static).SetValue(null, null);
-        }
-
-        void Do(params string[] lines)
-        {
-            File.WriteAllLines(script, lines);
-            Program.Script(script);
-        }
-
-        static void Frames(int n) => Program.Frames(n);
-
-        static void Until(Func<bool> done, int max = 3000)
-        {
-            for (int i = 0; i < max && !done(); i++) Program.Frames(1);
-            Assert.True(done());
         }
 
         void Load(string scene)
         {
-            Do("scene " + scene);
+            Run("scene " + scene);
             Until(() => MasterList.teamDatabase != null);
             Frames(4);
         }
 
-        static T Get<T>(string path) => EngineHost.Find(path).GetComponent<T>();
-        static string UI(string path) => Get<Text>(path).text;
-        static string Mesh(string path) => Get<TextMesh>(path).text;
         static string Scene => SceneManager.GetActiveScene().name;
 
         // Alderland v Brackmoor over 10 overs, the first innings set: target runs to win.
@@ -81,7 +40,7 @@ namespace Game.Tests
 
         void Teams()
         {
-            Do("include " + Path.Combine(root, "stubs/Player/teams.txt"));
+            Run("include " + Path.Combine(Root, "stubs/Player/teams.txt"));
             Until(() => MasterList.teamDatabase != null);
         }
 
@@ -117,17 +76,17 @@ namespace Game.Tests
         public void SetupShowsBothTeamsChangesThemAndGoesOnToTheFirstInnings()
         {
             Load("MatchSetup");
-            Assert.Equal(("Alderland", "Brackmoor"), (UI("Setup/Chasing/Name"), UI("Setup/Defending/Name")));
-            Assert.StartsWith("Nils Isterwick\nDario Rusklow\n", UI("Setup/Chasing/Players"));
-            Assert.Equal(11, UI("Setup/Defending/Players").Split('\n').Length);
+            Assert.Equal(("Alderland", "Brackmoor"), (Text("Setup/Chasing/Name"), Text("Setup/Defending/Name")));
+            Assert.StartsWith("Nils Isterwick\nDario Rusklow\n", Text("Setup/Chasing/Players"));
+            Assert.Equal(11, Text("Setup/Defending/Players").Split('\n').Length);
             Assert.Equal("AlderlandKit", Get<MeshRenderer>("Setup/Chasing/Kit").sharedMaterial.name);
-            Assert.Contains(UI("Setup/Featured/Name"), new[] { "Estrelia", "Fennick Isles", "Halvoria" });
+            Assert.Contains(Text("Setup/Featured/Name"), new[] { "Estrelia", "Fennick Isles", "Halvoria" });
 
             // my side moves on to the opponent's team, so the opponent moves on too
             Get<SetTeamsChange>("Setup/NextChasing").Trigger();
             Get<SetTeamsChange>("Setup/NextDefending").Trigger();
             Frames(1);
-            Assert.Equal(("Brackmoor", "Dunmarra"), (UI("Setup/Chasing/Name"), UI("Setup/Defending/Name")));
+            Assert.Equal(("Brackmoor", "Dunmarra"), (Text("Setup/Chasing/Name"), Text("Setup/Defending/Name")));
             Assert.Equal("DunmarraLogo", Get<Image>("Setup/Defending/Logo").sprite.name);
             Assert.Equal((11, 13), (MatchData.match.chasing.team.ID, MatchData.match.defending.team.ID));
 
@@ -143,17 +102,17 @@ namespace Game.Tests
             SetMatchOvers overs = Get<SetMatchOvers>("Setup/Overs");
             SetMatchDifficulty difficulty = Get<SetMatchDifficulty>("Setup/Difficulty");
             // nothing kept yet: one step on from the new match's 10
-            Assert.Equal("20 Overs", UI("Setup/Overs/Text"));
+            Assert.Equal("20 Overs", Text("Setup/Overs/Text"));
             foreach (int o in new[] { 30, 10, 20 })
             {
                 overs.Toggle();
-                Assert.Equal((o + " Overs", o, o), (UI("Setup/Overs/Text"), MatchData.match.overs, PlayerPrefs.GetInt("nextmatchovers")));
+                Assert.Equal((o + " Overs", o, o), (Text("Setup/Overs/Text"), MatchData.match.overs, PlayerPrefs.GetInt("nextmatchovers")));
             }
-            Assert.Equal("Amateur", UI("Setup/Difficulty/Text"));
+            Assert.Equal("Amateur", Text("Setup/Difficulty/Text"));
             foreach (var (mode, lit) in new[] { (Match.DifficultyMode.Professional, 2), (Match.DifficultyMode.Legend, 3), (Match.DifficultyMode.Amateur, 1) })
             {
                 difficulty.Toggle();
-                Assert.Equal((mode.ToString(), mode, (int)mode), (UI("Setup/Difficulty/Text"), MatchData.match.difficulty, PlayerPrefs.GetInt("nextmatchdifficulty")));
+                Assert.Equal((mode.ToString(), mode, (int)mode), (Text("Setup/Difficulty/Text"), MatchData.match.difficulty, PlayerPrefs.GetInt("nextmatchdifficulty")));
                 for (int s = 0; s < 3; s++) Assert.Equal(s < lit ? 1f : 0.2f, Get<Image>("Setup/Difficulty/Star" + s).color.a, 3);
             }
             overs.Toggle();
@@ -161,7 +120,7 @@ namespace Game.Tests
 
             Restart();
             Load("MatchSetup");
-            Assert.Equal(("30 Overs", "Legend"), (UI("Setup/Overs/Text"), UI("Setup/Difficulty/Text")));
+            Assert.Equal(("30 Overs", "Legend"), (Text("Setup/Overs/Text"), Text("Setup/Difficulty/Text")));
             Assert.Equal((30, Match.DifficultyMode.Legend), (MatchData.match.overs, MatchData.match.difficulty));
         }
 
@@ -174,34 +133,34 @@ namespace Game.Tests
             Cricketer first = mine.cricketers[0];
             Cricketer sub = new Cricketer(999, "Ola", "Spinwell", 99, 1, "Alderland", 40, 40, 40, 40, 90, 99, 99, BowlerType.LegSpin, true, true);
             mine.cricketers.Add(sub);
-            Do("active Squad true");
+            Run("active Squad true");
             Frames(3);
             SquadSelectionButtonsList list = Get<SquadSelectionButtonsList>("Squad");
-            Assert.Equal(("Ola Spinwell", "Spinwell", "40", "R"), (UI("Squad/B11/Name"), UI("Squad/B11/Pref"), UI("Squad/B11/Bat"), UI("Squad/B11/Hand")));
-            string target = UI("Setup/ExpectedTarget"), bowling = UI("Setup/BowlingOverall");
+            Assert.Equal(("Ola Spinwell", "Spinwell", "40", "R"), (Text("Squad/B11/Name"), Text("Squad/B11/Pref"), Text("Squad/B11/Bat"), Text("Squad/B11/Hand")));
+            string target = Text("Setup/ExpectedTarget"), bowling = Text("Setup/BowlingOverall");
 
             list.ChooseSwapPlayer(0);
             list.ChooseSwapPlayer(11);
-            Assert.Equal((first.FullName(), "Ola Spinwell"), (UI("Setup/Card1/Name"), UI("Setup/Card2/Name")));
+            Assert.Equal((first.FullName(), "Ola Spinwell"), (Text("Setup/Card1/Name"), Text("Setup/Card2/Name")));
             Assert.True(EngineHost.Find("Setup/Swap").activeSelf);
             list.Swap();
             Assert.Equal((sub, first), (mine.cricketers[0], mine.cricketers[11]));
-            Assert.Equal(("Ola Spinwell", first.FullName()), (UI("Squad/B0/Name"), UI("Squad/B11/Name")));
-            Assert.Equal(((int)mine.CalculateBowlingSkill()).ToString(), UI("Setup/BowlingOverall"));
-            Assert.NotEqual(bowling, UI("Setup/BowlingOverall"));
-            Assert.Equal(FirstInning.GetTargetScore(m, 0) + "-" + FirstInning.GetTargetScore(m, 1), UI("Setup/ExpectedTarget"));
-            Assert.NotEqual(target, UI("Setup/ExpectedTarget"));
+            Assert.Equal(("Ola Spinwell", first.FullName()), (Text("Squad/B0/Name"), Text("Squad/B11/Name")));
+            Assert.Equal(((int)mine.CalculateBowlingSkill()).ToString(), Text("Setup/BowlingOverall"));
+            Assert.NotEqual(bowling, Text("Setup/BowlingOverall"));
+            Assert.Equal(FirstInning.GetTargetScore(m, 0) + "-" + FirstInning.GetTargetScore(m, 1), Text("Setup/ExpectedTarget"));
+            Assert.NotEqual(target, Text("Setup/ExpectedTarget"));
 
             // the opponents' squad: the cards, the list and the ratings are theirs
             list.whichOne = Match.MatchOutcome.Defending;
             Cricketer a = theirs.cricketers[1], b = theirs.cricketers[2];
             list.ChooseSwapPlayer(1);
             list.ChooseSwapPlayer(2);
-            Assert.Equal((a.FullName(), b.FullName()), (UI("Setup/Card1/Name"), UI("Setup/Card2/Name")));
+            Assert.Equal((a.FullName(), b.FullName()), (Text("Setup/Card1/Name"), Text("Setup/Card2/Name")));
             list.Swap();
             Assert.Equal((b, a), (theirs.cricketers[1], theirs.cricketers[2]));
-            Assert.Equal((b.FullName(), a.FullName()), (UI("Squad/B1/Name"), UI("Squad/B2/Name")));
-            Assert.Equal(((int)theirs.CalculateBattingSkill()).ToString(), UI("Setup/BattingOverall"));
+            Assert.Equal((b.FullName(), a.FullName()), (Text("Squad/B1/Name"), Text("Squad/B2/Name")));
+            Assert.Equal(((int)theirs.CalculateBattingSkill()).ToString(), Text("Setup/BattingOverall"));
             Assert.False(EngineHost.Find("Squad/B11").activeSelf);
         }
 
@@ -224,7 +183,7 @@ namespace Game.Tests
             Assert.Equal((m.defending.team.ID, 120), (m.GetInning().teamBatting.ID, m.chaseTargetBalls));
 
             // the chase scene itself is the chase's tests' part
-            Do("scenes " + dir);
+            Run("scenes " + Dir);
             Get<AdAfterFirstInning>("FirstInning/Continue").Trigger();
             Frames(1);
             Assert.Equal(("Match", 1), (Scene, AdAfterFirstInning.timesFinishedFirstInning));
@@ -252,19 +211,19 @@ namespace Game.Tests
         public void MatchEndShowsTheResultTheMatchXPItsCreditsOnceAndTheScorecard()
         {
             Match m = Chased(121, 1, new[] { 30, 50, 41 }, new[] { 20, 22, 14 });
-            Do("scene MatchEnd");
+            Run("scene MatchEnd");
             Frames(150);
             Assert.Equal("won by 9 wickets", Mesh("End/Outcome"));
-            Assert.Equal(("121/1", "9.2 overs", "120/6"), (UI("End/Score"), UI("End/Overs"), UI("End/Target")));
+            Assert.Equal(("121/1", "9.2 overs", "120/6"), (Text("End/Score"), Text("End/Overs"), Text("End/Target")));
             GameObject xp = EngineHost.Find("End/XP");
             string[] rows = Enumerable.Range(1, xp.transform.childCount - 1).Select(i => xp.transform.GetChild(i).GetComponentsInChildren<Text>())
                 .Select(t => t[0].text + ": " + t[1].text).ToArray();
             Assert.Equal(new[] { "Started match: 1 XP", "Scored runs: 121 XP  /  12 CR", "Won match: 25 XP  /  2 CR" }, rows);
-            Assert.Equal((14, "14 CR", "Congratulations!"), (PlayerData.credits, UI("End/TotalCR"), UI("End/MatchCR")));
+            Assert.Equal((14, "14 CR", "Congratulations!"), (PlayerData.credits, Text("End/TotalCR"), Text("End/MatchCR")));
             Assert.True(EngineHost.Find("End/Next").activeSelf);
             Assert.Null(MatchData.match);
 
-            Do("active End/Scorecard true");
+            Run("active End/Scorecard true");
             Frames(1);
             Transform card = EngineHost.Find("End/Scorecard").transform;
             Func<int, string> row = i => string.Join(" | ", card.GetChild(i).GetComponentsInChildren<Text>().Select(t => t.text));
@@ -290,7 +249,7 @@ namespace Game.Tests
         public void TheResultReadsWonByWicketsLostByRunsOrTied(int score, int wickets, string text)
         {
             Chased(121, wickets, new[] { score }, new[] { 60 });
-            Do("scene MatchEnd");
+            Run("scene MatchEnd");
             Frames(1);
             Assert.Equal(text, Mesh("End/Outcome"));
         }
@@ -308,11 +267,11 @@ namespace Game.Tests
             PlayerData.currentTournaments.Add(TournamentData.saveData);
             MatchData.match.SetupFirstInning(80, 6);
             Load("Match");
-            Do("call UI/Play TriggerScript Trigger");
+            Run("call UI/Play TriggerScript Trigger");
             Frames(2);
             foreach (int runs in new[] { 6, 4 })
             {
-                Do("call Referee MatchReferee RunsScored " + runs);
+                Run("call Referee MatchReferee RunsScored " + runs);
                 Frames(230);
             }
             Assert.Equal("10/0", Mesh("Board/Score"));
@@ -320,13 +279,13 @@ namespace Game.Tests
             Restart();
             SaveLoad.Load();
             TournamentData.saveData = PlayerData.currentTournaments.Single();
-            Do("new Play ContinuePreviousMatch");
+            Run("new Play ContinuePreviousMatch");
             Get<ContinuePreviousMatch>("Play").GoToContinueMatch();
             Frames(1);
             Assert.Equal("AdvertisementBeforeGame", Scene);
             Until(() => Scene == "Match" && MasterList.teamDatabase != null);
             Frames(4);
-            Do("call UI/Play TriggerScript Trigger");
+            Run("call UI/Play TriggerScript Trigger");
             Frames(2);
             Assert.Equal(("10/0", "0.2"), (Mesh("Board/Score"), Mesh("Board/Overs")));
         }

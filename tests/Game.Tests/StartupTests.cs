@@ -1,56 +1,26 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
     // Jobs 1-4: start-up, the menu, the news panel and the version check, built by the Player's scripts.
     public class StartupTests
     {
-        const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
-        string dir;
-
         public StartupTests()
         {
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Game.sln"))) root = Path.GetDirectoryName(root);
-            Directory.SetCurrentDirectory(root);
-            EngineHost.Reset();
-            dir = Path.Combine(Path.GetTempPath(), "startup-" + Guid.NewGuid().ToString("N"));
-            EngineHost.PersistentDataPath = dir;
-            SaveLoad.filePath = dir + "/SCHDsavefile.schd";
-            SaveLoad.__hasLoaded = false;
-            PlayerData.SetupNewPlayerSave();
-            PlayerData.signedInToGoogle = false;
+            Reset();
             ServerSettings.settings = new Dictionary<string, string>();
-            MasterList.teamDatabase = null;
             SCAdvertisement.Instance = null;
-            typeof(TeamsData).GetField("OnLoadedData", Static).SetValue(null, null);
-            typeof(Program).GetField("sceneDir", Static).SetValue(null, null);
-        }
-
-        // Runs host-script lines in-process, as the Player does.
-        void Run(params string[] lines)
-        {
-            string f = Path.Combine(dir, "script.txt");
-            File.WriteAllLines(f, lines);
-            Program.Script(f);
         }
 
         // Frames paced to real time until done holds, so downloads can land.
-        static void Until(Func<bool> done)
-        {
-            for (int i = 0; i < 500 && !done(); i++) { Program.Frames(1); Thread.Sleep(10); }
-            Assert.True(done());
-        }
-
-        static string Text(string path) => EngineHost.Find(path).GetComponent<Text>().text;
+        static void Until(Func<bool> done) => World.Until(done, 500, 10);
 
         static void SaveProfile()
         {
@@ -90,7 +60,7 @@ namespace Game.Tests
         {
             Run("new Levels DownloadLevelData",
                 "set Levels DownloadLevelData dataFile file:001_Provider/data/leveling.csv",
-                "set Levels DownloadLevelData url \"" + new Uri(Path.Combine(dir, "none.csv")).AbsoluteUri + "\"");
+                "set Levels DownloadLevelData url \"" + new Uri(Path.Combine(Dir, "none.csv")).AbsoluteUri + "\"");
             Until(() => PlayerData.level.loaded);
 
             LevelXP l = PlayerData.level;
@@ -179,7 +149,7 @@ namespace Game.Tests
         [InlineData(null, "UPDATE CHECK FAILED", false)]
         public void VersionCheckShowsNewerEqualOrFailed(string latest, string shown, bool notified)
         {
-            string f = Path.Combine(dir, "latestupdate.txt");
+            string f = Path.Combine(Dir, "latestupdate.txt");
             if (latest != null) File.WriteAllText(f, latest);
             Program.Script("stubs/Player/scenes/Menu.txt");
             Run("set Canvas/Version CheckVersionOnline url \"" + new Uri(f).AbsoluteUri + "\"");

@@ -1,63 +1,16 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
     // Jobs 10 and 11: a tournament from team choice to its champion, and the starred scenarios.
     public class TournamentTests
     {
-        const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
-        string dir;
-
-        public TournamentTests()
-        {
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Game.sln"))) root = Path.GetDirectoryName(root);
-            Directory.SetCurrentDirectory(root);
-            dir = Path.Combine(Path.GetTempPath(), "tournament-" + Guid.NewGuid().ToString("N"));
-            EngineHost.PersistentDataPath = dir;
-            SaveLoad.filePath = dir + "/SCHDsavefile.schd";
-            Restart();
-        }
-
-        // A fresh world and profile in memory, as the app starts again; the save file stays.
-        static void Restart()
-        {
-            EngineHost.Reset();
-            SaveLoad.__hasLoaded = false;
-            PlayerData.SetupNewPlayerSave();
-            PlayerData.signedInToGoogle = false;
-            PlayerData.currentTournamentType = PlayerData.TournamentType.Tournament;
-            TournamentData.saveData = null;
-            SeqData.sequence = null;
-            MatchData.match = null;
-            MasterList.teamDatabase = null;
-            typeof(TeamsData).GetField("OnLoadedData", Static).SetValue(null, null);
-            typeof(SequenceStarredMatchesData).GetField("OnDownloadedData", Static).SetValue(null, null);
-            typeof(SequenceStarredMatchesData).GetField("OnSequenceLoadComplete", Static).SetValue(null, null);
-            typeof(Program).GetField("sceneDir", Static).SetValue(null, null);
-        }
-
-        void Run(params string[] lines)
-        {
-            string f = Path.Combine(dir, "script.txt");
-            File.WriteAllLines(f, lines);
-            Program.Script(f);
-        }
-
-        static T Get<T>(string path) where T : Component => EngineHost.Find(path).GetComponent<T>();
-
-        static void Teams()
-        {
-            Program.Script("stubs/Player/teams.txt");
-            for (int i = 0; i < 5 && MasterList.teamDatabase == null; i++) Program.Frames(1);
-        }
+        public TournamentTests() => Reset();
 
         // A match-end scene's saver with its scorecard.
         static readonly string[] MatchEnd = { "new End/Row/Name Text", "new End/Row/HowOut Text", "new End/Row/Score Text", "new End/Row/Index Text",
@@ -178,18 +131,18 @@ namespace Game.Tests
                 int lastPoints = int.MaxValue;
                 for (int r = 0; r < 4; r++)
                 {
-                    TournamentTeam t = g.teams.Single(x => x.team.name == Get<Text>(table + r).text);
+                    TournamentTeam t = g.teams.Single(x => x.team.name == Text(table + r));
                     var done = g.matches.Where(m => m.isMatchComplete && Mine(m, t.team.ID)).ToList();
                     int w = done.Count(m => m.GetWinner() == t && m.outcome != Match.MatchOutcome.Tie), d = done.Count(m => m.outcome == Match.MatchOutcome.Tie);
                     Assert.Equal(new[] { w, done.Count - w - d, d, 2 * w + d }.Select(x => x.ToString()),
-                        new[] { "W", "L", "T", "P" }.Select(c => Get<Text>(table + r + "/" + c).text));
+                        new[] { "W", "L", "T", "P" }.Select(c => Text(table + r + "/" + c)));
                     Assert.True(2 * w + d <= lastPoints);
                     lastPoints = 2 * w + d;
                 }
             }
-            Assert.Equal(new[] { next.chasing.team.name, next.defending.team.name }, new[] { Get<Text>("Next/0").text, Get<Text>("Next/1").text });
+            Assert.Equal(new[] { next.chasing.team.name, next.defending.team.name }, new[] { Text("Next/0"), Text("Next/1") });
             // The card before my next match is the fixture just before it, numbered from 1.
-            Assert.StartsWith("Match " + at + ": ", Get<Text>("News/0/Desc").text);
+            Assert.StartsWith("Match " + at + ": ", Text("News/0/Desc"));
         }
 
         [Fact]
@@ -243,7 +196,7 @@ namespace Game.Tests
             Program.Frames(1);
 
             Assert.True(Pool.tournamentComplete);
-            Assert.Equal(MasterList.GetTeam(10).GetPlayer(0).PrefName().ToUpper(), Get<TextMesh>("Field/Slip/Name").text);
+            Assert.Equal(MasterList.GetTeam(10).GetPlayer(0).PrefName().ToUpper(), Mesh("Field/Slip/Name"));
             Assert.Equal(credits + 135, PlayerData.credits);
             Get<GoToTournamentOverview>("Go").Trigger();
             Assert.Equal("TOverview_World Cup", LoadingScreen.levelName);
@@ -390,7 +343,7 @@ namespace Game.Tests
         {
             Scenarios();
             Get<UI_Subcontinent_MatchCircle>("Canvas/List/Match_tour1").StartMatch();
-            Assert.Equal("With 7 wickets in hand", Get<Text>("Canvas/Details/Goal2").text);
+            Assert.Equal("With 7 wickets in hand", Text("Canvas/Details/Goal2"));
             Run(MatchEnd);
 
             // Chased 50 in 20 balls for 4 wickets: the target and the balls to spare, not the wickets.
@@ -423,8 +376,8 @@ namespace Game.Tests
         public void AMatchStaysLockedUntilEnoughStarsAndTheRewardsComeWhenAllAreDone()
         {
             SequenceStarredMatchesData s = Scenarios();
-            Assert.Equal("Need\n2 more", Get<Text>("Canvas/List/Match_tour2/Padlock/Need").text);
-            Assert.Equal("Need\n4 more", Get<Text>("Canvas/List/Match_tour3/Padlock/Need").text);
+            Assert.Equal("Need\n2 more", Text("Canvas/List/Match_tour2/Padlock/Need"));
+            Assert.Equal("Need\n4 more", Text("Canvas/List/Match_tour3/Padlock/Need"));
             Assert.False(EngineHost.Find("Canvas/List/Match_tour1/Padlock").activeSelf);
 
             PlayerData.signedInToGoogle = true;
@@ -437,7 +390,7 @@ namespace Game.Tests
             Assert.Equal(3, SeqData.sequence.matches[0].bestStar);
             Assert.False(EngineHost.Find("Canvas/List/Match_tour2/Padlock").activeSelf);
             Assert.True(EngineHost.Find("Canvas/List/Match_tour3/Padlock").activeSelf);
-            Assert.Equal("Need\n1 more", Get<Text>("Canvas/List/Match_tour3/Padlock/Need").text);
+            Assert.Equal("Need\n1 more", Text("Canvas/List/Match_tour3/Padlock/Need"));
             Assert.Equal(credits + 50, PlayerData.credits);
             Assert.False(EngineHost.Find("Canvas/AllComplete").activeSelf);
 
