@@ -1,5 +1,7 @@
 // Stands in for the engine's player loop; EngineHost is what a host program (the Player, tests) drives.
 using System;
+using System.Collections.Concurrent;
+using System.Threading;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -45,6 +47,8 @@ namespace UnityEngine
             Random.rng = new System.Random(RandomSeed);
             QualitySettings.level = 2; AudioListener.pause = false; AudioListener.volume = 1f;
             EventSystem.current = null;
+            Engine.context = new Engine.MainThreadContext();
+            SynchronizationContext.SetSynchronizationContext(Engine.context);
         }
 
         public static void Frame() => Engine.Frame();
@@ -97,8 +101,22 @@ namespace UnityEngine
         internal static readonly List<string> sceneNames = new List<string> { "" };
         static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 
+        // As the engine's own context does: callbacks posted to the main thread (WebClient events) run in the frame.
+        internal sealed class MainThreadContext : SynchronizationContext
+        {
+            readonly ConcurrentQueue<(SendOrPostCallback, object)> posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
+            public override void Post(SendOrPostCallback d, object state) => posted.Enqueue((d, state));
+            internal void Run()
+            {
+                while (posted.TryDequeue(out var p))
+                    try { p.Item1(p.Item2); } catch (Exception e) { Debug.LogException(e); }
+            }
+        }
+        internal static MainThreadContext context = new MainThreadContext();
+
         internal static void Frame()
         {
+            if (SynchronizationContext.Current != context) SynchronizationContext.SetSynchronizationContext(context);
             frame++;
             Time.deltaTime = Step * Time.timeScale;
             time += Time.deltaTime; realtime += Step;
@@ -111,6 +129,7 @@ namespace UnityEngine
             RunStarts();
             ForEach("Update");
             RunCoroutines(false);
+            context.Run();
             foreach (var p in invokes.Where(p => p.due <= time + 1e-6).OrderBy(p => p.due).ToList())
             {
                 invokes.Remove(p);

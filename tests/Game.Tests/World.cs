@@ -37,6 +37,8 @@ namespace Game.Tests
         public static void Restart(bool hasLoaded = false)
         {
             EngineHost.Reset();
+            // scene loads a test drove past the Player are not built in the next one
+            ((System.Collections.Generic.Queue<string>)typeof(Program).GetField("loaded", Static).GetValue(null)).Clear();
             SaveLoad.__hasLoaded = hasLoaded;
             PlayerData.SetupNewPlayerSave();
             PlayerData.signedInToGoogle = false;
