@@ -36,9 +36,6 @@ namespace Game.Tests
             Reset();
             torlara = Dir + "/test-game/torlara/";
             EngineHost.LogHandler = (t, m) => { lock (log) log.Add(m); };
-            ServerSettings.settings = new Dictionary<string, string>();
-            SCAdvertisement.Instance = null;
-            SCAdvertisement.adsShown = 0;
             AdAfterFirstInning.timesFinishedFirstInning = 0;
             // a fresh SDK, as in a new process, its console printed
             SDK.SetSDKState(SDK.SDKState.Uninitialized);

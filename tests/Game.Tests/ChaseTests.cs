@@ -181,6 +181,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnInterstitialShowsAtTheEndOfEveryAdovrmoduloOversOnceMbaigMatchesArePlayed()
+        {
+            PlayerPrefs.SetInt("ServerSettingDownloadTime", (int)DateTime.UtcNow.TimeOfDay.TotalMinutes);
+            ServerSettings.settings["adovrmodulo"] = "1";
+            ServerSettings.settings["mbaig"] = "1";
+            new GameObject("Advertisement").AddComponent<SCAdvertisement>();
+            Chase(100, 10);
+            for (int i = 0; i < 6; i++) Dot();
+            NewOver();
+            Bowled();
+            Assert.Equal(0, SCAdvertisement.adsShown);
+            PlayerData.statistics.matchesComplete = 2;
+            for (int i = 0; i < 6; i++) Dot();
+            Until(() => SCAdvertisement.adsShown == 1);
+        }
+
+        [Fact]
         public void WideCaughtAndTheOverChange()
         {
             Chase(100, 10);

@@ -15,8 +15,6 @@ namespace Game.Tests
         public StartupTests()
         {
             Reset();
-            ServerSettings.settings = new Dictionary<string, string>();
-            SCAdvertisement.Instance = null;
         }
 
         // Frames paced to real time until done holds, so downloads can land.

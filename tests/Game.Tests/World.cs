@@ -47,6 +47,9 @@ namespace Game.Tests
             SeqData.sequence = null;
             MatchData.match = null;
             MasterList.teamDatabase = null;
+            ServerSettings.settings = new System.Collections.Generic.Dictionary<string, string>();
+            SCAdvertisement.Instance = null;
+            SCAdvertisement.adsShown = 0;
             Set(typeof(TeamsData), "OnLoadedData");
             Set(typeof(SequenceStarredMatchesData), "OnDownloadedData");
             Set(typeof(SequenceStarredMatchesData), "OnSequenceLoadComplete");
