@@ -214,10 +214,28 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 					// Resumes only on our turn. Otherwise no scene loads and this screen stays.
 					if(receivedMatch.TurnStatus == TurnBasedMatch.MatchTurnStatus.MyTurn)
 					{
+                        TournamentData.saveData = null;
                         MatchData.match = mmc.match;
                         UnityEngine.SceneManagement.SceneManager.LoadScene("AdvertisementBeforeGame");
                         return; 
 					}
+				}
+
+				else if(receivedMatch.Status == TurnBasedMatch.MatchStatus.Complete)
+				{
+					P("\n turn complete so we acknowledge that");
+					
+					PlayGamesPlatform.Instance.TurnBased.AcknowledgeFinished(receivedMatch, (bool sc) =>
+					                                                         {
+						if(sc)
+						{
+							P("\n MATCH COMPLETE!: \n" + mmc.chasingTeams[0].ToString() + "\n VERSUS \n" + mmc.chasingTeams[1].ToString());
+						}
+						else
+						{
+							P("\n ERROR! MATCH COMPLETE");
+						}
+					});
 				}
 			}
 
@@ -247,27 +265,11 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 
                         mmc.match.innings.Add(new Inning(mmc.match.chasing.team, mmc.match.defending.team));
 
+                        TournamentData.saveData = null;
                         MatchData.match = mmc.match;
                         UnityEngine.SceneManagement.SceneManager.LoadScene("MatchFirstInning");
                         return;
 					}
-				}
-
-				else if(receivedMatch.Status == TurnBasedMatch.MatchStatus.Complete)
-				{
-					P("\n turn complete so we acknowledge that");
-					
-					PlayGamesPlatform.Instance.TurnBased.AcknowledgeFinished(receivedMatch, (bool sc) =>
-					                                                         {
-						if(sc)
-						{
-							P("\n MATCH COMPLETE!: \n" + mmc.chasingTeams[0].ToString() + "\n VERSUS \n" + mmc.chasingTeams[1].ToString());
-						}
-						else
-						{
-							P("\n ERROR! MATCH COMPLETE");
-						}
-					});
 				}
 			}
 		}

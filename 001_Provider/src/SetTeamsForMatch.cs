@@ -26,6 +26,8 @@ public class SetTeamsForMatch : MonoBehaviour
 		{
 			// Made now so the overs and difficulty pickers find it; the teams follow once the squads load.
 			MatchData.match = new Match(quickMatchName, null, null, 10, 0, 0);
+			// No tournament's match: the tournament in memory is let go (it stays in the profile).
+			TournamentData.saveData = null;
 		}
 		else
 		{

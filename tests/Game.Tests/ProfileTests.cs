@@ -363,8 +363,11 @@ namespace Game.Tests
         {
             SignIn();
             Scene("MultiplayerSetup");
+            TournamentData.saveData = new TournamentSaveData();
             Get<GPGMultiplayerFunctions>("Multiplayer").HostMatch();
             Assert.Equal("Multiplayer_Chase_5", MatchData.match.tournamentName);
+            // no tournament's match: the tournament in memory is let go
+            Assert.Null(TournamentData.saveData);
             MatchData.match.SetupFirstInning(23, 4);
             Chase(24);
 
@@ -382,6 +385,13 @@ namespace Game.Tests
             string details = Text("Canvas/Details");
             Assert.Contains("MATCH COMPLETE!: \nBATTING Stats: 24/0", details);
             Assert.Contains("VERSUS \nBATTING Stats: 13/0", details);
+
+            // the finished match in the inbox shows both chases and is acknowledged
+            seat = Get<GPGMultiplayerFunctions>("Multiplayer");
+            seat.CheckInvites();
+            Assert.Contains("Match status is Complete\n turn complete so we acknowledge that\n MATCH COMPLETE!: \nBATTING Stats: 24/0", Text("Canvas/Details"));
+            seat.CheckInvites();
+            Assert.Contains("Play Games inbox: no match", log);
         }
 
         // A seat's chase as the referee records it, then the match end, which returns to the setup scene.

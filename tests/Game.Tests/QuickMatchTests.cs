@@ -254,10 +254,9 @@ namespace Game.Tests
             Assert.Equal(text, Mesh("End/Outcome"));
         }
 
-        [Fact]
-        public void AMatchLeftMidChaseResumesThroughTheAdWithItsScore()
+        // The World Cup opened on Alderland, its first match waiting with its first innings played.
+        void WorldCup()
         {
-            // a World Cup whose first match the referee has started and saved after two balls
             Teams();
             TournamentPool pool = new TournamentPool { name = "World Cup", matchesAgainstEachTeamInGroup = 1, myTeam = MasterList.GetTeam(10).info };
             pool.Load();
@@ -266,6 +265,40 @@ namespace Game.Tests
             TournamentData.saveData.SetData(pool);
             PlayerData.currentTournaments.Add(TournamentData.saveData);
             MatchData.match.SetupFirstInning(80, 6);
+        }
+
+        [Fact]
+        public void AQuickMatchOrPracticeLetsTheTournamentGoAndLeavesItsMatchAsSaved()
+        {
+            WorldCup();
+            Match fixture = MatchData.match;
+            fixture.isMatchStarted = true;
+
+            Load("MatchSetup");
+            Assert.Null(TournamentData.saveData);
+            Get<FinishMatchSetup>("Setup/Play").Trigger();
+            Frames(2);
+            Until(() => EngineHost.Find("FirstInning/Target").activeSelf);
+            Assert.Equal("Quick Match", MatchData.match.tournamentName);
+            Assert.Same(fixture, PlayerData.currentTournaments.Single().GetCurrentMatch());
+
+            // the tournament screen loads it again; then the nets
+            TournamentData.saveData = PlayerData.currentTournaments.Single();
+            MatchData.match = fixture;
+            Load("Nets");
+            Run("call UI/Play TriggerScript Trigger");
+            Frames(1);
+            Assert.Equal(("Practice Mode", 23), (MatchData.match.tournamentName, MatchData.match.chasing.team.ID));
+            Assert.Null(TournamentData.saveData);
+            Assert.Same(fixture, PlayerData.currentTournaments.Single().GetCurrentMatch());
+            Assert.Equal("World Cup", fixture.tournamentName);
+        }
+
+        [Fact]
+        public void AMatchLeftMidChaseResumesThroughTheAdWithItsScore()
+        {
+            // a World Cup whose first match the referee has started and saved after two balls
+            WorldCup();
             Load("Match");
             Run("call UI/Play TriggerScript Trigger");
             Frames(2);
