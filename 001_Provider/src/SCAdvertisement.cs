@@ -19,6 +19,9 @@ public class SCAdvertisement : MonoBehaviour
         }
         Instance = this;
         DontDestroyOnLoad(gameObject);
+        // The saved settings come with the profile, so it is loaded before the download.
+        if (!SaveLoad.__hasLoaded)
+            SaveLoad.Load();
         StartCoroutine(new ServerSettings().DownloadSettings(StartNetworks));
     }
 

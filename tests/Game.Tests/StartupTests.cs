@@ -81,10 +81,10 @@ namespace Game.Tests
             Assert.Equal(3, PlayerPrefs.GetInt("ServerSettingVersion"));
             Assert.Equal(2, ServerSettings.GetInt(ServerSettings.COINSMULTIPLIER));
 
-            // A restart within ten minutes, with an older value in the saved profile.
-            EngineHost.Reset();
-            SCAdvertisement.Instance = null;
+            // A new run within ten minutes, with an older value in the saved profile.
             ServerSettings.settings["fmo"] = "1";
+            SaveLoad.Save();
+            Restart();
             Run("new Advertisement SCAdvertisement");
             Until(() => ServerSettings.settings["fmo"] == "4821");
         }
