@@ -103,7 +103,7 @@ public class DownloadNewsText : MonoBehaviour
     {
         Debug.LogWarning("Offlin News");
         // Fallback shown when there is no cached copy for this url.
-        articles = "No connection, couldn't download the news.\n";
+        articles = "No connection, couldn't download the news.\n---\n";
 
         // The cache key includes the url, so a new url starts with no cached news.
         if (PlayerPrefs.HasKey("news"+url)){
