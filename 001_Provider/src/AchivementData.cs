@@ -153,7 +153,7 @@ public class AchivementData {
     {
         foreach (var a in achievements)
         {
-            PlayerData.SetAchievement(true, a.GPGID, a.completion, (bool success) => { });
+            PlayerData.SetAchievement(true, a.GPGID, a.completion * 100, (bool success) => { });
         }
     }
 

@@ -96,6 +96,8 @@ public class GooglePlayGamesFunctions : MonoBehaviour
                 {
                     SettingsOptions.SetSettingValue("AutoSignInDisabled", 0); // Succesfully signed in! NEVER NEED TO LOGIN SEPARATE AGAIN EVEN REMOTELY
                     Debug.Log("Succesfully signed in!");
+                    // What was earned while signed out reaches Play Games now.
+                    UploadBestScores();
                 }
                 else
                 {

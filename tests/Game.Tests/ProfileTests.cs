@@ -120,6 +120,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheBestScoreAndAchievementsEarnedSignedOutReachPlayGamesAtSignIn()
+        {
+            // a chase won without losing a wicket, and a best score of 54, while signed out
+            PlayerData.SetAchievement(true, GPGStr.ach_hasWonWithoutLosingWicket, 100, success => { });
+            PlayerData.statistics.highestScore = 54;
+            Assert.Equal(1, PlayerData.ach.achievements.Find(a => a.achievementName == "Credit to the Openers").completion);
+
+            SignIn();
+            var progress = (Dictionary<string, double>)typeof(PlayGamesPlatform).GetField("progress", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PlayGamesPlatform.Instance);
+            Assert.Equal(100, progress[GPGStr.ach_hasWonWithoutLosingWicket]);
+            Assert.Equal(0, progress[GPGStr.ach_Fifty]);
+            GooglePlayGamesFunctions.LoadWorldT20LeaderboardData(GPGStr.leaderboard_CWC_HighestBatterScore);
+            Assert.Equal(54, GooglePlayGamesFunctions.topPlayersToday[GPGStr.leaderboard_CWC_HighestBatterScore][0].score.value);
+        }
+
+        [Fact]
         public void SignInFollowsTheAutoSignInSettingAndSignsOut()
         {
             try
