@@ -77,7 +77,13 @@ namespace GooglePlayGames
             if (user.authenticated)
             {
                 if (!boards.ContainsKey(board)) boards[board] = new List<PlayGamesScore>();
-                boards[board].Add(new PlayGamesScore(score, user.id, metadata ?? ""));
+                // a board keeps each player's best
+                PlayGamesScore best = boards[board].Find(s => s.userID == user.id);
+                if (best == null || score > best.value)
+                {
+                    boards[board].Remove(best);
+                    boards[board].Add(new PlayGamesScore(score, user.id, metadata ?? ""));
+                }
                 Log("score " + score + " (" + metadata + ") on " + board);
             }
             callback(user.authenticated);
