@@ -131,8 +131,13 @@ namespace Game.Tests
             var progress = (Dictionary<string, double>)typeof(PlayGamesPlatform).GetField("progress", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PlayGamesPlatform.Instance);
             Assert.Equal(100, progress[GPGStr.ach_hasWonWithoutLosingWicket]);
             Assert.Equal(0, progress[GPGStr.ach_Fifty]);
-            GooglePlayGamesFunctions.LoadWorldT20LeaderboardData(GPGStr.leaderboard_CWC_HighestBatterScore);
-            Assert.Equal(54, GooglePlayGamesFunctions.topPlayersToday[GPGStr.leaderboard_CWC_HighestBatterScore][0].score.value);
+
+            // the match end's leaderboard: the leader and the next
+            Run("new Board/Leader/Score Text", "new Board/Leader BatterScoreCircle", "set Board/Leader BatterScoreCircle score @Board/Leader/Score",
+                "new Board/Next/Score Text", "new Board/Next BatterScoreCircle", "set Board/Next BatterScoreCircle score @Board/Next/Score",
+                "new Board BatterHighScoreLeaderboard", "set Board BatterHighScoreLeaderboard leader @Board/Leader", "set Board BatterHighScoreLeaderboard top5[0] @Board/Next");
+            Program.Frames(1);
+            Assert.Equal(("54", ""), (Text("Board/Leader/Score"), Text("Board/Next/Score")));
         }
 
         [Fact]
