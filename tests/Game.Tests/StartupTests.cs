@@ -112,8 +112,7 @@ namespace Game.Tests
             string key = "newshttp://news.example/temp/news.txt", cached = "First\n---\n\nSecond|http://news.example/x\n---\n\nThird\n---\n";
             int now = (int)DateTime.UtcNow.TimeOfDay.TotalMinutes;
             // no cached copy and the server out of reach: the fallback is the article
-            Program.Script("stubs/Player/scenes/Menu.txt");
-            Run("set Canvas/News DownloadNewsText url " + new Uri(Path.Combine(Dir, "none.txt")).AbsoluteUri);
+            Run("include " + Path.Combine(Scenes, "Menu.txt"), $"set Canvas/News DownloadNewsText url \"{new Uri(Path.Combine(Dir, "none.txt"))}\"");
             Frames(20);
             Assert.Equal("No connection, couldn't download the news.\n", Text("Canvas/News/Article"));
 
