@@ -153,7 +153,9 @@ public class AchivementData {
     {
         foreach (var a in achievements)
         {
-            PlayerData.SetAchievement(true, a.GPGID, a.completion * 100, (bool success) => { });
+            // Play Games takes a percentage; the stored completion (0 to 1) stays as it is.
+            if (PlayerData.signedInToGoogle)
+                Social.ReportProgress(a.GPGID, a.completion * 100, (bool success) => { });
         }
     }
 

@@ -122,15 +122,17 @@ namespace Game.Tests
         [Fact]
         public void TheBestScoreAndAchievementsEarnedSignedOutReachPlayGamesAtSignIn()
         {
-            // a chase won without losing a wicket, and a best score of 54, while signed out
+            // a chase won without losing a wicket, a quarter of the career runs and a best score of 54, while signed out
             PlayerData.SetAchievement(true, GPGStr.ach_hasWonWithoutLosingWicket, 100, success => { });
+            PlayerData.ach.SetAchievement(GPGStr.ach_Runmaker, 0.25);
             PlayerData.statistics.highestScore = 54;
             Assert.Equal(1, PlayerData.ach.achievements.Find(a => a.achievementName == "Credit to the Openers").completion);
 
             SignIn();
             var progress = (Dictionary<string, double>)typeof(PlayGamesPlatform).GetField("progress", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PlayGamesPlatform.Instance);
             Assert.Equal(100, progress[GPGStr.ach_hasWonWithoutLosingWicket]);
-            Assert.Equal(0, progress[GPGStr.ach_Fifty]);
+            Assert.Equal((0, 25), (progress[GPGStr.ach_Fifty], progress[GPGStr.ach_Runmaker]));
+            Assert.Equal(0.25, PlayerData.ach.achievements.Find(a => a.GPGID == GPGStr.ach_Runmaker).completion);
 
             // the match end's leaderboard: the leader and the next
             Run("new Board/Leader/Score Text", "new Board/Leader BatterScoreCircle", "set Board/Leader BatterScoreCircle score @Board/Leader/Score",
