@@ -175,9 +175,11 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
             while (loaded.Count > 0)
             {
                 made.Clear();
-                var f = sceneDir == null ? null : Path.Combine(sceneDir, loaded.Dequeue() + ".txt");
-                if (f == null) loaded.Clear();
-                else if (File.Exists(f)) { RunFile(f); Activate(); }
+                // scene names are looked up without regard to case, as the engine does
+                var file = loaded.Dequeue() + ".txt";
+                var f = sceneDir == null ? null : Directory.GetFiles(sceneDir).FirstOrDefault(p => Path.GetFileName(p).Equals(file, StringComparison.OrdinalIgnoreCase));
+                if (sceneDir == null) loaded.Clear();
+                else if (f != null) { RunFile(f); Activate(); }
             }
         }
     }

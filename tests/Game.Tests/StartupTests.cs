@@ -107,6 +107,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AChangeThroughTheLoadingSceneEndsInTheNamedScene()
+        {
+            Run("scenes " + Scenes, "new Splash GoSceneAfterDelay", "set Splash GoSceneAfterDelay sceneName Menu",
+                "set Splash GoSceneAfterDelay setLoadingLevelToo true", "set Splash GoSceneAfterDelay length 0.1");
+            World.Until(() => SceneManager.GetActiveScene().name == "Menu", 100);
+            Assert.NotNull(EngineHost.Find("Canvas/News"));
+        }
+
+        [Fact]
         public void NewsPanelShowsAFreshCachedCopyPagesItAndDownloadsWhenStale()
         {
             string key = "newshttp://news.example/temp/news.txt", cached = "First\n---\n\nSecond|http://news.example/x\n---\n\nThird\n---\n";
