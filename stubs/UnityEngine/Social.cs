@@ -8,7 +8,17 @@ namespace UnityEngine
     {
         public static ISocialPlatform Active { get; set; }
 
-        public static ILocalUser localUser { get { return Active == null ? null : Active.localUser; } }
+        // While no platform is active the engine has its own local user: not authenticated, no name.
+        class LocalUser : ILocalUser
+        {
+            public string userName { get { return ""; } }
+            public string id { get { return ""; } }
+            public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
+        }
+
+        static readonly ILocalUser defaultUser = new LocalUser();
+
+        public static ILocalUser localUser { get { return Active == null ? defaultUser : Active.localUser; } }
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {

@@ -159,10 +159,12 @@ namespace Game.Tests
                 Assert.True(Active("Canvas/SignInFailed"));
                 EngineHost.Find("Canvas/SignInFailed").SetActive(false);
 
-                // the next launch does not ask, and moves on
+                // the next launch, with no platform active, does not ask, and moves on to a nameless player
+                Social.Active = null;
                 gpg.SignInAutomatically();
                 Program.Frames(20);
-                Assert.Equal("", PlayGamesPlatform.Instance.localUser.userName);
+                Assert.Equal("", Text("Canvas/PlayerName"));
+                Assert.DoesNotContain(log, l => l.Contains("NullReferenceException"));
                 Assert.Contains("AUTO SIGN IN DISABLED", log);
 
                 // the profile's button signs in; pressed again it just moves on
