@@ -25,6 +25,7 @@ public static class Program
   wait SECONDS                  run frames paced to real time (one per 20 ms), so downloads can land
   input NAME true|false         button       input NAME NUMBER        axis
   input key KEYCODE true|false  input mouse X Y    input mousebutton N true|false
+  input hit PATH|none           the object a ray from the mouse hits (it needs an enabled Collider)
   scene [NAME]                  print the active scene, or load NAME and run one frame
   show [PATH]                   Text, TextMesh, InputField texts under PATH (default all roots)
   prefs                         print PlayerPrefs
@@ -142,6 +143,7 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
                 if (a[1] == "key") EngineHost.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), a[2], true), Bool(a[3]));
                 else if (a[1] == "mouse") EngineHost.SetMouse(float.Parse(a[2]), float.Parse(a[3]));
                 else if (a[1] == "mousebutton") EngineHost.SetMouseButton(int.Parse(a[2]), Bool(a[3]));
+                else if (a[1] == "hit") EngineHost.SetMouseOver(a[2] == "none" ? null : Go(a[2]));
                 else if (bool.TryParse(a[2], out bool b)) EngineHost.SetButton(a[1], b);
                 else EngineHost.SetAxis(a[1], float.Parse(a[2]));
                 break;

@@ -41,8 +41,15 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
-        // No colliders are simulated: rays hit nothing.
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
+        // No colliders are simulated: a ray hits the object the host names as under the mouse, if its
+        // collider is on and it is active; else nothing.
+        internal static GameObject underMouse;
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            Collider c = underMouse != null && underMouse.activeInHierarchy ? underMouse.GetComponent<Collider>() : null;
+            hitInfo = new RaycastHit { collider = c != null && c.enabled ? c : null };
+            return hitInfo.collider != null;
+        }
     }
 
     public class Collider : Component

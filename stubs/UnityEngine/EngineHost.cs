@@ -43,6 +43,7 @@ namespace UnityEngine
             Engine.pendingScene = null; Engine.scene = ""; Engine.sceneNames.Clear(); Engine.sceneNames.Add("");
             Engine.time = Engine.realtime = 0; Engine.frame = 0; Time.timeScale = 1f; Time.deltaTime = Engine.Step;
             Input.Clear();
+            Physics.underMouse = null;
             PlayerPrefs.Load();
             Random.rng = new System.Random(RandomSeed);
             QualitySettings.level = 2; AudioListener.pause = false; AudioListener.volume = 1f;
@@ -85,6 +86,8 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool down) => Input.Set(Input.keys, key, down);
         public static void SetMouse(float x, float y) => Input.mousePosition = new Vector3(x, y, 0);
         public static void SetMouseButton(int button, bool down) => Input.Set(Input.mouse, button, down);
+        // The object a ray from the mouse hits (null: none).
+        public static void SetMouseOver(GameObject g) => Physics.underMouse = g;
     }
 
     internal static class Engine

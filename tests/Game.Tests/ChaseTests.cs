@@ -75,7 +75,7 @@ namespace Game.Tests
         void NewOver()
         {
             Until(() => Mesh("Summary") == "New Over");
-            Run("call Referee MatchReferee CountdownNextBall 0");
+            Run("input hit Summary/Tap", "include " + Path.Combine(Root, "stubs/Player/play/click.txt"), "input hit none");
         }
 
         void MatchEnds() => Until(() => SceneManager.GetActiveScene().name == "MatchEnd");

@@ -293,9 +293,18 @@ namespace Game.Tests
             Get<CameraCricket>("Camera").ChooseCameraAngle(1);
             Assert.Equal("Low", Mesh("Canvas/Graphics/Label"));
             Assert.False(Get<MeshRenderer>("Crowd").enabled);
+            // the graphics option clicked twice: Med, then High
+            EngineHost.SetMouseOver(EngineHost.Find("Canvas/Graphics"));
+            for (int i = 0; i < 2; i++)
+            {
+                EngineHost.SetMouseButton(0, true);
+                Program.Frames(1);
+                EngineHost.SetMouseButton(0, false);
+                Program.Frames(1);
+            }
+            Assert.Equal(("High", 4, 2), (Mesh("Canvas/Graphics/Label"), QualitySettings.GetQualityLevel(), PlayerPrefs.GetInt("graphics")));
 
             // a later run: the stored values come back
-            PlayerPrefs.SetInt("graphics", 2);
             EngineHost.PersistentDataPath = Dir;
             Scene("Options");
             Assert.Equal("OFF", Text("Canvas/Music/Value"));
