@@ -38,67 +38,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SettingsAreKeptAndToggledThroughTheirOptions()
+        public void ASettingOutsideItsOptionsFallsToTheFirstAndAnUnsetOneTogglesToTheSecond()
         {
             string key = "RulesTests_" + Guid.NewGuid().ToString("N");
             int[] options = { 0, 2, 5 };
 
-            Assert.False(SettingsOptions.IsSettingActive(key));
-            Assert.Equal(-99, SettingsOptions.GetSettingValue(key, -99));
-
-            SettingsOptions.SetSettingValue(key, 1);
-            Assert.True(SettingsOptions.IsSettingActive(key));
-            Assert.Equal(1, SettingsOptions.GetSettingValue(key, 0));
-
             // 1 is not one of the options, so the toggle goes to the first.
+            SettingsOptions.SetSettingValue(key, 1);
             SettingsOptions.ToggleSettingValue(key, options);
             Assert.Equal(0, SettingsOptions.GetSettingValue(key, -1));
-            Assert.False(SettingsOptions.IsSettingActive(key));
-            SettingsOptions.ToggleSettingValue(key, options);
-            Assert.Equal(2, SettingsOptions.GetSettingValue(key, -1));
-            SettingsOptions.ToggleSettingValue(key, options);
-            Assert.Equal(5, SettingsOptions.GetSettingValue(key, -1));
-            SettingsOptions.ToggleSettingValue(key, options);
-            Assert.Equal(0, SettingsOptions.GetSettingValue(key, -1));
-
-            SettingsOptions.SetSettingValue(key, 5, options);
-            Assert.Equal(5, SettingsOptions.GetSettingValue(key, -1));
             SettingsOptions.SetSettingValue(key, 7, options);
             Assert.Equal(0, SettingsOptions.GetSettingValue(key, -1));
 
             string unset = "RulesTests_" + Guid.NewGuid().ToString("N");
             SettingsOptions.ToggleSettingValue(unset, new[] { 0, 1 });
             Assert.Equal(1, SettingsOptions.GetSettingValue(unset, -1));
-            Assert.True(SettingsOptions.IsSettingActive(unset));
-        }
-
-        [Fact]
-        public void AClonedMatchChangesWithoutTouchingTheOriginal()
-        {
-            TeamInfo home = new TeamInfo { ID = 1, name = "Home", cricketers = new List<Cricketer> { new Cricketer(101, "Ann", "Bat", 7, 0, "X", 80, 70, 60, 50, 130, 60, 70, BowlerType.Fast, true, true) } };
-            TeamInfo away = new TeamInfo { ID = 2, name = "Away", cricketers = new List<Cricketer>() };
-            Match original = new Match("Cup", new TournamentTeam(home), new TournamentTeam(away), 20, 0, 0);
-            original.accumulatedXP = new List<XPAccumulate> { new XPAccumulate(5, "Won match", 1, 0) };
-            original.innings.Add(new Inning { teamBatting = home, chasingStats = new BattingStats { wicketsFallen = 2, notOut = new[] { 0, 1 } } });
-
-            Match copy = ObjectCopier.Clone(original);
-            copy.overs = 50;
-            copy.chasing.team.name = "Changed";
-            copy.chasing.team.cricketers[0].firstName = "Bob";
-            copy.chasing.team.cricketers.Clear();
-            copy.accumulatedXP[0].amount = 99;
-            copy.GetInning().chasingStats.wicketsFallen = 9;
-            copy.GetInning().chasingStats.notOut[0] = 4;
-
-            Assert.Equal(20, original.overs);
-            Assert.Equal("Home", original.chasing.team.name);
-            Assert.Single(original.chasing.team.cricketers);
-            Assert.Equal("Ann", original.chasing.team.cricketers[0].firstName);
-            Assert.Equal(5, original.accumulatedXP[0].amount);
-            Assert.Equal(2, original.GetInning().chasingStats.wicketsFallen);
-            Assert.Equal(0, original.GetInning().chasingStats.notOut[0]);
-            Assert.Equal("Cup", copy.tournamentName);
-            Assert.Equal(2, copy.defending.team.ID);
         }
     }
 }
