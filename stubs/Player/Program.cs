@@ -22,6 +22,8 @@ public static class Program
   get PATH TYPE MEMBER          print [get] value; PATH - (get, set, call): a static member of TYPE
   active PATH true|false        SetActive
   frames N                      run N frames, as fast as they go
+  until PATH TYPE MEMBER =|<|> VALUE [N]  run frames until the value compares so (at most N, default 3000);
+                                VALUE may be another member: PATH TYPE MEMBER [+|-OFFSET]
   wait SECONDS                  run frames paced to real time (one per 20 ms), so downloads can land
   input NAME true|false         button       input NAME NUMBER        axis
   input key KEYCODE true|false  input mouse X Y    input mousebutton N true|false
@@ -131,6 +133,19 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
                 g.SetActive(Bool(a[2]));
                 break;
             case "frames": Frames(int.Parse(a[1])); break;
+            case "until":
+                // frames until the value compares as asked: what a user waits to see before acting
+                // VALUE may be another object's member, PATH TYPE MEMBER [+|-OFFSET]
+                bool other = a.Length > 7, shift = other && a.Length > 8 && (a[8][0] == '+' || a[8][0] == '-');
+                int most = a.Length > (other ? 8 + (shift ? 1 : 0) : 6) ? int.Parse(a[a.Length - 1]) : 3000, ran = 0;
+                Func<string> want = () => !other ? a[5].Trim('"') : !shift ? Show(GetPath(a[5], a[6], a[7]))
+                    : Show(Convert.ToDouble(GetPath(a[5], a[6], a[7])) + double.Parse(a[8]));
+                for (; !Holds(Show(GetPath(a[1], a[2], a[3])), a[4], want()); ran++)
+                {
+                    if (ran == most) throw new Exception("until: " + a[1] + " " + a[3] + " " + a[4] + " " + a[5] + " not seen in " + most + " frames");
+                    Frames(1);
+                }
+                break;
             case "wait":
                 var sw = System.Diagnostics.Stopwatch.StartNew();
                 for (int i = 1; sw.Elapsed.TotalSeconds < double.Parse(a[1]); i++)
@@ -371,6 +386,10 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
         if (v is IEnumerable e) return "[" + string.Join(", ", e.Cast<object>().Select(Show)) + "]";
         return Esc(v.ToString());
     }
+
+    static bool Holds(string v, string op, string want) =>
+        op == "=" ? v == want : op == "<" ? double.Parse(v) < double.Parse(want) : op == ">" ? double.Parse(v) > double.Parse(want)
+        : throw new Exception("until takes =, < or >");
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 

@@ -300,13 +300,9 @@ namespace Game.Tests
             // a World Cup whose first match the referee has started and saved after two balls
             WorldCup();
             Load("Match");
-            Run("call UI/Play TriggerScript Trigger");
-            Frames(2);
-            foreach (int runs in new[] { 6, 4 })
-            {
-                Run("call Referee MatchReferee RunsScored " + runs);
-                Frames(230);
-            }
+            string play = Path.Combine(Root, "stubs/Player/play/");
+            Run("call UI/Play TriggerScript Trigger", "frames 1", "include " + play + "six.txt", "include " + play + "four.txt",
+                "until Referee BallStatus state = PreBowling");
             Assert.Equal("10/0", Mesh("Board/Score"));
 
             Restart();
