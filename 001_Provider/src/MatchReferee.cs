@@ -65,16 +65,12 @@ public class MatchReferee : MonoBehaviour
 
     public void Trigger()
     {
-        if (practiceMode || isTutorialMode)
-        {
-            // Practice is no tournament's match: the tournament in memory is let go (it stays in the profile).
-            TournamentData.saveData = null;
-            MatchData.match = null;
-        }
-        if (MatchData.match == null)
+        if (MatchData.match == null || practiceMode || isTutorialMode)
         {
             if (practiceMode || isTutorialMode)
             {
+                // Practice is no tournament's match: the tournament in memory is let go (it stays in the profile).
+                TournamentData.saveData = null;
                 int team1 = 23;
                 int team2 = 36;
             Debug.Log("PRACTICE MATCH, PICKED: "+team1+" AND  "+team2);

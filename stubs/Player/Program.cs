@@ -22,7 +22,7 @@ public static class Program
   get PATH TYPE MEMBER          print [get] value; PATH - (get, set, call): a static member of TYPE
   active PATH true|false        SetActive
   frames N                      run N frames, as fast as they go
-  until PATH TYPE MEMBER =|<|> VALUE [N]  run frames until the value compares so (at most N, default 3000);
+  until PATH TYPE MEMBER =|<|> VALUE  run frames until the value compares so (at most 3000);
                                 VALUE may be another member: PATH TYPE MEMBER [+|-OFFSET]
   wait SECONDS                  run frames paced to real time (one per 20 ms), so downloads can land
   input NAME true|false         button       input NAME NUMBER        axis
@@ -134,15 +134,13 @@ VALUE: number, true/false, enum member, ""text"" (\n escapes) or bare text, null
                 break;
             case "frames": Frames(int.Parse(a[1])); break;
             case "until":
-                // frames until the value compares as asked: what a user waits to see before acting
-                // VALUE may be another object's member, PATH TYPE MEMBER [+|-OFFSET]
-                bool other = a.Length > 7, shift = other && a.Length > 8 && (a[8][0] == '+' || a[8][0] == '-');
-                int most = a.Length > (other ? 8 + (shift ? 1 : 0) : 6) ? int.Parse(a[a.Length - 1]) : 3000, ran = 0;
-                Func<string> want = () => !other ? a[5].Trim('"') : !shift ? Show(GetPath(a[5], a[6], a[7]))
-                    : Show(Convert.ToDouble(GetPath(a[5], a[6], a[7])) + double.Parse(a[8]));
-                for (; !Holds(Show(GetPath(a[1], a[2], a[3])), a[4], want()); ran++)
+                // frames until the value compares so: what a user waits to see before acting; VALUE may be
+                // another object's member, PATH TYPE MEMBER [+|-OFFSET]
+                Func<string> want = () => a.Length < 8 ? a[5].Trim('"')
+                    : Show(Convert.ToDouble(GetPath(a[5], a[6], a[7])) + (a.Length > 8 ? double.Parse(a[8]) : 0));
+                for (int ran = 0; !Holds(Show(GetPath(a[1], a[2], a[3])), a[4], want()); ran++)
                 {
-                    if (ran == most) throw new Exception("until: " + a[1] + " " + a[3] + " " + a[4] + " " + a[5] + " not seen in " + most + " frames");
+                    if (ran == 3000) throw new Exception("until: " + string.Join(" ", a.Skip(1)) + " not seen in 3000 frames");
                     Frames(1);
                 }
                 break;
