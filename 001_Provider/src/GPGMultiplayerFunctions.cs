@@ -215,6 +215,7 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 					if(receivedMatch.TurnStatus == TurnBasedMatch.MatchTurnStatus.MyTurn)
 					{
                         TournamentData.saveData = null;
+                        PlayerData.currentTournamentType = PlayerData.TournamentType.Tournament;
                         MatchData.match = mmc.match;
                         UnityEngine.SceneManagement.SceneManager.LoadScene("AdvertisementBeforeGame");
                         return; 
@@ -266,6 +267,7 @@ public class GPGMultiplayerFunctions : MonoBehaviour
                         mmc.match.innings.Add(new Inning(mmc.match.chasing.team, mmc.match.defending.team));
 
                         TournamentData.saveData = null;
+                        PlayerData.currentTournamentType = PlayerData.TournamentType.Tournament;
                         MatchData.match = mmc.match;
                         UnityEngine.SceneManagement.SceneManager.LoadScene("MatchFirstInning");
                         return;

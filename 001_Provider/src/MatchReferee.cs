@@ -69,8 +69,9 @@ public class MatchReferee : MonoBehaviour
         {
             if (practiceMode || isTutorialMode)
             {
-                // Practice is no tournament's match: the tournament in memory is let go (it stays in the profile).
+                // Practice is no tournament's match: the tournament in memory is let go (it stays in the profile) and no scenario's rules apply.
                 TournamentData.saveData = null;
+                PlayerData.currentTournamentType = PlayerData.TournamentType.Tournament;
                 int team1 = 23;
                 int team2 = 36;
             Debug.Log("PRACTICE MATCH, PICKED: "+team1+" AND  "+team2);

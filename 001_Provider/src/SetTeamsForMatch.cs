@@ -26,8 +26,9 @@ public class SetTeamsForMatch : MonoBehaviour
 		{
 			// Made now so the overs and difficulty pickers find it; the teams follow once the squads load.
 			MatchData.match = new Match(quickMatchName, null, null, 10, 0, 0);
-			// No tournament's match: the tournament in memory is let go (it stays in the profile).
+			// No tournament's match: the tournament in memory is let go (it stays in the profile) and no scenario's rules apply.
 			TournamentData.saveData = null;
+			PlayerData.currentTournamentType = PlayerData.TournamentType.Tournament;
 		}
 		else
 		{

@@ -398,6 +398,8 @@ namespace Game.Tests
             SignIn();
             Scene("MultiplayerSetup");
             TournamentData.saveData = new TournamentSaveData();
+            // after the scenario list: the turn still passes on, as the match runs under its own type
+            PlayerData.currentTournamentType = PlayerData.TournamentType.Sequence;
             Get<GPGMultiplayerFunctions>("Multiplayer").HostMatch();
             Assert.Equal("Multiplayer_Chase_5", MatchData.match.tournamentName);
             // no tournament's match: the tournament in memory is let go
@@ -408,6 +410,7 @@ namespace Game.Tests
             // seat 2 accepts: the same target, its own chase still to play
             GPGMultiplayerFunctions seat = Get<GPGMultiplayerFunctions>("Multiplayer");
             Set(typeof(Program), "sceneDir");
+            PlayerData.currentTournamentType = PlayerData.TournamentType.Sequence;
             seat.CheckInvites();
             Assert.Contains("Play Games inbox: match_1 (Active), turn of p_2", log);
             Assert.Equal(24, MatchData.match.chaseTarget);

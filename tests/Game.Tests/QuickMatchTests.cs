@@ -273,9 +273,12 @@ namespace Game.Tests
             WorldCup();
             Match fixture = MatchData.match;
             fixture.isMatchStarted = true;
+            // the scenario list was opened before: its type goes with the tournament
+            PlayerData.currentTournamentType = PlayerData.TournamentType.Sequence;
 
             Load("MatchSetup");
             Assert.Null(TournamentData.saveData);
+            Assert.Equal(PlayerData.TournamentType.Tournament, PlayerData.currentTournamentType);
             Get<FinishMatchSetup>("Setup/Play").Trigger();
             Frames(2);
             Until(() => EngineHost.Find("FirstInning/Target").activeSelf);
@@ -285,11 +288,13 @@ namespace Game.Tests
             // the tournament screen loads it again; then the nets
             TournamentData.saveData = PlayerData.currentTournaments.Single();
             MatchData.match = fixture;
+            PlayerData.currentTournamentType = PlayerData.TournamentType.Sequence;
             Load("Nets");
             Run("call UI/Play TriggerScript Trigger");
             Frames(1);
             Assert.Equal(("Practice Mode", 23), (MatchData.match.tournamentName, MatchData.match.chasing.team.ID));
             Assert.Null(TournamentData.saveData);
+            Assert.Equal(PlayerData.TournamentType.Tournament, PlayerData.currentTournamentType);
             Assert.Same(fixture, PlayerData.currentTournaments.Single().GetCurrentMatch());
             Assert.Equal("World Cup", fixture.tournamentName);
         }
