@@ -71,10 +71,10 @@ namespace Game.Tests
         void Dot() => Leave("call Field/Keeper FielderStopBall OnTriggerEnter @Ball");
         void Wicket() => Leave("call Stumps StumpsBowled OnTriggerEnter @Stumps/Bail");
 
-        // The summary bar waits on "New Over" until the user taps it.
+        // The summary bar shows the new over until the user taps it.
         void NewOver()
         {
-            Until(() => Mesh("Summary") == "New Over");
+            Until(() => EngineHost.Find("Summary/NewOver").activeSelf);
             Run("input hit Summary/Tap", "include " + Path.Combine(Root, "stubs/Player/play/click.txt"), "input hit none");
         }
 
