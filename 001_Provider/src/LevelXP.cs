@@ -38,13 +38,16 @@ public class LevelXP
 
     public int GetXPToNextLevel(int _xp)
     {
-        // With goals 0, 100, 250, a total of 150 XP needs 250 - 150 = 100 more.
-        return GetLevelXPReqd(GetLevelForXP(_xp) + 1) - _xp;
+        // With goals 0, 100, 250, a total of 150 XP needs 250 - 150 = 100 more; at the top level none.
+        return Mathf.Max(0, GetLevelXPReqd(GetLevelForXP(_xp) + 1) - _xp);
     }
 
+    /// <summary>
+    /// A level past the top gives the top level's goal.
+    /// </summary>
     public int GetLevelXPReqd(int _level)
     {
-        return goals[_level];
+        return goals[Mathf.Min(_level, goals.Count - 1)];
     }
 
     /// <summary>

@@ -68,6 +68,7 @@ namespace Game.Tests
             Assert.Equal(350, l.GetXPToNextLevel(1000));
             Assert.Equal(19, l.GetLevelForXP(10450));
             Assert.Equal(19, l.GetLevelForXP(50000));
+            Assert.Equal((0, 10450), (l.GetXPToNextLevel(50000), l.GetLevelXPReqd(20)));
         }
 
         [Fact]
