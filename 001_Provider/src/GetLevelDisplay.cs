@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the current level, or the one after it, once XP data exists, then stops.
+/// Shows the current level, or the one after it, once XP data and the level table exist, then stops.
 /// </summary>
 public class GetLevelDisplay : MonoBehaviour {
 
@@ -9,7 +9,7 @@ public class GetLevelDisplay : MonoBehaviour {
 
 	void Update () {
 	
-		if(PlayerData.xpa != null)
+		if(PlayerData.xpa != null && PlayerData.level.loaded)
         {
             if(!useNextLevelInstead)
                 GetComponent<UnityEngine.UI.Text>().text = "" + PlayerData.level.GetLevelForXP(PlayerData.xpa.GetXP());

@@ -56,10 +56,14 @@ namespace Game.Tests
         [Fact]
         public void LevelTableFallsBackToTheBundledFileAndGivesTheLevelForAnXPTotal()
         {
-            Run("new Levels DownloadLevelData",
+            // the level shown in the menu waits for the table
+            PlayerData.xpa.AddToXP(new List<XPAccumulate> { new XPAccumulate(1000, "Match", 1, 0) });
+            Run("new Level Text GetLevelDisplay", "new Levels DownloadLevelData",
                 "set Levels DownloadLevelData dataFile file:001_Provider/data/leveling.csv",
                 "set Levels DownloadLevelData url \"" + new Uri(Path.Combine(Dir, "none.csv")).AbsoluteUri + "\"");
             Until(() => PlayerData.level.loaded);
+            Frames(1);
+            Assert.Equal("5", Text("Level"));
 
             LevelXP l = PlayerData.level;
             Assert.Equal(0, l.GetLevelForXP(99));
