@@ -50,8 +50,7 @@ public static class DownloadTeamsData
         // row count throws here, outside the try.
         List<string> rowDataArray = dataStrings[_id - 1];
 
-        // Only UnityException is caught; format or index errors from the columns propagate to the
-        // caller.
+        // A row with a blank or non-numeric number, or too few columns, gives null.
         try
         {
             return new Cricketer(ConvertString(rowDataArray[0]),     //id
@@ -71,7 +70,7 @@ public static class DownloadTeamsData
                 ConvertBowlerHand(rowDataArray[9]),     //bowlerHand
                 ConvertBatterHand(rowDataArray[3]));        //batterHand
         }
-        catch (UnityEngine.UnityException)
+        catch (System.Exception)
         {
             return null;
         }

@@ -35,8 +35,12 @@ namespace Game.Tests
         public void StartUpLoadsTheSavedProfileAndRegistersTheTeams()
         {
             SaveProfile();
+            // a squad row with a blank number is left out
+            string squad = Path.Combine(Dir, "squad.csv");
+            File.WriteAllText(squad, File.ReadAllText("001_Provider/data/squad.csv") + "111,Bad,Row,R,,64,73,65,bat,Lmed,120,39,38,,20,Alderland,1\n");
 
             Program.Script("stubs/Player/teams.txt");
+            Run("set Teams TeamsData dataFile file:" + squad);
             Until(() => MasterList.teamDatabase != null);
 
             Assert.Equal(250, PlayerData.credits);
