@@ -203,6 +203,16 @@ public class ServerSettings
 					UnityEngine.Debug.Log("\tGET : " + kvp.Key + " : " + settings[kvp.Key] + ", SET: " + UnityEngine.PlayerPrefs.GetString(kvp.Key));
 					settings[kvp.Key] = UnityEngine.PlayerPrefs.GetString(kvp.Key);
 				}
+
+				// Settings start empty when no profile was saved, so every setting the game reads is
+				// restored from the values the last download stored.
+				foreach (var kvp in standardSettings)
+				{
+					if (!settings.ContainsKey(kvp.Key) && UnityEngine.PlayerPrefs.HasKey(kvp.Key))
+					{
+						settings[kvp.Key] = UnityEngine.PlayerPrefs.GetString(kvp.Key);
+					}
+				}
 		}
 		
 		// Runs on every path, so the callback fires whether or not anything was fetched.

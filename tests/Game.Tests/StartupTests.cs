@@ -96,6 +96,12 @@ namespace Game.Tests
             Restart();
             Run("new Advertisement SCAdvertisement");
             Until(() => ServerSettings.settings["fmo"] == "4821");
+
+            // and with no saved profile
+            File.Delete(SaveLoad.filePath);
+            Restart();
+            Run("new Advertisement SCAdvertisement");
+            Until(() => ServerSettings.GetInt(ServerSettings.FLYMOB) == 4821);
         }
 
         [Fact]
