@@ -113,10 +113,9 @@ public class ServerSettings
 		int onlineVersion = localVersion;
 		bool success = false;
 
-		// Both times are minutes since midnight UTC (0 to 1439), so the gap is measured within one
-		// day. Abs makes a stored time later than now count as elapsed: stored 1430, now 5, gives
-		// 1425.
-		int howLongSince = UnityEngine.Mathf.Abs(lastDownloadTime - (int)DateTime.UtcNow.TimeOfDay.TotalMinutes);
+		// Both times are minutes since 1970 UTC, so a fetch days ago, or none yet (0), counts as long
+		// ago. Abs makes a stored time later than now count as elapsed.
+		int howLongSince = UnityEngine.Mathf.Abs(lastDownloadTime - (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMinutes);
 		UnityEngine.Debug.LogWarning("Last downloaded : " + howLongSince + " min ago");
 		if (howLongSince > 10)
 		{
@@ -175,7 +174,7 @@ public class ServerSettings
 				UnityEngine.PlayerPrefs.SetInt("ServerSettingVersion", onlineVersion);
 				// Written only after a successful fetch, so a failed request is tried again on the
 				// next call.
-				UnityEngine.PlayerPrefs.SetInt("ServerSettingDownloadTime", (int)DateTime.UtcNow.TimeOfDay.TotalMinutes);
+				UnityEngine.PlayerPrefs.SetInt("ServerSettingDownloadTime", (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMinutes);
 			}
 		}
 		else

@@ -93,7 +93,7 @@ namespace Game.Tests
         public void InterstitialsFollowTheServerSettings()
         {
             // settings fetched minutes ago: kept, no download
-            PlayerPrefs.SetInt("ServerSettingDownloadTime", (int)DateTime.UtcNow.TimeOfDay.TotalMinutes);
+            PlayerPrefs.SetInt("ServerSettingDownloadTime", (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMinutes);
             foreach (var kv in new[] { "adv,true", "plak,false", "fmo,7", "frp,0.5", "admodulo,2", "ibfa,1" })
                 ServerSettings.settings[kv.Split(',')[0]] = kv.Split(',')[1];
             new GameObject("Analytics").AddComponent<GoogleAnalyticsV4>();

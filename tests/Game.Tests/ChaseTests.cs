@@ -183,7 +183,7 @@ namespace Game.Tests
         [Fact]
         public void AnInterstitialShowsAtTheEndOfEveryAdovrmoduloOversOnceMbaigMatchesArePlayed()
         {
-            PlayerPrefs.SetInt("ServerSettingDownloadTime", (int)DateTime.UtcNow.TimeOfDay.TotalMinutes);
+            PlayerPrefs.SetInt("ServerSettingDownloadTime", (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMinutes);
             ServerSettings.settings["adovrmodulo"] = "1";
             ServerSettings.settings["mbaig"] = "1";
             new GameObject("Advertisement").AddComponent<SCAdvertisement>();
