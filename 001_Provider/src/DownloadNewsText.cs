@@ -24,9 +24,8 @@ public class DownloadNewsText : MonoBehaviour
         OfflineNews();
 
         int lastDownloadTime = PlayerPrefs.GetInt("NewsDownloadTime");
-        // Minutes since midnight UTC, so the gap wraps at midnight: a download at 1430 read back
-        // at 10 gives 1420, which still counts as stale.
-        int val = Mathf.Abs(lastDownloadTime - (int)System.DateTime.UtcNow.TimeOfDay.TotalMinutes);
+        // Minutes since 1970 UTC, so a copy from days ago, or none yet (0), counts as stale.
+        int val = Mathf.Abs(lastDownloadTime - (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalMinutes);
         Debug.LogWarning("Time since last download: " + val);
         // Only fetch when the cached copy is over an hour old; otherwise the offline copy loaded
         // above stays on screen.
@@ -133,7 +132,7 @@ public class DownloadNewsText : MonoBehaviour
             articles = www.text;
 
             PlayerPrefs.SetString("news" + url, www.text);
-            PlayerPrefs.SetInt("NewsDownloadTime", (int)System.DateTime.UtcNow.TimeOfDay.TotalMinutes);
+            PlayerPrefs.SetInt("NewsDownloadTime", (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalMinutes);
             Debug.LogWarning("Downloaded news from the server");
         }
         LoadArticlesIntoPage();

@@ -134,7 +134,7 @@ namespace Game.Tests
         public void NewsPanelShowsAFreshCachedCopyPagesItAndDownloadsWhenStale()
         {
             string key = "newshttp://news.example/temp/news.txt", cached = "First\n---\n\nSecond|http://news.example/x\n---\n\nThird\n---\n";
-            int now = (int)DateTime.UtcNow.TimeOfDay.TotalMinutes;
+            int now = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMinutes;
             // no cached copy and the server out of reach: the fallback is the article
             Run("include " + Path.Combine(Scenes, "Menu.txt"), $"set Canvas/News DownloadNewsText url \"{new Uri(Path.Combine(Dir, "none.txt"))}\"");
             Frames(20);
@@ -164,7 +164,7 @@ namespace Game.Tests
 
             // Two hours later the copy is stale: the server stand-in's news replaces it.
             EngineHost.Reset();
-            PlayerPrefs.SetInt("NewsDownloadTime", (now + 1320) % 1440);
+            PlayerPrefs.SetInt("NewsDownloadTime", now - 120);
             Program.Script("stubs/Player/scenes/Menu.txt");
             Until(() => Text("Canvas/News/Article").StartsWith("Welcome to the new season!"));
             Assert.StartsWith("Welcome", PlayerPrefs.GetString(key));
