@@ -273,7 +273,8 @@ public class GooglePlayGamesFunctions : MonoBehaviour
         var scores = (PlayGamesScore[])(obj.Scores);
         PlayGamesScore meScore = null;
 
-        for (int i = 0; i < scores.Length; i++)
+        // A failed load has no scores, and a player with no score today has no PlayerScore.
+        for (int i = 0; scores != null && obj.PlayerScore != null && i < scores.Length; i++)
         {
             Debug.LogWarning("LEADERBOARD check mine ID: " + scores[i].userID + " vs " + obj.PlayerScore.userID);
             if (scores[i].userID == obj.PlayerScore.userID)

@@ -117,6 +117,12 @@ namespace Game.Tests
             LeaderboardBatterStatObject stats = Get<UI_WorldT20BatterStats>("Canvas/Leaderboard").thisGuyStats;
             Assert.Equal(Match.DifficultyMode.Legend, stats.difficulty);
             Assert.Equal(12, stats.oppenentID);
+
+            // another account on this device, with no score today beside the player's: the load still completes
+            typeof(PlayGamesLocalUser).GetField("name", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(PlayGamesPlatform.Instance.localUser, "Rival");
+            bool loaded = false;
+            GooglePlayGamesFunctions.LoadWorldT20LeaderboardData(GPGStr.leaderboard_CWC_HighestBatterScore, null, () => loaded = true);
+            Assert.True(loaded);
         }
 
         [Fact]
