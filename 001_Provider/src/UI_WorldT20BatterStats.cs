@@ -153,7 +153,7 @@ public class UI_WorldT20BatterStats : MonoBehaviour
             string[] stringObjects = metadata.Split("-"[0]);
 
             string cricketerID = stringObjects[0];
-            string strikeRate = stringObjects[1];
+            string strikeRate = stringObjects.Length > 1 ? stringObjects[1] : string.Empty;
             string teamIndex = "1";
             if (stringObjects.Length > 2)
             {

@@ -123,6 +123,12 @@ namespace Game.Tests
             bool loaded = false;
             GooglePlayGamesFunctions.LoadWorldT20LeaderboardData(GPGStr.leaderboard_CWC_HighestBatterScore, null, () => loaded = true);
             Assert.True(loaded);
+
+            // its untagged score heads the board: the card shows nothing
+            PlayGamesPlatform.Instance.ReportScore(60, GPGStr.leaderboard_WorldT20Batters, "", ok => { });
+            Scene("Profile", 10);
+            Assert.Equal("", Text("Canvas/Leaderboard/User"));
+            Assert.DoesNotContain(log, l => l.Contains("IndexOutOfRange"));
         }
 
         [Fact]
