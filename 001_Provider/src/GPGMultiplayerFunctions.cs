@@ -61,6 +61,12 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 			// This index picks which chasingTeams slot gets this player's innings. The order was
 			// fixed by Participants[0] and [1] when the match was created.
 			int myIndex = mmc.participantIDs.IndexOf(receivedMatch.SelfParticipantId);
+			// An auto-matched opponent who joined after the match was made takes the seat kept for them.
+			if (myIndex < 0)
+			{
+				myIndex = mmc.participantIDs.IndexOf(null);
+				mmc.participantIDs[myIndex] = receivedMatch.SelfParticipantId;
+			}
 			P("\n    my index is " + myIndex);
 			P("\n My Chase was as follows: \n" + mmc.match.chasingStats.CalculateTotalScore() + ", balls: " + mmc.match.GetInning().GetBallsBowled());
 			P("\n Now set chasing stats");
@@ -81,9 +87,10 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 			bool finished = !mmc.chasingTeams.Contains(null);
 
 			// TAKE TURN
-			string nextParticipantId = receivedMatch.SelfParticipantId;
+			string nextParticipantId = finished ? receivedMatch.SelfParticipantId : null;
 			// With two players this ends on the one who is not self. A finished match keeps the
-			// turn on self, who finishes it.
+			// turn on self, who finishes it; with the opponent still to be auto-matched, null passes
+			// the turn to that seat.
 			foreach (Participant p in receivedMatch.Participants)
 			{
 				if (!finished && !p.ParticipantId.Equals(receivedMatch.SelfParticipantId))
@@ -262,7 +269,8 @@ public class GPGMultiplayerFunctions : MonoBehaviour
                         mmc.chasingTeams.Add(mmc.match.chasingStats);
                         mmc.participantIDs = new System.Collections.Generic.List<string>();
                         mmc.participantIDs.Add(match.Participants[0].ParticipantId);
-                        mmc.participantIDs.Add(match.Participants[1].ParticipantId);
+                        // An auto-matched opponent who has not joined yet has no id: their seat is kept as null.
+                        mmc.participantIDs.Add(match.Participants.Count > 1 ? match.Participants[1].ParticipantId : null);
 
                         mmc.match.innings.Add(new Inning(mmc.match.chasing.team, mmc.match.defending.team));
 
