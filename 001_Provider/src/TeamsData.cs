@@ -41,7 +41,8 @@ public class TeamsData : MonoBehaviour
 
     /// <summary>
     /// Checks the online version number first and downloads the full squad file only when it is
-    /// newer than the saved one. Any network error falls back to the bundled text asset.
+    /// newer than the saved one. Any network error falls back to the saved squad, else the bundled
+    /// text asset.
     /// </summary>
     IEnumerator GetTextFromWWW()
     {
@@ -77,7 +78,8 @@ public class TeamsData : MonoBehaviour
             string data = string.Empty;
             if (www.error != null)
             {
-                data = dataFile.text;
+                if (PlayerData.squadData == null || PlayerData.squadData.Length < 10)
+                    PlayerData.squadData = dataFile.text;
                 Debug.LogWarning("Squad download FAIL, Using local squad data");
             }
             else
