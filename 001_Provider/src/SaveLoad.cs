@@ -216,8 +216,14 @@ public class SaveLoad
         }
         catch (System.IO.IOException e)
         {
-            file.Close();
-             FreshNewSave();
+            // The write that failed (a full disk) fails again as the close flushes it; the profile stays.
+            try
+            {
+                file.Close();
+            }
+            catch (System.IO.IOException)
+            {
+            }
             Debug.LogError("Corrupted file: " + e.Message);
             return;
         }

@@ -379,6 +379,10 @@ namespace Game.Tests
             SaveLoad.Load();
             Assert.Equal(250, PlayerData.credits);
             Assert.Equal(new[] { 15 }, PlayerData.purchasedTeams);
+
+            // a full disk while saving keeps the profile
+            SaveLoad.SaveToFile("/dev/full");
+            Assert.Equal(250, PlayerData.credits);
         }
 
         [Fact]
