@@ -493,14 +493,16 @@ public class SaveLoad
             {
                 Debug.LogError("Corrupted file: " + e.Message);
                 file.Close();
-                FreshNewSave();
+                if (myFilePath == filePath)
+                    FreshNewSave();
                 return false;
             }
             catch (System.Runtime.Serialization.SerializationException e)
             {
                 Debug.LogError("COULDNT SERIALIZE TOURNAMENT DATA, its all lost, sorry!: " + e.Message);
                 file.Close();
-                CreateBackUpAndSaveNew();
+                if (myFilePath == filePath)
+                    CreateBackUpAndSaveNew();
                 return false;
             }
 

@@ -380,8 +380,16 @@ namespace Game.Tests
             Assert.Equal(250, PlayerData.credits);
             Assert.Equal(new[] { 15 }, PlayerData.purchasedTeams);
 
-            // a full disk while saving keeps the profile
+            // a full disk while saving keeps the profile; restoring a file that is no save keeps the save
             SaveLoad.SaveToFile("/dev/full");
+            Assert.Equal(250, PlayerData.credits);
+            File.WriteAllText(Path.Combine(Dir, "notes.txt"), "no save");
+            Scene("Options");
+            browser = Get<DisplayAllSaveFileData>("Canvas/Saves");
+            files = (FileInfo[])typeof(DisplayAllSaveFileData).GetField("fileInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(browser);
+            browser.Overwrite(Array.FindIndex(files, f => f.Name == "notes.txt"));
+            PlayerData.SetupNewPlayerSave();
+            SaveLoad.Load();
             Assert.Equal(250, PlayerData.credits);
         }
 
