@@ -23,10 +23,10 @@ public class DisplayAllSaveFileData : MonoBehaviour
 		
 		foreach(FileInfo f in fileInfo)
 		{
-			PrintSaveData(f.FullName);
+			string msg = PrintSaveData(f.FullName);
 			
 			string headerText = "FILE #" + (k + 1) + " - " + tempHeader;
-			string footerText = "FILE SIZE " + ((int)(f.Length/1000)) + " kb - last saved " + f.LastWriteTime.ToShortDateString() + "\n" + tempFooter;
+			string footerText = "FILE SIZE " + ((int)(f.Length/1000)) + " kb - last saved " + f.LastWriteTime.ToShortDateString() + "\n" + tempFooter + msg;
 			
 			if(fileBoxes.Length > k)
 				fileBoxes[k].Set(headerText, footerText);
@@ -173,7 +173,7 @@ public class DisplayAllSaveFileData : MonoBehaviour
 				file.Close ();
 				return msg;
 			}
-			catch (SerializationException se)
+			catch (Exception se)
 			{
 				msg += "\nFATAL ERROR: " + se.Message;
 				file.Close ();
