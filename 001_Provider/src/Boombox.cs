@@ -40,9 +40,8 @@ public class Boombox : MonoBehaviour
     {
         //Shuffle tracks
 		if (tracks.Length > 0) {
-	        // Picks a random track, and repeats are possible; Random.value can reach 1, which
-	        // gives an index equal to Length.
-	        currentTrack = tracks[(int) (Random.value * tracks.Length)];
+	        // Picks a random track, and repeats are possible.
+	        currentTrack = tracks[Random.Range(0, tracks.Length)];
 
 			audioSource.clip = currentTrack;
 			audioSource.Play();

@@ -9,8 +9,7 @@ public class ChooseRandomTeam : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        // Random.value can be 1, which would give an index equal to options.Length.
-        teamChoose.team = options[(int) (Random.value * options.Length)];
+        teamChoose.team = options[Random.Range(0, options.Length)];
 	}
 	
 }

@@ -9,7 +9,7 @@ public class SwitchStadiums : MonoBehaviour
 
     void Start()
     {
-        int stadium = (int)(Random.value * stadiums.Length);
+        int stadium = Random.Range(0, stadiums.Length);
         for (int i = 0; i < stadiums.Length; i++)
         {
             stadiums[i].SetActive(i == stadium);
