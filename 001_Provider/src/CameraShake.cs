@@ -5,22 +5,30 @@ public class CameraShake : MonoBehaviour {
 
 	private bool Shaking;
 	private float ShakeMaxIntensity;
+	private float ShakeMaxDecay;
+	private Vector3 ShakeOffset;
 	public float ShakeDecay = 0.02f;
 	public float ShakeIntensity = 0.3f;
 	public float ShakeEffectDistance = 3000f;
 
 	void Awake(){
 		ShakeMaxIntensity = ShakeIntensity;
+		ShakeMaxDecay = ShakeDecay;
 	}
 
 	void Update()
 	{
 		if(ShakeIntensity > 0){
 			// ShakeDecay is used as the jitter size, while ShakeIntensity acts as the remaining
-			// duration in seconds.
-			transform.position += Random.insideUnitSphere * ShakeDecay;
+			// duration in seconds. Each frame's offset replaces the last, and the end takes it back.
+			transform.position -= ShakeOffset;
+			ShakeOffset = Random.insideUnitSphere * ShakeDecay;
+			transform.position += ShakeOffset;
 			ShakeIntensity -= Time.deltaTime;
 		}else if(Shaking){
+			transform.position -= ShakeOffset;
+			ShakeOffset = Vector3.zero;
+			ShakeDecay = ShakeMaxDecay;
 			Shaking=false;
 		}
 	}
@@ -38,8 +46,7 @@ public class CameraShake : MonoBehaviour {
 		Debug.Log (Vector3.Distance (origin.position, transform.position) + " distance from shake, "+origin.position+" vs "+transform.position);
 		if (Vector3.Distance(origin.position, transform.position) < ShakeEffectDistance) {
 			ShakeIntensity += intensity;
-			// The decay is added and never restored, so each call here permanently enlarges later
-			// shakes.
+			// The decay is added for this shake; the end of the shake restores the inspector's.
 			ShakeDecay += decay;
 			Shaking = true;
 		}
