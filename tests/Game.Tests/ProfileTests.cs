@@ -401,7 +401,7 @@ namespace Game.Tests
             Console.SetOut(mail);
             try { new GameObject("Feedback").AddComponent<SendMail>().Send(); }
             finally { Console.SetOut(console); }
-            Assert.Contains("mailto:feedback@studio.example?subject=Beta Feedback (version 82|Android OS 7.0 / API-24 (NRD90M/100)|Generic Handset GH-5)&body=", mail.ToString());
+            Assert.Contains("mailto:feedback@studio.example?subject=Beta%20Feedback%20%28version%2082%7CAndroid%20OS%207.0%20%2F%20API-24%20%28NRD90M%2F100%29%7CGeneric%20Handset%20GH-5%29&body=", mail.ToString());
 
             Directory.SetCurrentDirectory(Dir);
             new GameObject("Screenshot").AddComponent<TakeScreenshot>();
