@@ -14,6 +14,7 @@ public class CameraShake : MonoBehaviour {
 	void Awake(){
 		ShakeMaxIntensity = ShakeIntensity;
 		ShakeMaxDecay = ShakeDecay;
+		ShakeIntensity = 0;
 	}
 
 	void Update()
