@@ -525,7 +525,8 @@ public class SaveLoad
 
     public static void CreateBackUpAndSaveNew()
     {
-        File.Copy(filePath, Application.persistentDataPath + "/SCHDsavefile_BROKEN_" + System.DateTime.Today.ToShortDateString().Replace("/"[0],"-"[0]) + "_" + System.DateTime.UtcNow.ToLongTimeString().Replace(":"[0],"-"[0]) + ".schd");
+        if (File.Exists(filePath))
+            File.Copy(filePath, Application.persistentDataPath + "/SCHDsavefile_BROKEN_" + System.DateTime.Today.ToShortDateString().Replace("/"[0],"-"[0]) + "_" + System.DateTime.UtcNow.ToLongTimeString().Replace(":"[0],"-"[0]) + ".schd");
         FreshNewSave();
     }
 

@@ -337,6 +337,10 @@ namespace Game.Tests
         [Fact]
         public void DeletingTheSaveKeepsABrokenCopyWhichTheBrowserRestores()
         {
+            // with no save yet, deleting starts one
+            Scene("Options");
+            Get<DeleteSaveData>("Canvas/Saves/Delete").DeleteSaveFileAndSaveNew();
+            Assert.True(File.Exists(SaveLoad.filePath));
             PlayerData.credits = 250;
             PlayerData.purchasedTeams.Add(15);
             TournamentPool pool = new TournamentPool { name = "World Cup", myTeam = new TeamInfo() };
