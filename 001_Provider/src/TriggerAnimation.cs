@@ -18,13 +18,16 @@ public class TriggerAnimation : MonoBehaviour {
     void Awake()
     {
         if (onAwake)
+        {
             Trigger();
+            timer = wait > 0;
+        }
 
     }
 
     /// <summary>
     /// Counts wait down to zero, fires Trigger once, then parks wait at -5 so the else branch never
-    /// matches again. A starting wait of -5 or lower never fires.
+    /// matches again. A starting wait of -5 or lower never fires, nor does one of zero or below once onAwake fired.
     /// </summary>
     void Update()
     {
