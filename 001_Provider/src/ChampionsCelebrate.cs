@@ -193,9 +193,11 @@ public class ChampionsCelebrate : MonoBehaviour
                     PlayerData.trophies.Add(new Trophy(TournamentData.saveData.tournament.ID, TournamentData.saveData.tournament.GetMyTeam().team.ID, System.DateTime.Now.ToFileTimeUtc()));
                 }
 
-                // Progress is a 0 to 1 fraction here, unlike the 0 to 100 values above, for
-                // example 3 trophies gives 0.6, capped at 1.
-                PlayerData.SetAchievement(!PlayerData.ach.won5Trophies, GPGStr.ach_5Trophies, Mathf.Min(1, PlayerData.trophies.Count / 5f), (success) =>
+                // Progress is kept as a 0 to 1 fraction, for example 3 trophies gives 0.6, capped at
+                // 1 (Play Games gets it as a percentage when achievements are retried); the unlock
+                // and its credits come at 5 trophies.
+                PlayerData.ach.SetAchievement(GPGStr.ach_5Trophies, Mathf.Min(1, PlayerData.trophies.Count / 5f));
+                PlayerData.SetAchievement(!PlayerData.ach.won5Trophies && PlayerData.trophies.Count >= 5, GPGStr.ach_5Trophies, 100, (success) =>
                 {
                     PlayerData.credits += 135;
                     PlayerData.ach.won5Trophies = true;

@@ -197,7 +197,8 @@ namespace Game.Tests
 
             Assert.True(Pool.tournamentComplete);
             Assert.Equal(MasterList.GetTeam(10).GetPlayer(0).PrefName().ToUpper(), Mesh("Field/Slip/Name"));
-            Assert.Equal(credits + 135, PlayerData.credits);
+            // a first trophy is a fifth of the five-trophy achievement: no unlock, no credits
+            Assert.Equal((credits, 0.2), (PlayerData.credits, Math.Round(PlayerData.ach.achievements.Find(a => a.GPGID == GPGStr.ach_5Trophies).completion, 3)));
             Get<GoToTournamentOverview>("Go").Trigger();
             Assert.Equal("TOverview_World Cup", LoadingScreen.levelName);
             SaveLoad.Load();
