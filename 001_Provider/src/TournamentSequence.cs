@@ -484,6 +484,7 @@ public class SequenceStarredMatchesData : MonoBehaviour{
 		var N = SimpleJSON.JSON.Parse(data);
 		var M = N["matches"];
 		ID = (string)N["name"];
+		matches = new List<StarredMatch>();		//a new list each time, so the one a sequence took is not added to again
 		for(int i=0; i<M.Count; i++){
 			var m = M[i];
 			Debug.Log(i + ": " + (string)m["name"]);

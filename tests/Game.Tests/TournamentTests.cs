@@ -380,6 +380,10 @@ namespace Game.Tests
             Assert.Equal("Need\n2 more", Text("Canvas/List/Match_tour2/Padlock/Need"));
             Assert.Equal("Need\n4 more", Text("Canvas/List/Match_tour3/Padlock/Need"));
             Assert.False(EngineHost.Find("Canvas/List/Match_tour1/Padlock").activeSelf);
+            // a match opened and restarted at once: the scenario file is read again, the new sequence's list is not added to
+            Get<UI_Subcontinent_MatchCircle>("Canvas/List/Match_tour1").StartMatch();
+            s.RestartLastPlayedMatch();
+            Assert.Equal(3, SeqData.sequence.matches.Count);
 
             PlayerData.signedInToGoogle = true;
             int credits = PlayerData.credits;
