@@ -210,8 +210,9 @@ public class Match
         if (useOldSystem)
         {
             // The innings counts as finished one ball before the full allocation (overs * 6 - 1).
+            // Below the tie score (chaseTarget - 1) it is a loss, with or without ties.
             if ((GetInning().chasingStats.wicketsFallen >= 10 || GetInning().chasingStats.ballsBowled >= overs * 6 - 1)
-                && score < (allowTies ? chaseTarget - 1 : chaseTarget - 2))
+                && score < chaseTarget - 1)
             {
                 // Bowled out
                 // We lost

@@ -46,8 +46,8 @@ namespace Game.Tests
 
         // The chase as MatchReferee leaves it for MatchEnd: Trigger's innings for my side, each listed
         // batter's runs and balls (the first `wickets` of them out), then NextInning's outcome from the
-        // win and lose conditions and the match's XP merged into the profile.
-        Match Chased(int target, int wickets, int[] runs, int[] balls)
+        // win and lose conditions (or the old fixed rules, ties disallowed) and the match's XP merged into the profile.
+        Match Chased(int target, int wickets, int[] runs, int[] balls, bool oldNoTies = false)
         {
             Match m = Quick(target);
             m.innings.Add(new Inning(m.chasing.team, m.defending.team));
@@ -67,7 +67,8 @@ namespace Game.Tests
             }
             bat.wicketsFallen = wickets;
             bat.notOut = wickets < 10 ? new[] { wickets + 1, wickets } : new[] { 10, 10 };
-            m.CompleteMatchOutcome(7, m.ConditionCheck(m.loseConditions), m.ConditionCheck(m.winConditions), false);
+            m.allowTies = !oldNoTies;
+            m.CompleteMatchOutcome(7, m.ConditionCheck(m.loseConditions), m.ConditionCheck(m.winConditions), oldNoTies);
             PlayerData.xpa.AddToXP(PlayerData.xpa.ConsolidateXP(m.accumulatedXP));
             return m;
         }
@@ -246,9 +247,10 @@ namespace Game.Tests
         [InlineData(100, 10, "Lost by 20 runs")]
         [InlineData(119, 10, "Lost by 1 run")]
         [InlineData(120, 4, "Match Tied")]
-        public void TheResultReadsWonByWicketsLostByRunsOrTied(int score, int wickets, string text)
+        [InlineData(119, 10, "Lost by 1 run", true)]
+        public void TheResultReadsWonByWicketsLostByRunsOrTied(int score, int wickets, string text, bool oldNoTies = false)
         {
-            Chased(121, wickets, new[] { score }, new[] { 60 });
+            Chased(121, wickets, new[] { score }, new[] { 60 }, oldNoTies);
             Run("scene MatchEnd");
             Frames(1);
             Assert.Equal(text, Mesh("End/Outcome"));
