@@ -429,7 +429,7 @@ public class Match
                     break;
 
                 case Condition.ConditionType.BowlerWickets:
-                    if (GetInning().defendingStats.GetBowlerFromID(condition.value).wickets > condition.value)
+                    if (GetInning().defendingStats.GetBowlerFromID(condition.secondaryValue).wickets > condition.value)
                     {
                         Debug.Log("Condition met: " + condition.type.ToString());
                         metConditions++;

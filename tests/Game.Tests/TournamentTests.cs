@@ -355,6 +355,10 @@ namespace Game.Tests
             m.GetInning().chasingStats.batters[0].SetScore(50);
             m.GetInning().chasingStats.wicketsFallen = 4;
             for (int i = 0; i < 20; i++) m.GetInning().AddBallData(new BallData());
+            // a bowler's wickets: the condition names the bowler by its second value
+            Bowler bowler = m.GetInning().defendingStats.bowlers[0];
+            bowler.wickets = 3;
+            Assert.True(m.ConditionCheck(new ConditionSet(new List<Condition> { new Condition(Condition.ConditionType.BowlerWickets, 2, bowler.GetCricketer().id) })));
             m.CompleteMatchOutcome(3, false, m.ConditionCheck(m.winConditions), false);
             Get<SaveMatchDataToTournament>("End/Save").Trigger();
 
