@@ -159,7 +159,7 @@ public class MatchReferee : MonoBehaviour
 
             if(!validInning)
             {
-                for (int i = 0; i < MatchData.match.chasingStats.ballsBowled; i++) //add ball history data
+                for (int i = (MatchData.match.GetInning().balls == null) ? 0 : MatchData.match.GetInning().GetBallsBowled(); i < MatchData.match.chasingStats.ballsBowled; i++) //add ball history data
                     MatchData.match.GetInning().AddBallData(new BallData());
             }
 
@@ -564,13 +564,13 @@ public class MatchReferee : MonoBehaviour
         useOldSystem = false;
 
         // && binds more tightly than ||, so once all overs have been bowled this block is entered
-        // even when the condition lists are null.
+        // even when the condition lists are null; null lists then count as empty ones.
         if (MatchData.match.loseConditions != null && MatchData.match.winConditions != null ||
             MatchData.match.GetInning().GetBallsBowled() >= (MatchData.match.overs * 6))
         {
             // Both lists must be non-empty for the condition system to be used. Otherwise the
             // fixed rules below decide the result.
-            if ((MatchData.match.loseConditions.Get().Count > 0 && MatchData.match.winConditions.Get().Count > 0) ||
+            if ((MatchData.match.loseConditions != null && MatchData.match.winConditions != null && MatchData.match.loseConditions.Get().Count > 0 && MatchData.match.winConditions.Get().Count > 0) ||
                  MatchData.match.GetInning().GetBallsBowled() >= (MatchData.match.overs * 6))
             {
                 useOldSystem = false;
