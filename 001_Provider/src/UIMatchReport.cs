@@ -29,17 +29,18 @@ public class UIMatchReport : MonoBehaviour
         if (m.isMatchComplete)
         {
             // Compares against the player's team entry by reference. The w/l letter follows the
-            // outcome value: Chasing gives "w" and Defending gives "l".
+            // outcome value: Chasing gives "w" and Defending gives "l"; the colour is the player's
+            // win or loss.
             if (m.chasing == TournamentData.saveData.GetMyTeam() || m.defending == TournamentData.saveData.GetMyTeam())
             {
                 switch (m.outcome)
                 {
                     case Match.MatchOutcome.Chasing:
-                        bg.color = stdWinLossColors[1];
+                        bg.color = stdWinLossColors[m.chasing == TournamentData.saveData.GetMyTeam() ? 1 : 2];
                         vs.text = "w";
                         break;
                     case Match.MatchOutcome.Defending:
-                        bg.color = stdWinLossColors[2];
+                        bg.color = stdWinLossColors[m.defending == TournamentData.saveData.GetMyTeam() ? 1 : 2];
                         vs.text = "l";
                         break;
                     case Match.MatchOutcome.Tie:
