@@ -481,12 +481,15 @@ public class Match
 	{
 		string pre = " vs ";
 
-        switch (outcome)
-        {
-		    case MatchOutcome.Chasing: pre = " defeated "; break;
-		    case MatchOutcome.Defending: pre = " lost to ";break;
-		    case MatchOutcome.Tie: pre = " tied with "; break;
-        }
+		if (isMatchComplete)
+		{
+			switch (outcome)
+			{
+			    case MatchOutcome.Chasing: pre = " defeated "; break;
+			    case MatchOutcome.Defending: pre = " lost to ";break;
+			    case MatchOutcome.Tie: pre = " tied with "; break;
+			}
+		}
 
 		return pre;
 	}

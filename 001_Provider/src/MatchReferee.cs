@@ -85,9 +85,10 @@ public class MatchReferee : MonoBehaviour
             }
             else
             {
-                // The scene load does not happen immediately, so the code below still runs with a
-                // null match.
+                // The scene load does not happen immediately, so this returns rather than run the
+                // code below with a null match.
                 UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+                return;
             }
         }
 
@@ -434,7 +435,7 @@ public class MatchReferee : MonoBehaviour
 
     public void RunsScored(int runs)
     {
-        if (runs < 0 && runs > 6)
+        if (runs < 0 || runs > 6)
             return;
 
         if (currentWait < 0)

@@ -377,7 +377,7 @@ public class TournamentPool
         }
         else
         {
-            return t.wins * pointsPerWin + Mathf.CeilToInt(t.ties * (pointsPerWin / 2f));
+            return t.wins * pointsPerWin + t.ties * Mathf.CeilToInt(pointsPerWin / 2f);
         }
     }
 }

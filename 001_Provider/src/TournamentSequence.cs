@@ -105,7 +105,9 @@ public class SequenceMatchesData{
 	}
 
 	public void MatchFinished() {
-		currentMatchData.isMatchComplete = true;
+		if(currentMatchData != null) {
+			currentMatchData.isMatchComplete = true;
+		}
 		RecountStars();
 	}
 
@@ -289,7 +291,7 @@ public class SequenceStarredMatchesData : MonoBehaviour{
 		
 		int onlineVersion = localVersion;
 		
-		int howLongSince = Mathf.Abs(lastDownloadTime - (int)System.DateTime.UtcNow.TimeOfDay.TotalMinutes);
+		int howLongSince = Mathf.Abs(lastDownloadTime - (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalMinutes);	//minutes since 1970, so another day counts
 		#if UNITY_ANDROID || UNITY_IOS
 		Debug.LogWarning("Last downloaded : " + howLongSince + " min ago");
 		#endif
@@ -344,7 +346,7 @@ public class SequenceStarredMatchesData : MonoBehaviour{
 			if(www.error != null) {
 				OverrideLoadLocalData();
 			} else {
-				lastDownloadTime = (int)System.DateTime.UtcNow.TimeOfDay.TotalMinutes;
+				lastDownloadTime = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalMinutes;
 				PlayerPrefs.SetInt("ScenarioDownloadTime_" + ID, lastDownloadTime);
 				downloadedDataString = www.text;
 				PlayerPrefs.SetInt("ScenarioDataText_" + ID, onlineVersion);
