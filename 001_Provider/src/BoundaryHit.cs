@@ -22,23 +22,19 @@ public class BoundaryHit : MonoBehaviour {
 
     void HitBoundary()
     {
-		Debug.Log("BOUNDARY HIT!" + ballStatus.GetBallState());
         if(ballStatus) {
-            // Bowled shows up in both branches, but the first always catches it; a bowled ball
-            // over the line scores 6 and becomes Byes.
-            if (ballStatus.GetBallState() == BallStatus.BallState.Hit || ballStatus.GetBallState() == BallStatus.BallState.Bowled) {
-				if (ballStatus.GetBallState() == BallStatus.BallState.Bowled) {
-					// Byes marks these runs as not off the bat.
-					ballStatus.SetBallState(BallStatus.BallState.Byes);
-				} else {
-                	// Setting Dead first keeps any later contact from scoring this ball again.
-                	ballStatus.SetBallState(BallStatus.BallState.Dead);
-				}
+			Debug.Log("BOUNDARY HIT!" + ballStatus.GetBallState());
+            // Only a hit ball scores 6; a bowled ball over the line goes to the second branch and
+            // scores 4 byes.
+            if (ballStatus.GetBallState() == BallStatus.BallState.Hit) {
+                // Setting Dead first keeps any later contact from scoring this ball again.
+                ballStatus.SetBallState(BallStatus.BallState.Dead);
                 referee.RunsScored(6);
                 if(crowdNoise && !SettingsOptions.IsSettingActive("MuteSFX")) { crowdNoise.Play(); }
             }
             else if(ballStatus.GetBallState() == BallStatus.BallState.HitBounced || ballStatus.GetBallState() == BallStatus.BallState.Bowled) {
 				if (ballStatus.GetBallState() == BallStatus.BallState.Bowled) {
+					// Byes marks these runs as not off the bat.
 					ballStatus.SetBallState(BallStatus.BallState.Byes);
 				} else {
 					ballStatus.SetBallState(BallStatus.BallState.Dead);

@@ -158,13 +158,14 @@ namespace Game.Tests
             Chase(100, 10);
             Four();
             Six();
-            // a ball the batter leaves, to the rope: byes
+            // a ball the batter leaves, to the rope or over it: four byes each
             Leave("call Rope BoundaryHit OnCollisionEnter @Ball");
+            Leave("call Boundary AirBoundary OnTriggerExit @Ball");
             Bowled();
             Assert.Equal(10, Bat(0).GetScore());
             Assert.Equal(1, Bat(0).fours);
             Assert.Equal(1, Bat(0).sixes);
-            Assert.Equal(6, Batting.extras);
+            Assert.Equal(8, Batting.extras);
 
             // swept into the outfield: the nearest fielder runs to it, the runs come from the time taken
             Vector3 point = Get<Transform>("Field/Point").position, cover = Get<Transform>("Field/Cover").position;
@@ -176,8 +177,8 @@ namespace Game.Tests
             Run("call Field/Cover FielderStopBall OnTriggerEnter @Ball");
             Bowled();
             Assert.Equal(12, Bat(0).GetScore());
-            Assert.Equal("18/0", Mesh("Board/Score"));
-            Assert.Equal("12 (4)", Mesh("Board/Batter1Score"));
+            Assert.Equal("20/0", Mesh("Board/Score"));
+            Assert.Equal("12 (5)", Mesh("Board/Batter1Score"));
         }
 
         [Fact]
