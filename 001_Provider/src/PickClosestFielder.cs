@@ -83,9 +83,9 @@ public class PickClosestFielder : MonoBehaviour
 
         foreach (Transform child in transform)
         {
-            // Only one id is skipped per child, so two such entries in a row would let the second
-            // be handed to an ordinary fielder.
-            if ((referee.bowlingTeam.info.cricketers[cricketerID].id == referee.teamBowling.GetBowler().GetCricketer().id) ||
+            // Skips the bowler and keeper ids, also when they are listed one after the other, so
+            // neither is handed to an ordinary fielder.
+            while ((referee.bowlingTeam.info.cricketers[cricketerID].id == referee.teamBowling.GetBowler().GetCricketer().id) ||
                 referee.bowlingTeam.info.cricketers[cricketerID].id == referee.bowlingTeam.info.keeperID)
                 cricketerID++;
             
@@ -276,7 +276,7 @@ public class PickClosestFielder : MonoBehaviour
         int i = 0;
         while (i < Mathf.Min(3, chosenInts.Count))
         {
-            FielderStats fs = stats.Find(r => r.index == chosenInts[i]);
+            FielderStats fs = stats[chosenInts[i]];
             if (fs != null)
             {
                 Transform t = fs.fielder;
@@ -402,18 +402,18 @@ public class PickClosestFielder : MonoBehaviour
         }
         
         
-        float closestFloat = 10000;
+        List<float> closestFloats = new List<float>();
         for(int i = 0; i < fielders.Count; i++)
         {
             float dist1 = Vector3.Distance(fielders[i].transform.position, rollToArea.position);
             float dist2 = Vector3.Distance(fielders[i].transform.position, ballLandZone.position);
-			// Each new best is inserted at the front, so chosenInts[0] is the closest and later
-			// entries are only earlier, worse leaders, not a full ranking.
-			if (dist1 + dist2 < closestFloat)
-            {
-				closestFloat = dist1 + dist2;
-				chosenInts.Insert (0, i);
-			}
+			// Each fielder is inserted before the first one farther away, so chosenInts[0] is the
+			// closest and the rest follow in order of distance.
+			int rank = closestFloats.FindIndex(r => r > dist1 + dist2);
+			if (rank < 0)
+				rank = closestFloats.Count;
+			closestFloats.Insert (rank, dist1 + dist2);
+			chosenInts.Insert (rank, i);
 		}
 	}
 

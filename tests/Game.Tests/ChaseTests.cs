@@ -167,13 +167,15 @@ namespace Game.Tests
             Assert.Equal(1, Bat(0).sixes);
             Assert.Equal(8, Batting.extras);
 
-            // swept into the outfield: the nearest fielder runs to it, the runs come from the time taken
-            Vector3 point = Get<Transform>("Field/Point").position, cover = Get<Transform>("Field/Cover").position;
+            // swept into the outfield: the three nearest fielders run to it (algorithm 2), the runs come from the time taken
+            Vector3 point = Get<Transform>("Field/Point").position, cover = Get<Transform>("Field/Cover").position, longOn = Get<Transform>("Field/LongOn").position;
+            Run("set Field PickClosestFielder fieldingAlgorithmVersion 2");
             Hit(1, 0);
             Run("call Ground LandSpots OnCollisionEnter @Ball");
             Frames(250);
-            Assert.Equal(point, Get<Transform>("Field/Point").position);
+            Assert.NotEqual(point, Get<Transform>("Field/Point").position);
             Assert.NotEqual(cover, Get<Transform>("Field/Cover").position);
+            Assert.Equal(longOn, Get<Transform>("Field/LongOn").position);
             Run("call Field/Cover FielderStopBall OnTriggerEnter @Ball");
             Bowled();
             Assert.Equal(12, Bat(0).GetScore());
@@ -203,11 +205,17 @@ namespace Game.Tests
         {
             Chase(100, 10);
             Cricketer first = Get<TeamBowling>("Board").GetBowler().GetCricketer();
+            // a squad that lists this bowler and the keeper one after the other: no fielder is either of them
+            TeamInfo squad = MasterList.GetTeam(11).info;
+            Cricketer keeper = squad.cricketers.Find(c => c.id == squad.keeperID);
+            squad.cricketers.RemoveAll(c => c == first || c == keeper);
+            squad.cricketers.InsertRange(1, new[] { first, keeper });
             Leave("call Wides WideSwapSides OnTriggerEnter @Ball");
             Assert.Equal("WIDE BALL", Mesh("Summary"));
             Assert.Equal(1, Batting.extras);
             Assert.Equal(0, MatchData.match.GetInning().GetBallsBowled());
             for (int i = 0; i < 5; i++) Dot();
+            Assert.DoesNotContain(new[] { "Point", "Cover", "LongOn" }, f => Get<FielderRunTo>("Field/" + f).myCricketer.id == first.id || Get<FielderRunTo>("Field/" + f).myCricketer.id == keeper.id);
 
             // the over's last ball, caught: the card names the catcher and this over's bowler
             Hit(1, 0);
