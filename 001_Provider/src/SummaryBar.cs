@@ -33,7 +33,7 @@ public class SummaryBar : MonoBehaviour
 	public SummaryType currentType;
 
 	/// <summary>
-	/// currentType decides which panel Update hides on timeout; DisplayText does not set it.
+	/// currentType decides which panel Update hides on timeout; DisplayText sets it.
 	/// </summary>
 	public enum SummaryType {None, Wicket, Runs, Boundaries, Wides, NewOver, Century, HalfCentury, NewBatter}
 
@@ -77,6 +77,7 @@ public class SummaryBar : MonoBehaviour
 	public void DisplayText (string text, SummaryType typee)
 	{
 		showText = text;
+		currentType = typee;
 		switch (typee)
 		{
 		// Unlike Reset, these cases need their panels assigned or they throw.

@@ -233,7 +233,10 @@ namespace Game.Tests
             Bowled();
             Assert.Equal("1.0", Mesh("Board/Overs"));
             for (int i = 0; i < 6; i++) Dot();
-            NewOver();
+            // the new-over card goes when its time is up; the next ball still waits for the tap
+            Until(() => EngineHost.Find("Summary/NewOver").activeSelf);
+            Until(() => !EngineHost.Find("Summary/NewOver").activeSelf);
+            Assert.Equal(BallStatus.BallState.Dead, State);
             Assert.Equal(0, Get<PickClosestFielder>("Field").currentSetup);
         }
 
