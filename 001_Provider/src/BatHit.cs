@@ -489,12 +489,12 @@ public class BatHit : MonoBehaviour
 
         // The computer only acts once timing falls below both the play and hit thresholds, so the
         // smaller of the two decides when charging starts.
-        if (timing < ai_howCloseToPlay && timing < ai_howCloseToHit)
+        if (timing < ai_howCloseToPlay_used && timing < ai_howCloseToHit_used)
         {
             // Releases when close enough to finish, or once timing starts rising again, meaning
             // the ball has passed its nearest point. A swing is only released after at least one
             // aim.
-            if ((timing < ai_howCloseToFinish || prevClose < timing) && haveAimed)
+            if ((timing < ai_howCloseToFinish_used || prevClose < timing) && haveAimed)
             {
                 LetGo();
             }

@@ -24,11 +24,12 @@ namespace Game.Tests
             Until(() => MasterList.teamDatabase != null);
         }
 
-        // The Match scene, the first innings played: target runs to win in overs overs; play is pressed.
-        void Chase(int target, int overs)
+        // The Match scene, the first innings played: target runs to win in overs overs at this difficulty; play is pressed.
+        void Chase(int target, int overs, Match.DifficultyMode difficulty = Match.DifficultyMode.Amateur)
         {
             Load("Match");
             MatchData.match = new Match("Quick Match", new TournamentTeam(MasterList.GetTeam(10).info), new TournamentTeam(MasterList.GetTeam(11).info), overs, 0, 0);
+            MatchData.match.difficulty = difficulty;
             MatchData.match.SetupFirstInning(target - 1, 6);
             Run("call UI/Play TriggerScript Trigger");
             Frames(1);
@@ -295,6 +296,17 @@ namespace Game.Tests
             Assert.Equal(0, Batting.wicketsFallen);
             Assert.Equal(1, MatchData.match.GetInning().GetBallsBowled());
             Assert.Equal("0/0", Mesh("Board/Score"));
+        }
+
+        [Fact]
+        public void TheComputerBatsByTheThresholdsOfTheDifficulty()
+        {
+            // at Professional, set from the next ball to leave it (play threshold 0), the computer leaves it
+            Chase(100, 10, Match.DifficultyMode.Professional);
+            Run("set Batter/Bat BatHit ai_howCloseToPlay2 0", "set Batter/Bat BatHit userControlled false");
+            Dot();
+            Dot();
+            Assert.False(Get<BatHit>("Batter/Bat").currentlyTryingShot);
         }
     }
 }
