@@ -191,6 +191,7 @@ public class Bowl : MonoBehaviour {
 		bowlingDebug.SetCardData (referee.teamBowling.GetBowler().GetCricketer());
 
 		spin = 0;
+		ballSwing = 0;
 
 		// The ball is kept hidden until Throw, so it isn't seen in the hand during the run-up.
 		foreach (MeshRenderer m in ball.GetComponentsInChildren<MeshRenderer>())
@@ -370,8 +371,7 @@ public class Bowl : MonoBehaviour {
 		Cricketer bowler = referee.teamBowling.GetBowler ().GetCricketer ();
 
 		if (bowler.bowl_Type == BowlerType.Fast || bowler.bowl_Type == BowlerType.Medium) {
-			// Swing is only set for skill above 80 and is never cleared here, so an earlier value
-			// can carry over to a later ball.
+			// Swing is only set for skill above 80; Reset clears it before each ball.
 			if (bowler.bowl_Skill > 80f && nextBall_pitch == -999f) {
 				// Swing scales with the sideways drag between aim and release and with skill
 				// squared. For example, 0.4 * 2 * 0.9 * 0.9 = 0.648.
@@ -482,6 +482,9 @@ public class Bowl : MonoBehaviour {
 		} else if (ballSwing != 0 && nextBall_angle == -999) {
 			Debug.Log ("Swing ball "+ballSwing);
 			ball.GetComponent<BallSpin>().Reset(0f,ballSwing);
+		} else {
+			// A ball with neither spin nor swing takes none left from an earlier delivery.
+			ball.GetComponent<BallSpin>().Reset(0f,0f);
 		}
 
 		runningUp = false;

@@ -24,11 +24,11 @@ namespace Game.Tests
             Until(() => MasterList.teamDatabase != null);
         }
 
-        // The Match scene, the first innings played: target runs to win in overs overs at this difficulty; play is pressed.
-        void Chase(int target, int overs, Match.DifficultyMode difficulty = Match.DifficultyMode.Amateur)
+        // The Match scene, the first innings played: target runs to win in overs overs against team defending; play is pressed.
+        void Chase(int target, int overs, int defending = 11, Match.DifficultyMode difficulty = Match.DifficultyMode.Amateur)
         {
             Load("Match");
-            MatchData.match = new Match("Quick Match", new TournamentTeam(MasterList.GetTeam(10).info), new TournamentTeam(MasterList.GetTeam(11).info), overs, 0, 0);
+            MatchData.match = new Match("Quick Match", new TournamentTeam(MasterList.GetTeam(10).info), new TournamentTeam(MasterList.GetTeam(defending).info), overs, 0, 0);
             MatchData.match.difficulty = difficulty;
             MatchData.match.SetupFirstInning(target - 1, 6);
             Run("call UI/Play TriggerScript Trigger");
@@ -139,12 +139,16 @@ namespace Game.Tests
         [Fact]
         public void TenBowledWicketsLoseByTheLoseCondition()
         {
-            Chase(100, 10);
+            // the opening bowler is a pace bowler of skill over 80, who swings it
+            Chase(100, 10, 14);
             for (int i = 0; i < 10; i++)
             {
                 Wicket();
                 if (i == 5) NewOver();
             }
+            // the next over's pace bowler (skill 80 or less) bowled no swing
+            Assert.Equal(BowlerType.Fast, Get<TeamBowling>("Board").GetBowler().GetCricketer().bowl_Type);
+            Assert.Equal(0f, Get<BallSpin>("Ball").swing);
             MatchEnds();
 
             Assert.Equal(10, Batting.wicketsFallen);
@@ -302,7 +306,7 @@ namespace Game.Tests
         public void TheComputerBatsByTheThresholdsOfTheDifficulty()
         {
             // at Professional, set from the next ball to leave it (play threshold 0), the computer leaves it
-            Chase(100, 10, Match.DifficultyMode.Professional);
+            Chase(100, 10, difficulty: Match.DifficultyMode.Professional);
             Run("set Batter/Bat BatHit ai_howCloseToPlay2 0", "set Batter/Bat BatHit userControlled false");
             Dot();
             Dot();
