@@ -545,8 +545,9 @@ public class Bowl : MonoBehaviour {
 	public void StartBowling(){
 
 		// Aim must be set before the run-up, because Run throws at arrival using the aim already
-		// applied to throwPosition.
-		AIAimThrow ();
+		// applied to throwPosition. A user's aim was set by AimThrow on the release.
+		if (!userControlled)
+			AIAimThrow ();
 		BeginRunUp ();
 		ballStatus.SetBallState (BallStatus.BallState.PreBowling);
 

@@ -300,6 +300,16 @@ namespace Game.Tests
             Assert.Equal(0, Batting.wicketsFallen);
             Assert.Equal(1, MatchData.match.GetInning().GetBallsBowled());
             Assert.Equal("0/0", Mesh("Board/Score"));
+
+            // the user bowls the next ball (a pace bowler of skill over 80): the release aims it, with no drag and so no swing
+            Run("set Bowler Bowl userControlled true");
+            Dot();
+            Frames(100);
+            Run("input mousebutton 0 true");
+            Frames(2);
+            Run("input mousebutton 0 false");
+            Bowled();
+            Assert.Equal(0f, Get<BallSpin>("Ball").swing);
         }
 
         [Fact]
