@@ -305,9 +305,9 @@ public class Bowl : MonoBehaviour {
 						indicator.GetChild(0).gameObject.SetActive(true);
 					}
 
-					// This sits outside the distance check, so the run-up sound is restarted every
-					// frame until the circle is shown.
-					if(!SettingsOptions.IsSettingActive ("MuteSFX"))
+					// This sits outside the distance check, so the run-up sound starts on the first
+					// frame of the run-up and is not restarted while it plays.
+					if(!SettingsOptions.IsSettingActive ("MuteSFX") && !runup.isPlaying)
 						runup.Play ();
 				}
 
