@@ -64,8 +64,7 @@ public class BattingStats {
 			//However if the number is not given,
 			//then the below will set to bowled or caught by random
 			batters [i].howOut = (WicketType)(UnityEngine.Random.value > 0.5f ? 0 : 1);
-			// Code 0 fails the outer check, so a zero keeps the random choice.
-			if (batter.Length > 7 && batter [7] != 0) {
+			if (batter.Length > 7) {
 				switch (batter [7]) {
 				case 0 :
 					batters [i].howOut = WicketType.Bowled;

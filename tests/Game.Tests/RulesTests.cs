@@ -54,5 +54,22 @@ namespace Game.Tests
             SettingsOptions.ToggleSettingValue(unset, new[] { 0, 1 });
             Assert.Equal(1, SettingsOptions.GetSettingValue(unset, -1));
         }
+
+        [Fact]
+        public void APresetInningsTakesEachBattersDismissalCodeZeroBeingBowled()
+        {
+            World.Reset();
+            World.Teams();
+            Inning inning = new Inning(MasterList.GetTeam(10).info, MasterList.GetTeam(11).info);
+            int[] codes = { 0, 1, 0, 0, 0, 0 };
+            int[][] rows = new int[codes.Length][];
+            for (int i = 0; i < codes.Length; i++)
+                rows[i] = new[] { i + 1, 10, 8, 1, 0, 19, 20, codes[i] };
+
+            inning.chasingStats.PresetData(6, 0, new[] { 6, 7 }, rows, inning.defendingStats.bowlers);
+
+            WicketType[] howOut = Array.ConvertAll(inning.chasingStats.batters, b => b.howOut);
+            Assert.Equal(new[] { WicketType.Bowled, WicketType.Caught, WicketType.Bowled, WicketType.Bowled, WicketType.Bowled, WicketType.Bowled }, howOut[..6]);
+        }
     }
 }
