@@ -25,7 +25,7 @@ public class BallSpin : MonoBehaviour {
 				// After a bounce, a ball that sits below y -0.4 and has nearly stopped (speed
 				// under about 0.14) gets lifted 0.25 and kicked forward, so it never stalls.
 				if(GetComponent<Rigidbody>().velocity.sqrMagnitude < 0.02f){
-					transform.Translate(Vector3.up * 0.25f);
+					transform.Translate(Vector3.up * 0.25f, Space.World);
 					GetComponent<Rigidbody>().AddForce(new Vector3(0f, 0f, 150f), ForceMode.Impulse);
 				}
 			}
