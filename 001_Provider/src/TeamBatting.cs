@@ -217,9 +217,8 @@ public class TeamBatting : MonoBehaviour
                         else
                         {
                             // Rates are per six balls. For example, 30 needed from 24 balls gives
-                            // 7.50. The current rate divides by balls bowled, so with zero balls
-                            // bowled it is not a finite number.
-                            scoreboard_ToWin.text = "Reqd.RR " + ((MatchData.match.chaseTarget - CalculateTotalScore()) / (float)(MatchData.match.overs * 6 - inning.GetBallsBowled()) * 6.0f).ToString("0.00") + " Current: " + ((float)CalculateTotalScore() / (float)inning.GetBallsBowled() * 6.0f).ToString("0.00");
+                            // 7.50. The current rate is 0 until a ball has been bowled.
+                            scoreboard_ToWin.text = "Reqd.RR " + ((MatchData.match.chaseTarget - CalculateTotalScore()) / (float)(MatchData.match.overs * 6 - inning.GetBallsBowled()) * 6.0f).ToString("0.00") + " Current: " + (inning.GetBallsBowled() > 0 ? (float)CalculateTotalScore() / (float)inning.GetBallsBowled() * 6.0f : 0f).ToString("0.00");
                         }
                         
                     }
