@@ -224,7 +224,7 @@ public class Batter : CricketPlayer
         if (GetScore() - runs < 50 && GetScore() >= 50) {
             PlayerData.statistics.fifties++;
 
-            if (PlayerData.statistics.fastestFifty > ballsFaced || PlayerData.statistics.fastestFifty == 0) {
+            if (PlayerData.statistics.fastestFifty > ballsFaced+1 || PlayerData.statistics.fastestFifty == 0) {
                 // ballsFaced is only raised at EndBall, so the ball now being scored is added as
                 // +1.
                 PlayerData.statistics.fastestFifty = ballsFaced+1;
@@ -244,7 +244,7 @@ public class Batter : CricketPlayer
 			PlayerData.statistics.fifties--;
             PlayerData.statistics.centuries++;
 
-            if (PlayerData.statistics.fastestCentury > ballsFaced || PlayerData.statistics.fastestCentury == 0) {
+            if (PlayerData.statistics.fastestCentury > ballsFaced+1 || PlayerData.statistics.fastestCentury == 0) {
                 PlayerData.statistics.fastestCentury = ballsFaced+1;
                 PlayerData.statistics.fastestCenturyCricketer = GetCricketer().id;
             }
@@ -300,9 +300,9 @@ public class Batter : CricketPlayer
                 // cricketer-balls-team-fours-sixes-difficulty.
                 if (GetScore() > ServerSettings.GetInt("wt20hsthre")) {
                     GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(GetScore(), GPGStr.leaderboard_WorldT20Batters, 
-                            PlayerData.statistics.highestScoreCricketer_WorldT202016+ "-" +
-                            PlayerData.statistics.highestScoreBalls_WorldT202016 + "-" +
-                            PlayerData.statistics.highestScoreTeam_WorldT202016 + "-" + fours + "-" + sixes+ "-" + MatchData.match.difficulty.ToString(), delegate(bool success) { });
+                            GetCricketer().id + "-" +
+                            (ballsFaced + 1) + "-" +
+                            MatchData.match.GetInning().teamBatting.ID + "-" + fours + "-" + sixes+ "-" + MatchData.match.difficulty.ToString(), delegate(bool success) { });
                 }
             }
         } else if (MatchData.match.tournamentName == "IPL2016") {
@@ -319,9 +319,9 @@ public class Batter : CricketPlayer
                 // Uses the same server threshold key as World T20.
                 if (GetScore() > ServerSettings.GetInt("wt20hsthre")) {
                     GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(GetScore(), GPGStr.leaderboard_IPL2016Batters,
-                            PlayerData.statistics.highestScoreCricketer_IPL2016 + "-" +
-                            PlayerData.statistics.highestScoreBalls_IPL2016 + "-" +
-                            PlayerData.statistics.highestScoreTeam_IPL2016 + "-" + fours + "-" + sixes + "-" + MatchData.match.difficulty.ToString(), delegate(bool success) { });
+                            GetCricketer().id + "-" +
+                            (ballsFaced + 1) + "-" +
+                            MatchData.match.GetInning().teamBatting.ID + "-" + fours + "-" + sixes + "-" + MatchData.match.difficulty.ToString(), delegate(bool success) { });
                 }
             }
         }
