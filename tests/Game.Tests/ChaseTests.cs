@@ -139,14 +139,15 @@ namespace Game.Tests
         [Fact]
         public void TenBowledWicketsLoseByTheLoseCondition()
         {
-            // the opening bowler is a pace bowler of skill over 80, who swings it
+            // the opening bowler is a pace bowler of skill over 80, who swings it; the next over is a pace bowler's of skill 80 or less
             Chase(100, 10, 14);
+            Get<TeamBowling>("Board").nextBowler = MatchData.match.GetInning().defendingStats.bowlers.FindIndex(b => b.GetCricketer().bowl_Type == BowlerType.Fast && b.GetCricketer().bowl_Skill <= 80);
             for (int i = 0; i < 10; i++)
             {
                 Wicket();
                 if (i == 5) NewOver();
             }
-            // the next over's pace bowler (skill 80 or less) bowled no swing
+            // who bowled no swing
             Assert.Equal(BowlerType.Fast, Get<TeamBowling>("Board").GetBowler().GetCricketer().bowl_Type);
             Assert.Equal(0f, Get<BallSpin>("Ball").swing);
             MatchEnds();
