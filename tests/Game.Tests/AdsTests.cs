@@ -119,7 +119,9 @@ namespace Game.Tests
             Assert.True(Has("SDK state changed to Initialized"));
             Assert.True(File.Exists(torlara + "hermes/ad.png"));
             Assert.IsType<Texture2D>(billboard.material.mainTexture);
-            Campaign c = Campaign.CreateFromAppnextBasedServerResponse(File.ReadAllText(Root + "/stubs/Server/www/adserver.example/api/v4/hermes.json"));
+            // an ad address served over https stays https
+            Campaign c = Campaign.CreateFromAppnextBasedServerResponse(File.ReadAllText(Root + "/stubs/Server/www/adserver.example/api/v4/hermes.json").Replace("http://adserver", "https://adserver"));
+            Assert.Equal("https://adserver.example:9500/img/ad.png", c.Ads[6].ServerPath);
             Assert.Equal("Orchard Puzzle", c.title);
             Assert.Equal(4.5f, c.rating);
             Assert.Equal("demo_campaign_1", c.Message);

@@ -22,9 +22,6 @@ namespace Torlara.Domain.Ads {
         public static IngameAd FromParams(int id, string serverPath, string urlApp) {
             IngameAd ad = new IngameAd();
   
-            if(serverPath.Contains("https"))
-                serverPath = "http" + serverPath.Substring(5);
-            
             ad.serverPath = serverPath; 
             ad.fileName = serverPath.Split('/')[serverPath.Split('/').Length - 1];
             ad.id = id; 
