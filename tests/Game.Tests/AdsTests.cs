@@ -142,7 +142,11 @@ namespace Game.Tests
             // resumed, the SDK starts again; a campaign seen through refreshes it
             EngineHost.Pause(false);
             Until(() => Count("Cached ad ID : 7") == 2);
+            // the billboard turned off and on; its campaign seen through, it shows the default until the new one
+            billboard.gameObject.SetActive(false);
+            billboard.gameObject.SetActive(true);
             SDK.ConsumeCampaign(100000);
+            Assert.Null(billboard.material.mainTexture);
             Until(() => Count("SDK state changed to Initialized") >= 3);
             Assert.Contains("\"impressionsShown\":10000", File.ReadAllText(torlara + "prophet/demo_campaign_1.txt"));
         }

@@ -212,8 +212,7 @@ namespace Torlara.Runtime.Display
         void HandleOnCampaignExhausted()
         {
             Campaign.Events.OnImpressionsFullyConsumed -= HandleOnCampaignExhausted;
-            // Activate returns at once while the display is active, so this does not reload the
-            // ad.
+            DeActivate();
             Activate();
         }
 
@@ -221,6 +220,8 @@ namespace Torlara.Runtime.Display
         {
             UnsubscribeToLifecycleEvents();
             DeActivate();
+            // The next OnEnable saves the default again, so the ad must not be left on the renderer.
+            _renderer.material.mainTexture = _defaultTexture;
         }
 
         void HandleOnLifecycleLevelLoaded(int level)
