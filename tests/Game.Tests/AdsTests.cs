@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Linq2Rest.Provider;
 using Torlara;
@@ -27,6 +29,7 @@ namespace Game.Tests
         readonly IWebProxy proxy = WebRequest.DefaultWebProxy;
         readonly string hermes = TorlaraRemoteGlossary.hermesApi;
         readonly Action<LogType, string> print = EngineHost.LogHandler;
+        readonly CultureInfo culture = CultureInfo.CurrentCulture;
         readonly List<string> log = new List<string>();
         readonly string torlara;
         MeshRenderer billboard;
@@ -53,10 +56,21 @@ namespace Game.Tests
             WebRequest.DefaultWebProxy = proxy;
             TorlaraRemoteGlossary.hermesApi = hermes;
             Set(typeof(Torlara.Console), "showConsole", false);
+            CultureInfo.CurrentCulture = culture;
         }
 
         bool Has(string s) { lock (log) return log.Any(l => l.Contains(s)); }
         int Count(string s) { lock (log) return log.Count(l => l.Contains(s)); }
+
+        // What the last session posted holds for key in its last level.
+        string Posted(string key)
+        {
+            string session; lock (log) session = log.Last(l => l.Contains("\"IMEI\""));
+            return Regex.Matches(session, key + @"\\"":(\\""[^\\]*|[^,]*)").Last().Groups[1].Value.TrimStart('\\', '"');
+        }
+
+        // The seconds display 1 was seen in the last session posted: its ID>seconds pairs summed.
+        float Seen() => Posted("t_PO_1").Split(',').Sum(p => float.Parse(p.Split('>')[1], CultureInfo.InvariantCulture));
 
         // Frames paced to real time until done holds, so downloads can land.
         void Until(Func<bool> done)
@@ -131,6 +145,11 @@ namespace Game.Tests
         [Fact]
         public void ViewingTimeCountsImpressionsAndThePauseUploadsTheSession()
         {
+            // a device that writes numbers with a decimal comma
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = comma;
             Start("Cached ad ID : 7");
             EngineHost.Frames(1500);
             EngineHost.Pause(true);
@@ -141,6 +160,7 @@ namespace Game.Tests
             Assert.True(File.Exists(torlara + "logs.txt"));
             // resumed, the SDK starts again; a campaign seen through refreshes it
             EngineHost.Pause(false);
+            float resumed = Time.time;
             Until(() => Count("Cached ad ID : 7") == 2);
             // the billboard turned off and on; its campaign seen through, it shows the default until the new one
             billboard.gameObject.SetActive(false);
@@ -149,6 +169,12 @@ namespace Game.Tests
             Assert.Null(billboard.material.mainTexture);
             Until(() => Count("SDK state changed to Initialized") >= 3);
             Assert.Contains("\"impressionsShown\":10000", File.ReadAllText(torlara + "prophet/demo_campaign_1.txt"));
+            // the next session counts each second seen once
+            Until(() => Count("Cached ad ID : 7") == 3);
+            float seen = Time.time - resumed;
+            EngineHost.Pause(true);
+            Until(() => Count("SDK state changed to Standby") == 2);
+            Assert.InRange(Seen(), seen - 1, seen + 0.5f);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Torlara.Runtime.Display.Data;
 
 namespace Torlara.Runtime.Display.Data
@@ -103,13 +104,20 @@ namespace Torlara.Runtime.Display.Data
 			Viewable[] viewables2 = other.GetAllViewables();
 			for (int i = 0; i < viewables2.Length; i++)
 			{
-				tmp.Include(viewables2[i]);
+				tmp.Include(Copy(viewables2[i]));
 			}
 			for (int i = 0; i < viewables1.Length; i++)
 			{
-				tmp.Include(viewables1[i]);
+				tmp.Include(Copy(viewables1[i]));
 			}
 			return tmp;			
+		}
+
+		private static Viewable Copy(Viewable aViewable)
+		{
+			Viewable copy = new Viewable(aViewable.ID, aViewable.Texture);
+			copy.IncrementDuration(aViewable.Duration);
+			return copy;
 		}
 
 		/// <summary>
@@ -121,7 +129,7 @@ namespace Torlara.Runtime.Display.Data
 			string result = "";
 			foreach (Viewable viewable in viewables)
 			{
-				result += viewable.ID + ">" + viewable.Duration + ",";
+				result += viewable.ID + ">" + viewable.Duration.ToString(CultureInfo.InvariantCulture) + ",";
 			}
 			if (result.Length > 0)
 			{
