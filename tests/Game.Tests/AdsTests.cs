@@ -200,9 +200,19 @@ namespace Game.Tests
             Assert.True(Has("DIRECT UNITY QUIT"));
             SDK.SetSDKState(SDK.SDKState.Uninitialized);
             Start("Cached ad ID : 7");
+            // the next level, with its billboard, played for half a second
+            SceneManager.LoadScene("Next");
+            EngineHost.Frame();
+            var go = new GameObject("Billboard");
+            go.SetActive(false);
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<AdDisplay>().ID = 1;
+            go.SetActive(true);
+            Thread.Sleep(500);
             SDK.QuitGame();
             Until(() => Count("SDK state changed to Terminated") == 2);
             Assert.True(Has("Current session info upload attempt successful."));
+            Assert.InRange(double.Parse(Posted("GPT"), CultureInfo.InvariantCulture), 0.5, 5);
             int n = Count("");
             SDK.QuitGame();
             Assert.Equal(n, Count(""));

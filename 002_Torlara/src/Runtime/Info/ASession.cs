@@ -21,6 +21,7 @@ namespace Torlara.Runtime.Info
 		protected string os;
 		protected List<LevelStats> levelStats;
 		private LevelStats currentLevelStats;
+		private LevelStats loadedLevelStats;
 		private float createTime;
 		
 		/// <summary>
@@ -48,12 +49,16 @@ namespace Torlara.Runtime.Info
 		}
 		
 		/// <summary>
-		/// Stats may have been closed by PullLevelStats or a level load, so a fresh LevelStats is
-		/// started and no viewing data is dropped.
+		/// Stats may have been closed by PullLevelStats or a level load, so the stats started with
+		/// the loaded level (or fresh ones) are taken and no viewing data is dropped.
 		/// </summary>
 		private void HandleOnAdDisplayDeactivatedEvent (int id, Runtime.Display.Data.ViewableSet set)
 		{
-			currentLevelStats = currentLevelStats == null ? new LevelStats () : currentLevelStats;
+			if (currentLevelStats == null)
+			{
+				currentLevelStats = loadedLevelStats != null ? loadedLevelStats : new LevelStats ();
+				loadedLevelStats = null;
+			}
 			currentLevelStats.AddViewershipSet(id, set);
 		}
 		
@@ -68,10 +73,11 @@ namespace Torlara.Runtime.Info
 		
 		/// <summary>
 		/// Null means nothing has been recorded since the last close; otherwise the level's stats
-		/// are stored and the next deactivation starts new ones.
+		/// are stored. The next deactivation takes the stats started here, at the level's start.
 		/// </summary>
 		private void HandleOnLifecycleLevelLoaded (int level)
 		{
+			loadedLevelStats = new LevelStats ();
 			if (currentLevelStats == null)
 			{
 				return;
@@ -123,7 +129,7 @@ namespace Torlara.Runtime.Info
 		
 		internal float GetSessionLength ()
 		{
-			return UnityEngine.Time.time;
+			return UnityEngine.Time.time - createTime;
 		}
 	}
 }
