@@ -118,7 +118,12 @@ namespace Torlara.Runtime.Caching
                     int indexToCache = requestedIDs[0] - 1;
                     Cachable cachable = cachables[indexToCache];
 
-                    if (cachable.IsDownloaded && !cachable.IsCached && !cachable.IsCaching)
+                    // A duplicate request of an ID already cached is dropped from the head.
+                    if (cachable.IsCached)
+                    {
+                        requestedIDs.RemoveAt(0);
+                    }
+                    else if (cachable.IsDownloaded && !cachable.IsCached && !cachable.IsCaching)
                     {
                         cachingCoRoutine = new CoRoutine();
                         cachingCoRoutine.LazyCreate(ProcessCachingRequest(),
@@ -189,7 +194,7 @@ namespace Torlara.Runtime.Caching
         }
 
         /// <summary>
-        /// Duplicate requests are allowed; the state check in the updater skips the extra ones.
+        /// Duplicate requests are allowed; the updater drops the extra ones once the ID is cached.
         /// </summary>
         internal void RequestCachingForID(int id)
         {
