@@ -86,10 +86,10 @@ namespace Torlara.NetSpeedTestTools
                 float _totalSpeedInMbps = _sizeOfDownloadInMB /
                                             _differenceBetweenTestStartAndFinishInSeconds;
 
-                isDone = true;
                 completionResults = NetSpeedTestResultValues.Success(_differenceBetweenTestStartAndFinishInSeconds,
                     _sizeOfDownloadInMB,
                     _totalSpeedInMbps);
+                isDone = true;
 			}
 			else
 			{
@@ -109,8 +109,7 @@ namespace Torlara.NetSpeedTestTools
 
         void StartTestDownload(string url)
         {
-            // The monitor starts before the download, so a failed start still leaves it running
-            // and counting starvation.
+            // The monitor starts before the download; a failed start stops it again.
             assertProgressTask.Start();
 
             try
@@ -124,6 +123,7 @@ namespace Torlara.NetSpeedTestTools
             {
                 Console.Log("Offline, failed");
                 resultCallback.resultValues(NetSpeedTestResultValues.FailureValues());
+                TerminateResources();
             }
         }
 
@@ -172,6 +172,8 @@ namespace Torlara.NetSpeedTestTools
             {
                 assertProgressTask.Stop();
             }
+            webClient.CancelAsync();
+            webClient.Dispose();
         }
     }
 }
