@@ -26,8 +26,8 @@ namespace Torlara.Remote.AdServer
                                  OnRecevedResponseHandler response)
         {
             this.response = response;
-            // The handler is added on every call, so reusing one instance triggers it once more
-            // for each earlier call.
+            // Removing before adding keeps a single handler when one executor is reused.
+            webClient.UploadValuesCompleted -= HandleOnUploadValuesCompleted;
             webClient.UploadValuesCompleted += HandleOnUploadValuesCompleted;
             webClient.UploadValuesAsync(new Uri(path), values);
         }
@@ -40,14 +40,14 @@ namespace Torlara.Remote.AdServer
                 return;
             }
 
-            // A response whose success field is neither true nor false calls no handler.
+            // A response whose success field is missing or not true counts as a failure.
             string responseAsString = Encoding.UTF8.GetString(e.Result);
             JSONObject responseJSON = new JSONObject(responseAsString, -2, false, false);
-            if (responseJSON["success"].ToString() == "true")
+            if (responseJSON["success"] != null && responseJSON["success"].ToString() == "true")
             {
                 response(new AdServerResponse(AdServerResponseValues.Success(responseAsString)));
             }
-            else if (responseJSON["success"].ToString() == "false")
+            else
             {
                 response(new AdServerResponse(AdServerResponseValues.Fail()));
             }

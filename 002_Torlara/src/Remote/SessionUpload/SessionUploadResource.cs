@@ -15,10 +15,6 @@ namespace Torlara.Remote.SessionUpload
 
         SessionUploadExecutor executor;
         string[] jsons;
-        /// <summary>
-        /// currentIndex and anyFailed are not reset between calls, so a second batch starts at the
-        /// old index.
-        /// </summary>
         int currentIndex;
         bool anyFailed;
         Subscriptions.OnDoneHandler onDoneHandler;
@@ -41,6 +37,8 @@ namespace Torlara.Remote.SessionUpload
         {
             onDoneHandler = handler;
             jsons = offlineSessionJSONs;
+            currentIndex = 0;
+            anyFailed = false;
 
             // An empty array throws here, because element zero is read without a check.
             UploadSession(jsons[currentIndex]);
