@@ -34,6 +34,7 @@ namespace Torlara {
         }
 
         private static void AddEndMarker() {
+            EnsureBuilder();
             stringBuilder.Append($"***TORLARA_SESSION_ENDED AT {Utils.BerkleyTime.GetUTCNow()}***");
         }
 

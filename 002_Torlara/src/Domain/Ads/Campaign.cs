@@ -56,7 +56,7 @@ namespace Torlara.Domain.Ads {
 
             campaign.title=jsonObject["title"].ToString().Split('"')[1];
             campaign.desc=jsonObject["desc"].ToString().Split('"')[1];
-            campaign.rating=float.Parse(jsonObject["rating"].ToString().Split('"')[1]);
+            campaign.rating=float.Parse(jsonObject["rating"].ToString().Split('"')[1], System.Globalization.CultureInfo.InvariantCulture);
             campaign.category=jsonObject["category"].ToString().Split('"')[1];
 
             for(int i = 0; i < campaign.adCount; i++)
@@ -176,9 +176,12 @@ namespace Torlara.Domain.Ads {
             }
 
             public void Consume(float duration) {
+                if(durationSeen >= durationAvailable)
+                    return;
+
                 this.durationSeen += duration;
 
-                if(durationSeen > durationAvailable) {
+                if(durationSeen >= durationAvailable) {
                     durationSeen = durationAvailable;
 
                     SDK.OnCampaignFullyConsumed();
