@@ -40,7 +40,7 @@ namespace Torlara.Remote.SessionUpload
             if (e.Error == null && !string.IsNullOrEmpty(e.Result))
             {
                 JSONObject job = new JSONObject(e.Result, -2, false, false);
-                if (job["success"].ToString() == "true")
+                if (job["success"] != null && job["success"].ToString() == "true")
                 {
                     OnSuccessfulUpload(e.Result);
                 } else
