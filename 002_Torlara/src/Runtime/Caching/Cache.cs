@@ -70,9 +70,8 @@ namespace Torlara.Runtime.Caching
 
         internal void HandleOnAdImageDownloaded(int index)
         {
-            // This ignores index and marks the first seven ads, so the campaign needs at least
-            // seven ads.
-            for (int i = 0; i < 7; i++)
+            // This ignores index and marks every ad: a campaign's ads share the one downloaded image.
+            for (int i = 0; i < cachables.Length; i++)
             {
                 cachables[i].OnDownloaded();
                 requestedIDs.Add(i + 1);
