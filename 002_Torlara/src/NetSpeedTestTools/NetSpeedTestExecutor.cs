@@ -172,6 +172,8 @@ namespace Torlara.NetSpeedTestTools
             {
                 assertProgressTask.Stop();
             }
+            webClient.DownloadDataCompleted -= DownloadDataCompleted;
+            webClient.DownloadProgressChanged -= DownloadProgressChanged;
             webClient.CancelAsync();
             webClient.Dispose();
         }
