@@ -27,7 +27,8 @@ public class TriggerAnimation : MonoBehaviour {
 
     /// <summary>
     /// Counts wait down to zero, fires Trigger once, then parks wait at -5 so the else branch never
-    /// matches again. A starting wait of -5 or lower never fires, nor does one of zero or below once onAwake fired.
+    /// matches again. A starting wait of -5 or lower never fires, nor does one of zero or below
+    /// once onAwake fired.
     /// </summary>
     void Update()
     {
