@@ -101,7 +101,7 @@ public class AchivementData {
         int trophies = 0;
         if (PlayerData.trophies != null)
         {
-            trophies = (int)PlayerData.trophies.Count;
+            trophies = PlayerData.trophies.Count;
         }
         AddNew(new AchievementInfo(GPGStr.ach_5Trophies, "Trophy Collector", "Win 5 trophies across all game modes", Mathf.Min(1, trophies / 5f)));
         AddNew(new AchievementInfo(GPGStr.ach_AussieBash, "Aussie Pride", "Win the Aussie Bash competition", hasWonAussieBash ? 1 : 0));
@@ -165,14 +165,14 @@ public class AchivementData {
     /// </summary>
     public string ToString()
     {
-        string _temp = string.Empty;
+        string result = string.Empty;
 
         if (achievements != null)
             foreach (var a in achievements)
             {
-                _temp += "\n" + a.achievementName + " (" + a.completion*100 + " %)";
+                result += "\n" + a.achievementName + " (" + a.completion*100 + " %)";
             }
 
-        return _temp;
+        return result;
     }
 }
