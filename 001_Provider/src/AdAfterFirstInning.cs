@@ -46,13 +46,13 @@ public class AdAfterFirstInning : MonoBehaviour {
 		timesFinishedFirstInning++;
 		if(SCAdvertisement.Instance != null && !PlayerData.hasDisabledAds)
         {
-			int modValue = ServerSettings.GetIntOne("admodulo");
+			int modValue = ServerSettings.GetIntOne(ServerSettings.ADMODULUS);
 			// A zero modulo would cause a division by zero, so it falls back to every second
 			// innings.
 			if(modValue == 0)
 				modValue = 2;
 
-            if (timesFinishedFirstInning % modValue == 0 && timesFinishedFirstInning > ServerSettings.GetInt("ibfa"))
+            if (timesFinishedFirstInning % modValue == 0 && timesFinishedFirstInning > ServerSettings.GetInt(ServerSettings.INNINGSBEFOREFIRSTAD))
             {
                 GoogleAnalyticsV4.instance.LogEvent("Ads", "Interstitial", "BeforeMatch", 1);
                 SCAdvertisement.Instance.ShowInterstitial();
