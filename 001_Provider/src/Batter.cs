@@ -26,7 +26,7 @@ public class Batter : CricketPlayer
 	public bool overridestring = false;
 	public string keys = "u9i23de123r197as"; //NOT SECURE. just to add a little obfuscation to our score value to avoid maybe scripters
 	/// <summary>
-	/// Holds keys22 followed by the decimal runs, e.g. prefix plus "57"; GetScore parses from index
+	/// Holds scoreKeyPrefix followed by the decimal runs, e.g. prefix plus "57"; GetScore parses from index
 	/// 16 onward.
 	/// </summary>
 	public string scoreVal = string.Empty;
@@ -54,7 +54,7 @@ public class Batter : CricketPlayer
 	/// <summary>
 	/// Its length must stay 16, because scorevalwithoutkey cuts the first 16 characters.
 	/// </summary>
-	public static string keys22 = "u9i23de123r197as"; //Static prefix used to build the score string
+	public static string scoreKeyPrefix = "u9i23de123r197as"; //Static prefix used to build the score string
 
 
 	public int GetScore() //Uses the (not secure) encryption to make sure my score is not inflated artificially
@@ -82,12 +82,12 @@ public class Batter : CricketPlayer
         Debug.Log("Add " + value + " to score: " + GetScore());
 		// Replaces the stored total rather than adding; callers pass the new total, as ScoreRuns
 		// does.
-		scoreVal = keys22 + value;
+		scoreVal = scoreKeyPrefix + value;
 		Debug.Log("Score now: " + GetScore()); //scorevalwithout key text should equal score text
     }
 
 
-	private string scorekey { get { return keys22 + score.ToString(); } }
+	private string scorekey { get { return scoreKeyPrefix + score.ToString(); } }
 	private string scorevalwithoutkey { get { return scoreVal.Substring(16); } }
 	private int scorevalwithoutkeyint { get { return int.Parse(scorevalwithoutkey); } }
 
@@ -298,7 +298,7 @@ public class Batter : CricketPlayer
 
                 // Posts only above the server threshold. The tag is
                 // cricketer-balls-team-fours-sixes-difficulty.
-                if (GetScore() > ServerSettings.GetInt("wt20hsthre")) {
+                if (GetScore() > ServerSettings.GetInt(ServerSettings.BATTERHIGHSCORETHRESHOLD)) {
                     GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(GetScore(), GPGStr.leaderboard_WorldT20Batters, 
                             GetCricketer().id + "-" +
                             (ballsFaced + 1) + "-" +
@@ -317,7 +317,7 @@ public class Batter : CricketPlayer
                 }
 
                 // Uses the same server threshold key as World T20.
-                if (GetScore() > ServerSettings.GetInt("wt20hsthre")) {
+                if (GetScore() > ServerSettings.GetInt(ServerSettings.BATTERHIGHSCORETHRESHOLD)) {
                     GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(GetScore(), GPGStr.leaderboard_IPL2016Batters,
                             GetCricketer().id + "-" +
                             (ballsFaced + 1) + "-" +
