@@ -39,21 +39,21 @@ public class BallData
     public BallData()
     { }
 
-    public BallData(BallResult r, int _runsScored,Batter b, float shotAng, float shotPwr, float shotTim, Bowler bo, float ballAng, float ballSpSw, float ballLen,
-        bool ballSide, int fieldS, int fieldAlgo)
+    public BallData(BallResult result, int runsScored,Batter batter, float shotAngle, float shotPower, float shotTiming, Bowler bowler, float ballAngle, float ballSpinSwing, float ballLength,
+        bool bowlingSideRight, int fieldSetup, int fieldingAlgorithm)
     {
-        result = r;
-        runsScored = _runsScored;
+        this.result = result;
+        this.runsScored = runsScored;
 
-        batter = b;
-        shotAngle = shotAng; shotPower = shotPwr; shotTiming = shotTim;
+        this.batter = batter;
+        this.shotAngle = shotAngle; this.shotPower = shotPower; this.shotTiming = shotTiming;
 
-        bowler = bo;
-        ballAngle = ballAng; ballSpinSwing = ballSpSw; ballLength = ballLen;
+        this.bowler = bowler;
+        this.ballAngle = ballAngle; this.ballSpinSwing = ballSpinSwing; this.ballLength = ballLength;
 
-        bowlingSide_Right = ballSide;
-        fieldSetup = fieldS;
-        fieldingAlgorithm = fieldAlgo;
+        bowlingSide_Right = bowlingSideRight;
+        this.fieldSetup = fieldSetup;
+        this.fieldingAlgorithm = fieldingAlgorithm;
     }
 
     public string ToString()
