@@ -8,9 +8,9 @@ public class BallSpin : MonoBehaviour {
 	public TrailRenderer trail;
 
 	// Use this for initialization
-	public void Reset(float _s, float _sw) {
-		spin = _s;
-		swing = _sw;
+	public void Reset(float newSpin, float newSwing) {
+		spin = newSpin;
+		swing = newSwing;
 		hasBounced = false;
 		// Zero trail time clears any trail left from the last ball.
 		trail.time = 0;
