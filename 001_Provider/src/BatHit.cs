@@ -78,7 +78,7 @@ public class BatHit : MonoBehaviour
     private bool haveAimed;
     private float powerShowVal;
     public bool netsPractice;
-    private float tras;
+    private float nextBallTimer;
     private bool showConfidenceMeter;
 
     public float ai_howCloseToPlay = 5f;
@@ -292,8 +292,8 @@ public class BatHit : MonoBehaviour
                 {
                     // In practice, after a hit the next ball follows once the timer set in HitBall
                     // runs out.
-                    tras -= Time.deltaTime;
-                    if (tras <= 0f)
+                    nextBallTimer -= Time.deltaTime;
+                    if (nextBallTimer <= 0f)
                     {
                         _referee.GoToNextBall();
                     }
@@ -303,8 +303,8 @@ public class BatHit : MonoBehaviour
             {
                 if (triedShot && !swinging)
                 {
-                    tras -= Time.deltaTime;
-                    if (tras <= 0f)
+                    nextBallTimer -= Time.deltaTime;
+                    if (nextBallTimer <= 0f)
                     {
                         _referee.GoToNextBall();
                     }
@@ -457,8 +457,6 @@ public class BatHit : MonoBehaviour
         shotButtonDownTime += TimeEvolution.deltaTime * powerSensitivity;
 
         //Button not released, charge the strike
-        float teamAIPower = (GetPower() - powerBarStartVal) / (1f - powerBarStartVal);
-
         powerIndicator.transform.localScale = aimSize_Start + 25f * new Vector3(powerShowVal, 0f, powerShowVal);
 
         if (GetPower() >= 1f)
@@ -634,29 +632,29 @@ public class BatHit : MonoBehaviour
         aimDir.Scale(new Vector3(1f, Mathf.Abs(shotHeight), 1f));
 
         var dist = Mathf.Abs(ball.transform.position.z - transform.position.z);
-        var showHittingTime = CalculateShotTiming();
+        var timingWindow = CalculateShotTiming();
 
         // Good timing means the z gap is smaller than the window from CalculateShotTiming. Both
         // are in world units.
-        if (dist < showHittingTime)
+        if (dist < timingWindow)
         {
             ball.velocity = Vector3.zero;
 
-            Debug.LogWarning("Good timing! < " + showHittingTime + ": " + dist);
+            Debug.LogWarning("Good timing! < " + timingWindow + ": " + dist);
 
-            var b1 = 1.95f;
-            var b2 = 2.45f;
+            var maxPowerShotTimingRatio = 1.95f;
+            var maxDriveTimingRatio = 2.45f;
 
             if (currentPowerShot)
             {
                 // The ratio of gap to window is clamped to at least 1, and dist is below the
                 // window here, so this factor stays at 1 unless the window is near zero.
-                shotPower = shotPower * 2f * (batterPower/100f) * Mathf.Clamp((dist/(showHittingTime + 0.001f)), 1f, b1);
+                shotPower = shotPower * 2f * (batterPower/100f) * Mathf.Clamp((dist/(timingWindow + 0.001f)), 1f, maxPowerShotTimingRatio);
                 shotHeight *= (1.5f + (Random.value * 3));
             }
             else
             {
-                shotPower = shotPower * 3.5f * (batterPower / 100f) * Mathf.Clamp((dist / (showHittingTime + 0.001f)), 1f, b2);
+                shotPower = shotPower * 3.5f * (batterPower / 100f) * Mathf.Clamp((dist / (timingWindow + 0.001f)), 1f, maxDriveTimingRatio);
                 shotHeight *= 0.45f;
             }
         }
@@ -676,7 +674,7 @@ public class BatHit : MonoBehaviour
                 shotHeight *= 1.45f;
             }
 
-            Debug.LogWarning("BAD timing! < " + showHittingTime + ": " + dist);
+            Debug.LogWarning("BAD timing! < " + timingWindow + ": " + dist);
         }
 
 
@@ -736,7 +734,7 @@ public class BatHit : MonoBehaviour
         ballStatus.SetBallState(BallStatus.BallState.Hit);
         if (netsPractice)
         {
-            tras = timeToResetAfterShot;
+            nextBallTimer = timeToResetAfterShot;
         }
 
         camera.SwitchToAfterBowl();
@@ -758,13 +756,13 @@ public class BatHit : MonoBehaviour
                 case Match.DifficultyMode.Amateur:
                     // Better timing skill shortens the swing: at 100 timing the swing lasts 0.35
                     // seconds, at 50 it lasts 0.7. A timing of 0 divides by zero.
-                    swingTime = batSwingLength * 1f / (batterTiming/100f);
+                    swingTime = batSwingLength / (batterTiming/100f);
                     break;
                 case Match.DifficultyMode.Professional:
-                    swingTime = batSwingLength * 1f / (batterTiming/100f) / 1.25f;
+                    swingTime = batSwingLength / (batterTiming/100f) / 1.25f;
                     break;
                 case Match.DifficultyMode.Legend:
-                    swingTime = batSwingLength * 1f / (batterTiming/100f) / 1.3f;
+                    swingTime = batSwingLength / (batterTiming/100f) / 1.3f;
                     break;
                 default:
                     break;
@@ -777,7 +775,7 @@ public class BatHit : MonoBehaviour
         }
         else
         {
-            swingTime = batSwingLength * 1f / (batterTiming/100f) / 1f;
+            swingTime = batSwingLength / (batterTiming/100f);
 
             shotHeight = buttonDownTime * (1.12f - curShotError);
 
