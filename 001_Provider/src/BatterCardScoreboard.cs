@@ -17,11 +17,11 @@ public class BatterCardScoreboard : MonoBehaviour
     /// <summary>
     /// Fills the four card texts with the given strings and does not format them.
     /// </summary>
-    public void SetPlayer(string n, string how, string sc, string ind)
+    public void SetPlayer(string playerName, string howOutText, string scoreText, string indexText)
     {
-        name.text = n;
-        howOut.text = how;
-        score.text = sc;
-        index.text = ind;
+        name.text = playerName;
+        howOut.text = howOutText;
+        score.text = scoreText;
+        index.text = indexText;
     }
 }
