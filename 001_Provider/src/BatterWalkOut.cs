@@ -13,8 +13,8 @@ public class BatterWalkOut : MonoBehaviour
     public TextMesh kitNumber;
 
 
-    int loadWait = 10;
-    bool loadKit;
+    int framesUntilHide = 10;
+    bool hasHidden;
 
     /// <summary>
     /// Sets the start point and kit text. Movement comes from Update.
@@ -34,10 +34,10 @@ public class BatterWalkOut : MonoBehaviour
 
         if (kitName) {
             // Once a kit label exists, the walker hides itself after about 11 frames.
-            if (!loadKit && loadWait < 0) {
-                loadKit = true;
+            if (!hasHidden && framesUntilHide < 0) {
+                hasHidden = true;
                 gameObject.SetActive(false);
-            } else { loadWait--; }
+            } else { framesUntilHide--; }
         }
     }
 }
