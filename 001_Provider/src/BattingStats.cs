@@ -52,20 +52,20 @@ public class BattingStats {
 		this.extras = extras;
 		
 		for (int i=0; i<batterData.Length; i++) {
-			int[] batter = batterData [i];
-			batters [i] = new Batter (batters [i].myTeam, DownloadTeamsData.MakeCricketer (batter [0]));
-			batters [i].SetScore (batter [1]);
-			batters [i].ballsFaced = batter [2];
-			batters [i].fours = batter [3];
-			batters [i].sixes = batter [4];
+			int[] row = batterData [i];
+			batters [i] = new Batter (batters [i].myTeam, DownloadTeamsData.MakeCricketer (row [0]));
+			batters [i].SetScore (row [1]);
+			batters [i].ballsFaced = row [2];
+			batters [i].fours = row [3];
+			batters [i].sixes = row [4];
 			//This links to the how out the score is
 			//If  number for the how out is 0, it is bowled.
 			//If the number is 1, then it is caught. 
 			//However if the number is not given,
 			//then the below will set to bowled or caught by random
-			batters [i].howOut = (WicketType)(UnityEngine.Random.value > 0.5f ? 0 : 1);
-			if (batter.Length > 7) {
-				switch (batter [7]) {
+			batters [i].howOut = UnityEngine.Random.value > 0.5f ? WicketType.Bowled : WicketType.Caught;
+			if (row.Length > 7) {
+				switch (row [7]) {
 				case 0 :
 					batters [i].howOut = WicketType.Bowled;
 					break;
@@ -85,12 +85,12 @@ public class BattingStats {
 			}
 			// Uses the first five bowlers only; bowlerTeam needs at least five.
 			batters [i].wicketTaker = bowlerTeam [(int)(UnityEngine.Random.value * 5)].GetCricketer ();
-			if (batter.Length > 5 && batter [5] != 0) {
-				batters [i].wicketTaker = DownloadTeamsData.MakeCricketer (batter [5]);
+			if (row.Length > 5 && row [5] != 0) {
+				batters [i].wicketTaker = DownloadTeamsData.MakeCricketer (row [5]);
 			}
 			batters [i].secondaryWicketTaker = bowlerTeam [(int)(UnityEngine.Random.value * bowlerTeam.Count)].GetCricketer ();
-			if (batter.Length > 6 && batter [6] != 0) {
-				batters [i].secondaryWicketTaker = DownloadTeamsData.MakeCricketer (batter [6]);
+			if (row.Length > 6 && row [6] != 0) {
+				batters [i].secondaryWicketTaker = DownloadTeamsData.MakeCricketer (row [6]);
 			}
 		}
 		
