@@ -13,7 +13,7 @@ public class Boombox : MonoBehaviour
 
     float volumeMax;
     float currentVolume;
-    float setVolume;
+    float targetVolume;
 
 	bool musicEnabled = true;
 
@@ -55,7 +55,7 @@ public class Boombox : MonoBehaviour
 			newVol = volumeMax;
 		}
 
-		setVolume = newVol;
+		targetVolume = newVol;
     }
 
     void Update()
@@ -69,8 +69,8 @@ public class Boombox : MonoBehaviour
 	        }
 	        else
 	        {
-	            // Eases toward setVolume each frame at a rate tied to deltaTime.
-	            currentVolume = Mathf.Lerp(currentVolume, setVolume, 1 * Time.deltaTime);
+	            // Eases toward targetVolume each frame at a rate tied to deltaTime.
+	            currentVolume = Mathf.Lerp(currentVolume, targetVolume, Time.deltaTime);
 				// A mute setting made during play is only noticed while a track is playing.
 				CheckMusicAllowed();
 	        }
