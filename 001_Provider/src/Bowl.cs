@@ -163,9 +163,8 @@ public class Bowl : MonoBehaviour {
 		if (referee.difficulty == Match.DifficultyMode.Legend || newOver) {
 			if (!sideOverride) {
 				float rand = Random.value;
-				// Right-handers go right 40% of the time and left-handers 60%. The single &
-				// evaluates both operands but gives the same result here.
-				if (rand > 0.6f && !leftHanded || rand > 0.4f & leftHanded) rightSideOfWicket = true;
+				// Right-handers go right 40% of the time and left-handers 60%.
+				if (rand > 0.6f && !leftHanded || rand > 0.4f && leftHanded) rightSideOfWicket = true;
 				else rightSideOfWicket = false;
 			}
 
@@ -282,25 +281,25 @@ public class Bowl : MonoBehaviour {
 		} else {
 			if (!indicator.GetChild (0).gameObject.activeInHierarchy) {
 
-				float timingAccuracyCircleDelay = 1f;
+				float timingCircleDistanceFactor = 1f;
 
 				switch(referee.difficulty){
 				case Match.DifficultyMode.Amateur:
-					timingAccuracyCircleDelay = 3f;
+					timingCircleDistanceFactor = 3f;
 					break;
 				case Match.DifficultyMode.Professional:
-					timingAccuracyCircleDelay = 1.5f;
+					timingCircleDistanceFactor = 1.5f;
 					break;
 				case Match.DifficultyMode.Legend:
-					timingAccuracyCircleDelay = 0f;
+					timingCircleDistanceFactor = 0f;
 					break;
 				}
 
 				if (!circleShown) {
-					// The circle appears only within delay * 0.01 * confidence * timing / 100 of
+					// The circle appears only within factor * 0.01 * confidence * timing / 100 of
 					// the crease. For example, 1.5 * 0.01 * 80 * 50 / 100 = 0.6 units. On Legend
-					// the delay is 0, so the circle never shows.
-					if (Vector3.Distance (transform.position, runupToPosition) < timingAccuracyCircleDelay * 0.01f * referee.teamScore.GetBatter().confidence * referee.teamScore.GetBatter().GetCricketer().bat_skillShotTiming/100f) {
+					// the factor is 0, so the circle never shows.
+					if (Vector3.Distance (transform.position, runupToPosition) < timingCircleDistanceFactor * 0.01f * referee.teamScore.GetBatter().confidence * referee.teamScore.GetBatter().GetCricketer().bat_skillShotTiming/100f) {
 						circleShown = true;
 						indicator.GetChild(0).gameObject.SetActive(true);
 					}
@@ -320,10 +319,10 @@ public class Bowl : MonoBehaviour {
 		ball.transform.position = throwPosition.position;
 		ball.transform.rotation = Quaternion.identity;
 		ball.transform.forward = throwPosition.forward;
-		ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		ball.velocity = Vector3.zero;
 		// Velocity is zeroed before the torque so that a previous delivery's motion doesn't carry
 		// into this one.
-		ball.GetComponent<Rigidbody> ().AddTorque (transform.right * 120f);
+		ball.AddTorque (transform.right * 120f);
 
 		ball.GetComponent<BallSpin>().trail.enabled = false;
 
@@ -383,10 +382,8 @@ public class Bowl : MonoBehaviour {
 			spin = 25f * (bowler.bowl_Skill/100f) * (0.5f + Random.value*0.5f);
 		}
 
-		float accu = 1;
-	
 		// Mouse-aimed balls get 94-100% of base speed, with a floor of 18.
-		throwSpeed = Mathf.Max(accu*baseSpeed*(0.94f + Random.value*0.06f),18f);
+		throwSpeed = Mathf.Max(baseSpeed*(0.94f + Random.value*0.06f),18f);
 
 	}
 
@@ -435,22 +432,22 @@ public class Bowl : MonoBehaviour {
 			spin = 25f * (bowler.bowl_Skill/100f) * (0.5f + Random.value*0.5f);
 		}
 	
-		float accu = 1;
+		float difficultySpeedFactor = 1;
 
 		switch (referee.difficulty) {
 		case Match.DifficultyMode.Amateur:
-			accu = 0.8f;
+			difficultySpeedFactor = 0.8f;
 			break;
 		case Match.DifficultyMode.Professional:
-			accu = 0.95f;
+			difficultySpeedFactor = 0.95f;
 			break;
 		case Match.DifficultyMode.Legend:
-			accu = 1f;
+			difficultySpeedFactor = 1f;
 			break;
 		}
 
 		// AI throws have a floor of 20, higher than the 18 used for mouse-aimed balls.
-		throwSpeed = Mathf.Max(accu*baseSpeed*(0.94f + Random.value*0.06f),20f);
+		throwSpeed = Mathf.Max(difficultySpeedFactor*baseSpeed*(0.94f + Random.value*0.06f),20f);
 
 		Debug.Log ("Base spd " + baseSpeed+", throwSpeed = "+throwSpeed);
 		Debug.Log ("Ball spd " + (throwSpeed/baseSpeed)*bowler.bowl_Speed +"kph");
@@ -467,14 +464,14 @@ public class Bowl : MonoBehaviour {
 
 		AttachBallToHand ();
 
-		float pitch = referee.teamScore.GetBatter().confidence/100f * referee.teamScore.GetBatter().GetCricketer().bat_skillShotTiming/100f;
-		indicator.GetChild (0).localScale = new Vector3 (60 * pitch, 0, 1*pitch);
+		float timingCircleScale = referee.teamScore.GetBatter().confidence/100f * referee.teamScore.GetBatter().GetCricketer().bat_skillShotTiming/100f;
+		indicator.GetChild (0).localScale = new Vector3 (60 * timingCircleScale, 0, timingCircleScale);
 
 		if (userControlled)
 			throwPosition.LookAt (aimPosition);
 		
 		// VelocityChange ignores mass, so throwSpeed becomes the release speed directly.
-		ball.GetComponent<Rigidbody>().AddForce(throwSpeed*throwPosition.forward, ForceMode.VelocityChange);
+		ball.AddForce(throwSpeed*throwPosition.forward, ForceMode.VelocityChange);
 
 		if (spin != 0 && nextBall_angle == -999) {
 			Debug.Log ("Spin ball "+spin);
@@ -518,7 +515,7 @@ public class Bowl : MonoBehaviour {
 
 		// bowlerPositions needs four entries: left start and crease at 0 and 1, right start and
 		// crease at 2 and 3.
-		if (rightSideOfWicket == false) {
+		if (!rightSideOfWicket) {
 			transform.position = bowlerPositions [0].position; // Initial bowling position
 			runupToPosition = bowlerPositions [1].position; // Bowling line position
 			runupFromPosition = bowlerPositions [0].position; // Initial bowling position
@@ -551,7 +548,7 @@ public class Bowl : MonoBehaviour {
 		BeginRunUp ();
 		ballStatus.SetBallState (BallStatus.BallState.PreBowling);
 
-		if ((bool)referee.scoreboard) {
+		if (referee.scoreboard) {
 			referee.scoreboard.SetActive (true);
 		}
 
