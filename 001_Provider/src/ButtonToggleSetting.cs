@@ -13,7 +13,7 @@ public class ButtonToggleSetting : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-		Print ();
+		UpdateLabel ();
 	}
 
 	public void Change(int value) {
@@ -24,7 +24,7 @@ public class ButtonToggleSetting : MonoBehaviour {
 		foreach (ToggleSoundSetting t in toggles)
 			t.Toggle ();
 
-		Print();
+		UpdateLabel();
 	}
 
 	public void Toggle() {
@@ -34,10 +34,10 @@ public class ButtonToggleSetting : MonoBehaviour {
 		foreach (ToggleSoundSetting t in toggles)
 			t.Toggle ();
 
-		Print();
+		UpdateLabel();
 	}
 
-	private void Print(){
+	private void UpdateLabel(){
 		// The stored value is used as an index into the strings, so every value in options must be
 		// a valid index.
 		valueText.text = toggleOptionStrings[SettingsOptions.GetSettingValue(settingName,0)];
