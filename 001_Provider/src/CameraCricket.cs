@@ -50,10 +50,10 @@ public class CameraCricket : MonoBehaviour {
 		int angleIndex = PlayerPrefs.GetInt("cameraAngle");
 
 		switch(angleIndex){
-		case 0:
+		case (int)CameraAngle.TVStyle:
 			angle = CameraAngle.TVStyle;
 			break;
-		case 1:
+		case (int)CameraAngle.BehindBatter:
 			angle = CameraAngle.BehindBatter;
 			break;
 		}
@@ -62,20 +62,20 @@ public class CameraCricket : MonoBehaviour {
 	public void SaveCameraAngle(){
 		switch (angle) {
 		case CameraAngle.TVStyle:
-			PlayerPrefs.SetInt("cameraAngle",0);
+			PlayerPrefs.SetInt("cameraAngle",(int)CameraAngle.TVStyle);
 			break;
 		case CameraAngle.BehindBatter:
-			PlayerPrefs.SetInt("cameraAngle",1);
+			PlayerPrefs.SetInt("cameraAngle",(int)CameraAngle.BehindBatter);
 			break;
 		}
 	}
 
-	public void ChooseCameraAngle(int a){
-		switch (a) {
-		case 0:
+	public void ChooseCameraAngle(int angleIndex){
+		switch (angleIndex) {
+		case (int)CameraAngle.TVStyle:
 			angle = CameraAngle.TVStyle;
 			break;
-		case 1:
+		case (int)CameraAngle.BehindBatter:
 			angle = CameraAngle.BehindBatter;
 			break;
 		}
