@@ -67,7 +67,7 @@ public class ChampionsCelebrate : MonoBehaviour
 
                     // The legendary check reads the difficulty stored for the next match, so it
                     // relies on that value still holding the final's setting.
-                    PlayerData.SetAchievement(!PlayerData.ach.hasWonCWCFinalLegendary && PlayerPrefs.GetInt("nextmatchdifficulty") == 2, GPGStr.ach_hasWonCWCFinalLegendary, 100, (success) =>
+                    PlayerData.SetAchievement(!PlayerData.ach.hasWonCWCFinalLegendary && PlayerPrefs.GetInt("nextmatchdifficulty") == (int)Match.DifficultyMode.Legend, GPGStr.ach_hasWonCWCFinalLegendary, 100, (success) =>
                     {
                         PlayerData.credits += 100;
                         PlayerData.ach.hasWonCWCFinalLegendary = true;
@@ -101,7 +101,7 @@ public class ChampionsCelebrate : MonoBehaviour
                         PlayerData.ach.hasWonAUSENGINDTriangular = true;
                     });
 
-					PlayerData.SetAchievement(!PlayerData.ach.hasWonAUSENGINDTriangularFinalLegendary && PlayerPrefs.GetInt("nextmatchdifficulty") == 2, GPGStr.ach_hasWonAUSENGINDTriangularFinalLegendary, 100, (success) =>
+					PlayerData.SetAchievement(!PlayerData.ach.hasWonAUSENGINDTriangularFinalLegendary && PlayerPrefs.GetInt("nextmatchdifficulty") == (int)Match.DifficultyMode.Legend, GPGStr.ach_hasWonAUSENGINDTriangularFinalLegendary, 100, (success) =>
                     {
                         PlayerData.credits += 100;
                         PlayerData.ach.hasWonAUSENGINDTriangularFinalLegendary = true;
@@ -119,7 +119,7 @@ public class ChampionsCelebrate : MonoBehaviour
                     });
 
 					// Only a legendary win with the team whose ID is 20 earns this reward.
-					PlayerData.SetAchievement(!PlayerData.ach.hasWonNPLMumbaiLegend && PlayerPrefs.GetInt("nextmatchdifficulty") == 2 && TournamentData.saveData.tournament.GetMyTeam().team.ID == 20, GPGStr.ach_NPLWinMumbaiLegend, 100, (success) =>
+					PlayerData.SetAchievement(!PlayerData.ach.hasWonNPLMumbaiLegend && PlayerPrefs.GetInt("nextmatchdifficulty") == (int)Match.DifficultyMode.Legend && TournamentData.saveData.tournament.GetMyTeam().team.ID == 20, GPGStr.ach_NPLWinMumbaiLegend, 100, (success) =>
                     {
                         PlayerData.credits += 250;
                         PlayerData.ach.hasWonNPLMumbaiLegend = true;
@@ -137,7 +137,7 @@ public class ChampionsCelebrate : MonoBehaviour
                     });
 
 					// Only a legendary win with the team whose ID is 14 earns this reward.
-					PlayerData.SetAchievement(!PlayerData.ach.hasWonAsiaCupAfgLegend && PlayerPrefs.GetInt("nextmatchdifficulty") == 2 && TournamentData.saveData.tournament.GetMyTeam().team.ID == 14, GPGStr.ach_AsiaCupWinAfgLegend, 100, (success) =>
+					PlayerData.SetAchievement(!PlayerData.ach.hasWonAsiaCupAfgLegend && PlayerPrefs.GetInt("nextmatchdifficulty") == (int)Match.DifficultyMode.Legend && TournamentData.saveData.tournament.GetMyTeam().team.ID == 14, GPGStr.ach_AsiaCupWinAfgLegend, 100, (success) =>
                     {
                         PlayerData.credits += 150;
                         PlayerData.ach.hasWonAsiaCupAfgLegend = true;
