@@ -10,7 +10,7 @@ public class ChoosePlayerTeam : MonoBehaviour
 
     public MasterTeamList masterTeamList;
 
-    private TournamentPool tr;
+    private TournamentPool tournament;
 
     private List<Team> pool;
 
@@ -60,23 +60,24 @@ public class ChoosePlayerTeam : MonoBehaviour
         {
             Debug.LogWarning("Load Tournament");
 
-            tr = stub.pool;
+            tournament = stub.pool;
 
             Debug.LogWarning("Create Pool");
             pool = new List<Team>();
 
-            tr.Load();
+            tournament.Load();
 
-            var t = new List<TeamInfo>();
+            var teamInfos = new List<TeamInfo>();
 
-            t.AddRange(tr.GetAllTeams());
+            teamInfos.AddRange(tournament.GetAllTeams());
 
-            // The first unlocked or purchased team is shown; teamsAvailable keeps its index.
-            int teamsAvailable = -1;
+            // The first unlocked or purchased team is shown; firstOwnedIndex keeps its pool index
+            // (-1 until one is found).
+            int firstOwnedIndex = -1;
 
-            foreach (var ID in t)
+            foreach (var info in teamInfos)
             {
-                Team team = MasterList.GetTeam(ID.ID);
+                Team team = MasterList.GetTeam(info.ID);
 
                 team.Load();
 
@@ -84,15 +85,15 @@ public class ChoosePlayerTeam : MonoBehaviour
 
                 pool.Add(team);
 
-                if (teamsAvailable < 0)
+                if (firstOwnedIndex < 0)
                 {
-                    if (PlayerData.unlockedTeams.Contains(ID.ID))
+                    if (PlayerData.unlockedTeams.Contains(info.ID))
                     {
-                        teamIndex = teamsAvailable = pool.Count - 1;
+                        teamIndex = firstOwnedIndex = pool.Count - 1;
                     }
-                    if (PlayerData.purchasedTeams.Contains(ID.ID))
+                    if (PlayerData.purchasedTeams.Contains(info.ID))
                     {
-                        teamIndex = teamsAvailable = pool.Count - 1;
+                        teamIndex = firstOwnedIndex = pool.Count - 1;
                     }
                 }
             }
@@ -137,11 +138,11 @@ public class ChoosePlayerTeam : MonoBehaviour
         index = index % pool.Count;
 
         // A team that was already loaded is reused from loadedTeams instead of being loaded again.
-        Team temp = loadedTeams.Find(r => r.info.ID == pool[index].info.ID);
+        Team loadedTeam = loadedTeams.Find(r => r.info.ID == pool[index].info.ID);
 
-        if (temp != null)
+        if (loadedTeam != null)
         {
-            pool[index] = temp;
+            pool[index] = loadedTeam;
         }
         else
         {
@@ -193,7 +194,6 @@ public class ChoosePlayerTeam : MonoBehaviour
             if (poolIDs[i] == teamID)
             {
                 teamIndex = i;
-                i = poolIDs.Length;
                 break;
             }
         }
@@ -252,17 +252,17 @@ public class ChoosePlayerTeam : MonoBehaviour
 
         // The team has to be set before PopulateMatches so the fixtures are built around the
         // chosen team.
-        tr.SetMyTeam(pool[teamIndex].info);
+        tournament.SetMyTeam(pool[teamIndex].info);
 
         //Populate the matches again with the setted team
-        tr.PopulateMatches();
+        tournament.PopulateMatches();
 
         //Set the started state of the tournament
-        tr.tournamentStarted = true;
+        tournament.tournamentStarted = true;
  
         //Set the save data
         TournamentData.saveData.SetMyTeam(pool[teamIndex].info);
-        TournamentData.saveData.SetData(tr);
+        TournamentData.saveData.SetData(tournament);
 
         //Set all the tournament info
         stub.pool = TournamentData.saveData.tournament;
