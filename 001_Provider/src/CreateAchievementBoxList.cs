@@ -37,19 +37,19 @@ public class CreateAchievementBoxList : MonoBehaviour
 
         foreach (var ach in PlayerData.ach.achievements)
         {
-            var temp = Instantiate(templateText);
-            temp.name = "ACH_" + ach.achievementName;
-            temp.transform.SetParent(transform);
-            temp.transform.localPosition = new Vector3(temp.transform.localPosition.x, temp.transform.localPosition.y, 0);
-            temp.transform.localScale = Vector3.one;
+            var entry = Instantiate(templateText);
+            entry.name = "ACH_" + ach.achievementName;
+            entry.transform.SetParent(transform);
+            entry.transform.localPosition = new Vector3(entry.transform.localPosition.x, entry.transform.localPosition.y, 0);
+            entry.transform.localScale = Vector3.one;
 
             // The template needs at least three Text children, in the order name, description and
             // percent.
-            temp.GetComponentsInChildren<Text>()[0].text = ach.achievementName;
-            temp.GetComponentsInChildren<Text>()[1].text = ach.description;
+            entry.GetComponentsInChildren<Text>()[0].text = ach.achievementName;
+            entry.GetComponentsInChildren<Text>()[1].text = ach.description;
             // Completion is a 0 to 1 fraction shown as a truncated percent, for example 0.456
             // shows as "45%".
-            temp.GetComponentsInChildren<Text>()[2].text = ((int)(ach.completion * 100)).ToString() + "%";
+            entry.GetComponentsInChildren<Text>()[2].text = ((int)(ach.completion * 100)).ToString() + "%";
         }
 
         templateText.gameObject.SetActive(false);

@@ -34,19 +34,19 @@ public class CreatePlayerList : MonoBehaviour
 			List<Cricketer> cricketers = DownloadTeamsData.GetAllCricketers( typeOfList.Substring(8) );
 			foreach(Cricketer c in cricketers)
 			{
-				Button t = Instantiate(templateText);
+				Button entry = Instantiate(templateText);
 				
-				t.GetComponentsInChildren<Text>()[0].text = c.firstName + " " + c.lastName;
-				t.GetComponentsInChildren<Text>()[1].text = c.GetBattingOvr() + string.Empty;
-				t.GetComponentsInChildren<Text>()[1].color = Cricketer.GetStatColor( c.GetBattingOvr() );
-				t.GetComponentsInChildren<Text>()[2].text = "#" + c.kitNumber;
-				t.transform.SetParent(transform);
-                t.transform.Translate(new Vector3(0, 0, templateText.transform.position.z - t.transform.position.z));
-				t.transform.localScale = Vector3.one;
+				entry.GetComponentsInChildren<Text>()[0].text = c.firstName + " " + c.lastName;
+				entry.GetComponentsInChildren<Text>()[1].text = c.GetBattingOvr() + string.Empty;
+				entry.GetComponentsInChildren<Text>()[1].color = Cricketer.GetStatColor( c.GetBattingOvr() );
+				entry.GetComponentsInChildren<Text>()[2].text = "#" + c.kitNumber;
+				entry.transform.SetParent(transform);
+                entry.transform.Translate(new Vector3(0, 0, templateText.transform.position.z - entry.transform.position.z));
+				entry.transform.localScale = Vector3.one;
 				
-				GetComponent<RectTransform>().offsetMax = new Vector2(GetComponent<RectTransform>().offsetMax.x, t.GetComponent<RectTransform>().rect.yMax);
+				GetComponent<RectTransform>().offsetMax = new Vector2(GetComponent<RectTransform>().offsetMax.x, entry.GetComponent<RectTransform>().rect.yMax);
 				
-				t.name = "Cricketer_" + c.id;
+				entry.name = "Cricketer_" + c.id;
 			}
 			templateText.gameObject.SetActive(false);
 		}

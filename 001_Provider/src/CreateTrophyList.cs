@@ -21,16 +21,16 @@ public class CreateTrophyList : MonoBehaviour
 		for(int i = PlayerData.trophies.Count - 1; i >= 0; i--)
 		{
 			Trophy trophy = PlayerData.trophies[i];
-			UITrophyObject t = Instantiate(templateText);
-			t.gameObject.name = "ACH_" + trophy.tournamentID;
-			t.transform.SetParent(transform);
-			t.transform.localPosition = new Vector3(t.transform.localPosition.x, t.transform.localPosition.y, 0);
-			t.transform.localScale = Vector3.one;
+			UITrophyObject entry = Instantiate(templateText);
+			entry.gameObject.name = "ACH_" + trophy.tournamentID;
+			entry.transform.SetParent(transform);
+			entry.transform.localPosition = new Vector3(entry.transform.localPosition.x, entry.transform.localPosition.y, 0);
+			entry.transform.localScale = Vector3.one;
 			
 			Team team = MasterList.GetTeam(trophy.teamID);
-			t.tournamentName.text = MasterList.masterList.GetLeagueFromID(trophy.tournamentID).name + string.Empty;
-			t.teamName.text = team.info.name;
-			t.teamLogo.sprite = team.logoSprite;
+			entry.tournamentName.text = MasterList.masterList.GetLeagueFromID(trophy.tournamentID).name + string.Empty;
+			entry.teamName.text = team.info.name;
+			entry.teamLogo.sprite = team.logoSprite;
 		}
 		templateText.gameObject.SetActive(false);
 	}
