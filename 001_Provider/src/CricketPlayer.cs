@@ -15,13 +15,13 @@ public class CricketPlayer
 		return myCricketer;
 	}
 	
-    public string GetName(bool lastName=true, int ind = 1)
+    public string GetName(bool preferred=true, int part = 1)
     {
-        if(lastName)
+        if(preferred)
             return myCricketer.PrefName();
         else
         {
-            if(ind == 1)
+            if(part == 1)
                 return myCricketer.lastName;
             return myCricketer.firstName;
         }
