@@ -78,18 +78,16 @@ public class Cricketer
     {
 		Color c = Color.grey;
 		
-		int s = stat;
-		
-		if(s > 90)
+		if(stat > 90)
             c = new Color(0.05f, 0.5f, 0.05f);
-        else if(s > 85)
+        else if(stat > 85)
             c = (Color.green + Color.yellow) * 0.55f;
-        else if(s > 80)
+        else if(stat > 80)
             c = new Color(1, 0.84f, 0.1f);
-        else if(s > 70)
+        else if(stat > 70)
             c = new Color(1, 0.54f, 0.1f);
         else
-            c = Color.red * (s / 70f);
+            c = Color.red * (stat / 70f);
 		return c;
     }
     
