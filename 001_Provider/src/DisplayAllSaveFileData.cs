@@ -19,21 +19,21 @@ public class DisplayAllSaveFileData : MonoBehaviour
 		DirectoryInfo dir = new DirectoryInfo(Application.persistentDataPath);
 		fileInfo = dir.GetFiles();
 		
-		int k = 0;
+		int fileIndex = 0;
 		
 		foreach(FileInfo f in fileInfo)
 		{
 			string msg = PrintSaveData(f.FullName);
 			
-			string headerText = "FILE #" + (k + 1) + " - " + tempHeader;
+			string headerText = "FILE #" + (fileIndex + 1) + " - " + tempHeader;
 			string footerText = "FILE SIZE " + ((int)(f.Length/1000)) + " kb - last saved " + f.LastWriteTime.ToShortDateString() + "\n" + tempFooter + msg;
 			
-			if(fileBoxes.Length > k)
-				fileBoxes[k].Set(headerText, footerText);
+			if(fileBoxes.Length > fileIndex)
+				fileBoxes[fileIndex].Set(headerText, footerText);
 			
 			Debug.LogError( headerText + "\n" + footerText);
 			
-			k ++;
+			fileIndex ++;
 		}
 	}
 	
@@ -57,9 +57,9 @@ public class DisplayAllSaveFileData : MonoBehaviour
 				
 				if(ver >= 1)
 				{
-					int _crystals = (int)bf.Deserialize(file);
+					int credits = (int)bf.Deserialize(file);
 					
-					tempHeader += " - " + _crystals + "CR";
+					tempHeader += " - " + credits + "CR";
                     tempFooter += "\nDISABLED ADS VIA IAP? " + (bool)bf.Deserialize(file);
 					tempFooter += PrintTeams( (List<int>)bf.Deserialize(file) );
 					
@@ -87,8 +87,7 @@ public class DisplayAllSaveFileData : MonoBehaviour
 				{
 					try
 					{
-						 string xperience = ((Xperience)bf.Deserialize(file)).ToString();
-						tempHeader += ", " + xperience;
+						tempHeader += ", " + ((Xperience)bf.Deserialize(file)).ToString();
 					}
 					catch(System.Runtime.Serialization.SerializationException e)
 					{
@@ -152,12 +151,12 @@ public class DisplayAllSaveFileData : MonoBehaviour
 				{
 					try
 					{
-						string dLoad = ("\n");
+						string settingsText = "\n";
 						foreach(KeyValuePair<string, string> pair in ServerSettings.settings )
 						{
-							dLoad +=  pair.Key + ": " + pair.Value + "\n";
+							settingsText +=  pair.Key + ": " + pair.Value + "\n";
 						}
-						tempFooter += "\nSERVERSETTINGS: " +  dLoad;
+						tempFooter += "\nSERVERSETTINGS: " +  settingsText;
 					}
 					catch(System.Runtime.Serialization.SerializationException e)
 					{
