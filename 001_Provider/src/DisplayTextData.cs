@@ -111,9 +111,9 @@ public class DisplayTextData : MonoBehaviour
 			if(postMatchStats.finishedMatch != null)
 			{
 				if(objectName.StartsWith("chasing_")) 
-					PrintChosenTeamData( objectName.Substring(8), postMatchStats.finishedMatch );
+					PrintMatchData( objectName.Substring(8), postMatchStats.finishedMatch );
 				else if(objectName.StartsWith("defending_")) 
-					PrintChosenTeamData( objectName.Substring(10), postMatchStats.finishedMatch );
+					PrintMatchData( objectName.Substring(10), postMatchStats.finishedMatch );
 			}
 		}
 		else if(teamChooseDisplay)
@@ -139,62 +139,62 @@ public class DisplayTextData : MonoBehaviour
 	{
 		if(arg.StartsWith("grouplist_")) // group standings
 		{
-			int sel = Convert.ToInt32( arg.Substring(10).Trim() );
+			int groupIndex = Convert.ToInt32( arg.Substring(10).Trim() );
 			
-			string t = pool.groups[sel].name + "     / W / L / T / NRR / pts \n";
-			List<TournamentTeam> l = new List<TournamentTeam>();
-			l.AddRange(pool.groups[sel].teams);
-			l.Sort(( TournamentTeam x, TournamentTeam y) => { return pool.GetPoints(y).CompareTo(pool.GetPoints(x)); } );
+			string text = pool.groups[groupIndex].name + "     / W / L / T / NRR / pts \n";
+			List<TournamentTeam> standings = new List<TournamentTeam>();
+			standings.AddRange(pool.groups[groupIndex].teams);
+			standings.Sort(( TournamentTeam x, TournamentTeam y) => { return pool.GetPoints(y).CompareTo(pool.GetPoints(x)); } );
 			
-			foreach(TournamentTeam tt in l)
-				t += (tt.team.name + " " + tt.wins + "/" + tt.losses + "/" + tt.ties + "/" + tt.netRunRate + "/ " + pool.GetPoints(tt) + " pts" + "\n");
+			foreach(TournamentTeam entry in standings)
+				text += (entry.team.name + " " + entry.wins + "/" + entry.losses + "/" + entry.ties + "/" + entry.netRunRate + "/ " + pool.GetPoints(entry) + " pts" + "\n");
 			
-			Print (t);
+			Print (text);
 		}
 		else if(arg.StartsWith("matchlist_")) // group matches
 		{
-			int sel = Convert.ToInt32( arg.Substring(10).Trim() );
+			int groupIndex = Convert.ToInt32( arg.Substring(10).Trim() );
 			
-			string t = string.Empty;
-			if(pool.groups.Count > sel) // supports pool
+			string text = string.Empty;
+			if(pool.groups.Count > groupIndex) // supports pool
 			{
-				t =  pool.groups[sel].name + "\n";
-				foreach(Match match in pool.groups[sel].matches)
+				text =  pool.groups[groupIndex].name + "\n";
+				foreach(Match match in pool.groups[groupIndex].matches)
 				{
-					t += (match.ToString() + "\n");
+					text += (match.ToString() + "\n");
 				}
 			}
 			
-			Print (t);
+			Print (text);
 		}
 		else if( arg.StartsWith("matchresult_") )
 		{
-			string t = string.Empty;
+			string text = string.Empty;
 			
 			if(arg.EndsWith("final"))
 			{
 				if(pool.groups[ pool.groups.Count - 1 ].name == "Final")
 					if(pool.groups[ pool.groups.Count - 1 ].winners != null)
 					if(pool.tournamentWinner != null)
-					t += (pool.tournamentWinner.ToString() + "\n");
+					text += (pool.tournamentWinner.ToString() + "\n");
 				
 			}
-			Print(t);
+			Print(text);
 		}
 		else if( arg.StartsWith("final") )
 		{
-			int selection = Convert.ToInt32( arg.Substring(10).Trim() );
+			int groupIndex = Convert.ToInt32( arg.Substring(10).Trim() );
 			
-			string t = string.Empty;
+			string text = string.Empty;
 			
-			if(pool.groups.Count > selection)
+			if(pool.groups.Count > groupIndex)
 			{
-				foreach(Match match in pool.groups[selection].matches)
+				foreach(Match match in pool.groups[groupIndex].matches)
 				{
-					t += (match.ToString() + "\n");
+					text += (match.ToString() + "\n");
 				}
 			}
-			Print (t);
+			Print (text);
 		}
 		else if(arg.StartsWith("myteam_"))
 		{
@@ -213,7 +213,7 @@ public class DisplayTextData : MonoBehaviour
 	
 	void PrintChosenTeamData(string arg, TeamInfo t) 
 	{
-		Team finder = null;
+		Team teamData = null;
 		
 		if(arg.StartsWith("teamname"))
 		{
@@ -249,17 +249,17 @@ public class DisplayTextData : MonoBehaviour
 		{
 			if(GetComponent<Image>())
 			{
-				if(MasterList.teamDatabase.TryGetValue(t.ID, out finder))
+				if(MasterList.teamDatabase.TryGetValue(t.ID, out teamData))
 				{
-					GetComponent<Image>().sprite = finder.logoSprite;
+					GetComponent<Image>().sprite = teamData.logoSprite;
 					hasDisplayed = true;
 				}
 			}
 			else
 			{
-				if(MasterList.teamDatabase.TryGetValue(t.ID, out finder))
+				if(MasterList.teamDatabase.TryGetValue(t.ID, out teamData))
 				{
-					GetComponent<Renderer>().sharedMaterial = finder.logo;
+					GetComponent<Renderer>().sharedMaterial = teamData.logo;
 					hasDisplayed = true;
 				}
 			}
@@ -268,17 +268,17 @@ public class DisplayTextData : MonoBehaviour
 		{
 			if(GetComponent<SkinnedMeshRenderer>())
 			{
-				if(MasterList.teamDatabase.TryGetValue(t.ID, out finder))
+				if(MasterList.teamDatabase.TryGetValue(t.ID, out teamData))
 				{
-					GetComponent<SkinnedMeshRenderer>().sharedMaterial = finder.kit;
+					GetComponent<SkinnedMeshRenderer>().sharedMaterial = teamData.kit;
 					hasDisplayed = true;
 				}
 			}
 			else if(GetComponent<MeshRenderer>())
 			{
-				if(MasterList.teamDatabase.TryGetValue(t.ID, out finder))
+				if(MasterList.teamDatabase.TryGetValue(t.ID, out teamData))
 				{
-					GetComponent<Renderer>().sharedMaterial = finder.kit;
+					GetComponent<Renderer>().sharedMaterial = teamData.kit;
 					hasDisplayed = true;
 				}
 			}
@@ -287,18 +287,18 @@ public class DisplayTextData : MonoBehaviour
 		{
 			if(GetComponent<Text>())
 			{
-				if(MasterList.teamDatabase.TryGetValue(t.ID, out finder))
+				if(MasterList.teamDatabase.TryGetValue(t.ID, out teamData))
 				{
-					GetComponent<Text>().color = finder.kitNameColour;
+					GetComponent<Text>().color = teamData.kitNameColour;
 					hasDisplayed = true;
 				}
 			}
 			else
 			{
 				
-				if(MasterList.teamDatabase.TryGetValue(t.ID, out finder))
+				if(MasterList.teamDatabase.TryGetValue(t.ID, out teamData))
 				{
-					GetComponent<Renderer>().sharedMaterial.color = finder.kitNameColour;
+					GetComponent<Renderer>().sharedMaterial.color = teamData.kitNameColour;
 					hasDisplayed = true;
 				}
 			}
@@ -326,7 +326,7 @@ public class DisplayTextData : MonoBehaviour
 		}
 	}
 	
-    void PrintChosenTeamData(string arg, Match m) 
+    void PrintMatchData(string arg, Match m) 
 	{
 		if(arg.StartsWith("score"))
 		{
