@@ -19,11 +19,11 @@ public class DownloadLevelData : MonoBehaviour
 		
 		yield return www;
 		
-		string articles = null;
+		string levelTable = null;
 		if(www.error != null)
-			articles = dataFile.text;
+			levelTable = dataFile.text;
 		else
-			articles = www.text;
-		PlayerData.level.DownloadFromFile( articles.Split(char.Parse("\n")));
+			levelTable = www.text;
+		PlayerData.level.DownloadFromFile( levelTable.Split('\n'));
 	}
 }
