@@ -25,11 +25,11 @@ public class DownloadNewsText : MonoBehaviour
 
         int lastDownloadTime = PlayerPrefs.GetInt("NewsDownloadTime");
         // Minutes since 1970 UTC, so a copy from days ago, or none yet (0), counts as stale.
-        int val = Mathf.Abs(lastDownloadTime - (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalMinutes);
-        Debug.LogWarning("Time since last download: " + val);
+        int minutesSinceDownload = Mathf.Abs(lastDownloadTime - (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalMinutes);
+        Debug.LogWarning("Time since last download: " + minutesSinceDownload);
         // Only fetch when the cached copy is over an hour old; otherwise the offline copy loaded
         // above stays on screen.
-        if (val > 60)
+        if (minutesSinceDownload > 60)
         {
             StartCoroutine(GetTextFromWWW());
         }
@@ -75,12 +75,12 @@ public class DownloadNewsText : MonoBehaviour
         }
 
 
-            string s = newsArticles[currentArticle];
+            string article = newsArticles[currentArticle];
             // An article line shaped as "text|url" shows the text and enables the link button;
             // only the first two pieces are used.
-            if (s.Contains("|") ){
-                newsText.text = s.Split('|')[0];
-                linkoutURL = s.Split('|')[1];
+            if (article.Contains("|") ){
+                newsText.text = article.Split('|')[0];
+                linkoutURL = article.Split('|')[1];
                 if (linkoutButton != null)
                 {
                     linkoutButton.gameObject.SetActive(true);
@@ -88,7 +88,7 @@ public class DownloadNewsText : MonoBehaviour
             }
             else
             {
-                newsText.text =  s;
+                newsText.text =  article;
                 if (linkoutButton != null)
                 {
                     linkoutButton.gameObject.SetActive(false);
@@ -144,26 +144,25 @@ public class DownloadNewsText : MonoBehaviour
         // still matches the separator.
         string[] articleLines = articles.Split("\n"[0]);
         newsArticles = new List<string>();
-        string currentArticle = string.Empty;
+        string articleText = string.Empty;
         for (int i = 0; i < articleLines.Length; i++)
         {
             // A "---" line closes an article. Text after the last separator never becomes an
             // article.
             if (articleLines[i].Trim().ToLower().Equals("---"))
             {
-                newsArticles.Add(currentArticle);
-                currentArticle = string.Empty;
+                newsArticles.Add(articleText);
+                articleText = string.Empty;
                 // Skips the line right after each separator as well.
                 i++;
             }
             else
             {
-                currentArticle += articleLines[i] + "\n";
+                articleText += articleLines[i] + "\n";
             }
         }
 
-        // Assigns the field, not the local of the same name above.
-        this.currentArticle = 0;
+        currentArticle = 0;
         ChangeArticle(0);
     }
 }
