@@ -48,27 +48,27 @@ public static class DownloadTeamsData
 
         // Ids are 1-based row positions after the header: id 1 is dataStrings[0]. An id past the
         // row count throws here, outside the try.
-        List<string> rowDataArray = dataStrings[_id - 1];
+        List<string> row = dataStrings[_id - 1];
 
         // A row with a blank or non-numeric number, or too few columns, gives null.
         try
         {
-            return new Cricketer(ConvertString(rowDataArray[0]),     //id
-                rowDataArray[1],     //fname
-                rowDataArray[2],     //sname
-                ConvertString(rowDataArray[14]),     //average
-                ConvertString(rowDataArray[16]),     //strikeRate
-                rowDataArray[15],     //ranking
-                ConvertString(rowDataArray[4]),     //odiSave
-                ConvertString(rowDataArray[5]),     //testSave
-                ConvertString(rowDataArray[6]),     //t20Save
-                ConvertString(rowDataArray[7]),     //bowlerStrengthSave
-                ConvertString(rowDataArray[10]),     //bowlerSpin
-                ConvertString(rowDataArray[11]),     //bowlerCurve
-                ConvertString(rowDataArray[12]),     //bowlerPace
-                ConvertBowlerType(rowDataArray[9]),     //bowlerType
-                ConvertBowlerHand(rowDataArray[9]),     //bowlerHand
-                ConvertBatterHand(rowDataArray[3]));        //batterHand
+            return new Cricketer(ConvertString(row[0]),     //id
+                row[1],     //firstName
+                row[2],     //lastName
+                ConvertString(row[14]),     //kitNumber
+                ConvertString(row[16]),     //prefName
+                row[15],     //nationality
+                ConvertString(row[4]),     //shotPower
+                ConvertString(row[5]),     //shotTiming
+                ConvertString(row[6]),     //composure
+                ConvertString(row[7]),     //aggression
+                ConvertString(row[10]),     //bowlSpeed
+                ConvertString(row[11]),     //bowlSkill
+                ConvertString(row[12]),     //bowlAccuracy
+                ConvertBowlerType(row[9]),     //bowlerType
+                ConvertBowlerHand(row[9]),     //bowlerHand
+                ConvertBatterHand(row[3]));        //batterHand
         }
         catch (System.Exception)
         {
@@ -121,20 +121,20 @@ public static class DownloadTeamsData
     /// </summary>
     public static BowlerType ConvertBowlerType(string s)
     {
-        string first = s.Trim().Substring(1);
-        if (first == "fast")
+        string style = s.Trim().Substring(1);
+        if (style == "fast")
         {
             return BowlerType.Fast;
         }
-        else if (first == "med")
+        else if (style == "med")
         {
             return BowlerType.Medium;
         }
-        else if (first == "off")
+        else if (style == "off")
         {
             return BowlerType.OffSpin;
         }
-        else if (first == "leg")
+        else if (style == "leg")
         {
             return BowlerType.LegSpin;
         }
