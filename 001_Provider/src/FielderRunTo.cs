@@ -45,7 +45,7 @@ public class FielderRunTo : MonoBehaviour
         }
     }
 
-    public void Reset(Vector3 facePosition, Cricketer c, bool _Keeper)
+    public void Reset(Vector3 facePosition, Cricketer c, bool keeper)
     {
         if (anims != null)
         {
@@ -55,7 +55,7 @@ public class FielderRunTo : MonoBehaviour
         disabled = false;
         transform.position = resetPosition;
         transform.rotation = resetRotation;
-        isKeeper = _Keeper;
+        isKeeper = keeper;
         myCricketer = c;
         if (c != null)
         {
@@ -76,10 +76,10 @@ public class FielderRunTo : MonoBehaviour
 
     }
 
-    public void SetResetPosition(Transform position)
+    public void SetResetPosition(Transform spot)
     {
-        resetPosition = position.position;
-        resetRotation = position.rotation;
+        resetPosition = spot.position;
+        resetRotation = spot.rotation;
     }
 
     // Points the character at the batter, usually called when the ball is dead, and before a new ball is started
@@ -111,10 +111,10 @@ public class FielderRunTo : MonoBehaviour
 
                 // Aims one unit short of the target so the fielder stops beside the ball rather
                 // than on it.
-                Vector3 ToMove = Vector3.MoveTowards(transform.position, runToPosition - (runToPosition - transform.position).normalized, runSpeed * Time.deltaTime);
+                Vector3 newPosition = Vector3.MoveTowards(transform.position, runToPosition - (runToPosition - transform.position).normalized, runSpeed * Time.deltaTime);
                 // Flattens the height to 0, so fielders always stay on the ground plane.
-                ToMove.Scale(new Vector3(1, 0, 1));
-                transform.position = ToMove;
+                newPosition.Scale(new Vector3(1, 0, 1));
+                transform.position = newPosition;
 
             }
             else
@@ -177,7 +177,7 @@ public class FielderRunTo : MonoBehaviour
         }
     }
 
-    public void StartRunningTo(Vector3 position, bool _gather = false)
+    public void StartRunningTo(Vector3 position, bool gatherBall = false)
     {
         isRunning = true;
         runToPosition = position;
@@ -185,7 +185,7 @@ public class FielderRunTo : MonoBehaviour
         {
             anims.CrossFade("Running");
         }
-        gather = _gather;
+        gather = gatherBall;
         hasSetTrigger = false;
         // The delay is only taken on the first run after Reset, so later redirects move at once.
         if (!reactionGiven)
@@ -194,9 +194,9 @@ public class FielderRunTo : MonoBehaviour
             reactionGiven = true;
         }
     }
-    public void StartRunningAtSpeed(Vector3 speed)
+    public void StartRunningAtSpeed(Vector3 offset)
     {
-        StartRunningTo(transform.position+speed);
+        StartRunningTo(transform.position+offset);
     }
 
     public void StartGatherTo(Vector3 position)
