@@ -49,7 +49,7 @@ public class FielderStopBall : MonoBehaviour
                 referee.camera.NewLook(running.transform);
                 // Stops the ball at once; the outcome is decided in Update after the reaction
                 // time.
-                ball.GetComponent<Rigidbody>().velocity *= 0;
+                ball.velocity *= 0;
 
                 caughtBall = other.transform;
 
