@@ -34,11 +34,11 @@ public class Condition
     public Condition()
     { }
 
-    public Condition(ConditionType t, int v, int secVal = 0)
+    public Condition(ConditionType type, int value, int secondaryValue = 0)
     {
-        type = t;
-        value = v;
-        secondaryValue = secVal;
+        this.type = type;
+        this.value = value;
+        this.secondaryValue = secondaryValue;
     }
 }
 
