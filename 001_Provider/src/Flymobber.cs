@@ -25,7 +25,7 @@ public class Flymobber : IFlyMobInterstitialListener
         {
             // Requests only while this network's share of shown ads is at or under the server's
             // "frp" value.
-            return isReady && CalculatePercentageShow();
+            return isReady && IsWithinRequestPercentage();
         }
     }
 
@@ -46,14 +46,14 @@ public class Flymobber : IFlyMobInterstitialListener
         flyMobInterstitial.Show();
     }
 
-    private bool CalculatePercentageShow()
+    private bool IsWithinRequestPercentage()
     {
         // The 0.001 keeps the ratio finite when no ads have shown. The server value is a fraction,
         // e.g. 0.25 for 25%.
         float percentageShown = adsShown / (0.001f + SCAdvertisement.adsShown);
 
         // Get the server percentage
-        float reqPercentageShow = float.Parse(ServerSettings.Get("frp"));
+        float reqPercentageShow = float.Parse(ServerSettings.Get(ServerSettings.FLYMOBREQUESTPERCENT));
         Debug.Log("Flymob shown " + percentageShown*100 + "% vs required : " + reqPercentageShow*100 + "%");
         return percentageShown <= reqPercentageShow;
     }
