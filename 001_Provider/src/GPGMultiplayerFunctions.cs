@@ -29,14 +29,14 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 	/// </summary>
 	static TurnBasedMatch receivedMatch;
 
-	static MultiplayerMatchChase mmc;
+	static MultiplayerMatchChase chase;
 	/// <summary>
 	/// The log is static too, so it keeps growing across scene loads instead of starting empty each
 	/// time.
 	/// </summary>
 	static string debuglog = "";
 
-	void P(string text)
+	void AppendLog(string text)
 	{
 		debuglog += text;
 		matchDetails.text = debuglog;
@@ -44,47 +44,47 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 
 	void Awake()
 	{
-		P("\n CHECK FOR MATCHES: " + PlayerPrefs.GetInt("Multiplayer5overComplete"));
+		AppendLog("\n CHECK FOR MATCHES: " + PlayerPrefs.GetInt("Multiplayer5overComplete"));
 
 		// The flag is cleared before the turn is sent, so reloading this scene cannot submit the
 		// same innings twice.
 		if (PlayerPrefs.GetInt("Multiplayer5overComplete") == 1)
 		{
 			PlayerPrefs.SetInt("Multiplayer5overComplete", 0);
-			P("\n LAST MATCH : " + mmc.match.ToString());
+			AppendLog("\n LAST MATCH : " + chase.match.ToString());
 
 			// IF MATCH IS NOT OVER, THEN CONTINUE IT:
 			try{
 
 			// Update chase data with stats
-			P("\n What's my index? ");
+			AppendLog("\n What's my index? ");
 			// This index picks which chasingTeams slot gets this player's innings. The order was
 			// fixed by Participants[0] and [1] when the match was created.
-			int myIndex = mmc.participantIDs.IndexOf(receivedMatch.SelfParticipantId);
+			int myIndex = chase.participantIDs.IndexOf(receivedMatch.SelfParticipantId);
 			// An auto-matched opponent who joined after the match was made takes the seat kept for them.
 			if (myIndex < 0)
 			{
-				myIndex = mmc.participantIDs.IndexOf(null);
-				mmc.participantIDs[myIndex] = receivedMatch.SelfParticipantId;
+				myIndex = chase.participantIDs.IndexOf(null);
+				chase.participantIDs[myIndex] = receivedMatch.SelfParticipantId;
 			}
-			P("\n    my index is " + myIndex);
-			P("\n My Chase was as follows: \n" + mmc.match.chasingStats.CalculateTotalScore() + ", balls: " + mmc.match.GetInning().GetBallsBowled());
-			P("\n Now set chasing stats");
-			mmc.chasingTeams[myIndex] = mmc.match.chasingStats;
+			AppendLog("\n    my index is " + myIndex);
+			AppendLog("\n My Chase was as follows: \n" + chase.match.chasingStats.CalculateTotalScore() + ", balls: " + chase.match.GetInning().GetBallsBowled());
+			AppendLog("\n Now set chasing stats");
+			chase.chasingTeams[myIndex] = chase.match.chasingStats;
 			// The next seat chases the same target afresh.
-			mmc.match.isMatchStarted = false;
-			mmc.match.innings.RemoveAt(mmc.match.innings.Count - 1);
+			chase.match.isMatchStarted = false;
+			chase.match.innings.RemoveAt(chase.match.innings.Count - 1);
 			
 
-			P("\n Get all the mmc data");
+			AppendLog("\n Get all the mmc data");
 
-			P("\n Now trying to serialize data");
-			byte[] myData = SerializeObject<MultiplayerMatchChase>(mmc);
+			AppendLog("\n Now trying to serialize data");
+			byte[] myData = SerializeObject<MultiplayerMatchChase>(chase);
 
-			P("\n\n\n TIME TO TAKE A TURN!");
+			AppendLog("\n\n\n TIME TO TAKE A TURN!");
 
 			// The chase is finished once every seat has played.
-			bool finished = !mmc.chasingTeams.Contains(null);
+			bool finished = !chase.chasingTeams.Contains(null);
 
 			// TAKE TURN
 			string nextParticipantId = finished ? receivedMatch.SelfParticipantId : null;
@@ -98,48 +98,48 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 					nextParticipantId = p.ParticipantId;
 				}
 			}
-			P("\n Other player: " + nextParticipantId);
+			AppendLog("\n Other player: " + nextParticipantId);
 			PlayGamesPlatform.Instance.TurnBased.TakeTurn(receivedMatch, myData, nextParticipantId, 
 			                                              (bool success) =>
 			{
 				if (success)
 				{
-				    P("\n SUCCESSFULLY SUBMITTED TURN!!");
+				    AppendLog("\n SUCCESSFULLY SUBMITTED TURN!!");
 				}
 				else
 				{
-				    P("\nERRR:R SUBMITTING TURN");
+				    AppendLog("\nERRR:R SUBMITTING TURN");
 				}
 
 				// CHECK IF CHASE IS FINISHED
-				P("\n Take Turn complete, now check if chasefinished");
+				AppendLog("\n Take Turn complete, now check if chasefinished");
 				int winner = 0;
-				P("\n chasefinished check complete");
+				AppendLog("\n chasefinished check complete");
 
 				if(finished)
 				{
 					// The higher score wins; level scores tie.
-					int first = mmc.chasingTeams[0].CalculateTotalScore(), second = mmc.chasingTeams[1].CalculateTotalScore();
+					int first = chase.chasingTeams[0].CalculateTotalScore(), second = chase.chasingTeams[1].CalculateTotalScore();
 					winner = first == second ? -1 : (first > second ? 0 : 1);
-					P("\n MATCH OVER! NOW TO UPLOAD DATA");
+					AppendLog("\n MATCH OVER! NOW TO UPLOAD DATA");
 
 					// DEFINE SCORES
 					MatchOutcome mOutcome = new MatchOutcome();
 					// winner is an index into participantIDs, and -1 gives every player a tie.
-					for(int i = 0; i < mmc.participantIDs.Count; i++)
+					for(int i = 0; i < chase.participantIDs.Count; i++)
 					{
 						if(i == winner)
 						{
-							mOutcome.SetParticipantResult(mmc.participantIDs[i], MatchOutcome.ParticipantResult.Win);
+							mOutcome.SetParticipantResult(chase.participantIDs[i], MatchOutcome.ParticipantResult.Win);
 						}
 						else if(winner == -1)
 						{
-							mOutcome.SetParticipantResult(mmc.participantIDs[i], MatchOutcome.ParticipantResult.Tie);
+							mOutcome.SetParticipantResult(chase.participantIDs[i], MatchOutcome.ParticipantResult.Tie);
 						}
 
 						else
 						{
-							mOutcome.SetParticipantResult(mmc.participantIDs[i], MatchOutcome.ParticipantResult.Loss);
+							mOutcome.SetParticipantResult(chase.participantIDs[i], MatchOutcome.ParticipantResult.Loss);
 						}
 					}
 		
@@ -149,11 +149,11 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 					    {
 							if(sc)
 							{
-					        	P("\n MATCH COMPLETE!: \n" + mmc.chasingTeams[0].ToString() + "\n VERSUS \n" + mmc.chasingTeams[1].ToString());
+					        	AppendLog("\n MATCH COMPLETE!: \n" + chase.chasingTeams[0].ToString() + "\n VERSUS \n" + chase.chasingTeams[1].ToString());
 							}
 							else
 							{
-								P("\n ERROR! MATCH COMPLETE");
+								AppendLog("\n ERROR! MATCH COMPLETE");
 							}
 					    }
 					);
@@ -161,8 +161,8 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 
 			});
 
-			}catch(System.Exception ex){ P("\n ERROR CALCULATING MATCH TURN DATA FOR REASON: " + ex.Message);
-				if (ex.InnerException != null) P ("\n\t InnerException: " + ex.InnerException.Message); }
+			}catch(System.Exception ex){ AppendLog("\n ERROR CALCULATING MATCH TURN DATA FOR REASON: " + ex.Message);
+				if (ex.InnerException != null) AppendLog ("\n\t InnerException: " + ex.InnerException.Message); }
 
 		}
 
@@ -186,44 +186,44 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 		if (success)
 		{
 			receivedMatch = match;
-			P("\n\n\n WE HAVE GOT A MATCH! " + receivedMatch.MatchId + " with " + receivedMatch.Participants.Count + " players");
+			AppendLog("\n\n\n WE HAVE GOT A MATCH! " + receivedMatch.MatchId + " with " + receivedMatch.Participants.Count + " players");
 
 			// Starts with match set to null, so data that is missing or cannot be read leads to
 			// the new-match branch.
-			mmc = new MultiplayerMatchChase();
-			mmc.match = null;
+			chase = new MultiplayerMatchChase();
+			chase.match = null;
 
-			P("\n Setup match data");
+			AppendLog("\n Setup match data");
 
-			// TRY GETTING MFC FROM RECEIVED MATCH DATA:
+			// Try reading the chase from the received match data
 			try{
-			P("\n Try downloading data");
-			byte[] dswq = receivedMatch.Data;
+			AppendLog("\n Try downloading data");
+			byte[] matchData = receivedMatch.Data;
 
-			if(dswq != null)
+			if(matchData != null)
 			{
-				P("\n MNC has data!");
+				AppendLog("\n MNC has data!");
 				
-				mmc = (MultiplayerMatchChase)DeserializeObject<MultiplayerMatchChase>(dswq);
+				chase = DeserializeObject<MultiplayerMatchChase>(matchData);
 			}
 
-			P("\n Loaded data");
-			}catch(System.Exception ex){ P("\n Matchdata is null, so it's a new match: " + ex.Message);   }
+			AppendLog("\n Loaded data");
+			}catch(System.Exception ex){ AppendLog("\n Matchdata is null, so it's a new match: " + ex.Message);   }
 
-			if(mmc.match != null)
+			if(chase.match != null)
 			{
-				P("\n The chasing match is " + mmc.match.ToString());
+				AppendLog("\n The chasing match is " + chase.match.ToString());
 
-				P("\n Match status is " + receivedMatch.Status.ToString());
+				AppendLog("\n Match status is " + receivedMatch.Status.ToString());
 				if(receivedMatch.Status == TurnBasedMatch.MatchStatus.Active)
 				{
-					P("\n Whose turn is it? " + receivedMatch.TurnStatus.ToString());
+					AppendLog("\n Whose turn is it? " + receivedMatch.TurnStatus.ToString());
 					// Resumes only on our turn. Otherwise no scene loads and this screen stays.
 					if(receivedMatch.TurnStatus == TurnBasedMatch.MatchTurnStatus.MyTurn)
 					{
                         TournamentData.saveData = null;
                         PlayerData.currentTournamentType = PlayerData.TournamentType.Tournament;
-                        MatchData.match = mmc.match;
+                        MatchData.match = chase.match;
                         UnityEngine.SceneManagement.SceneManager.LoadScene("AdvertisementBeforeGame");
                         return; 
 					}
@@ -231,17 +231,17 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 
 				else if(receivedMatch.Status == TurnBasedMatch.MatchStatus.Complete)
 				{
-					P("\n turn complete so we acknowledge that");
+					AppendLog("\n turn complete so we acknowledge that");
 					
 					PlayGamesPlatform.Instance.TurnBased.AcknowledgeFinished(receivedMatch, (bool sc) =>
 					                                                         {
 						if(sc)
 						{
-							P("\n MATCH COMPLETE!: \n" + mmc.chasingTeams[0].ToString() + "\n VERSUS \n" + mmc.chasingTeams[1].ToString());
+							AppendLog("\n MATCH COMPLETE!: \n" + chase.chasingTeams[0].ToString() + "\n VERSUS \n" + chase.chasingTeams[1].ToString());
 						}
 						else
 						{
-							P("\n ERROR! MATCH COMPLETE");
+							AppendLog("\n ERROR! MATCH COMPLETE");
 						}
 					});
 				}
@@ -249,34 +249,34 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 
 			else
 			{
-				P("\n The chasing match is null");
+				AppendLog("\n The chasing match is null");
 
-				P("\n Match status is " + receivedMatch.Status.ToString());
+				AppendLog("\n Match status is " + receivedMatch.Status.ToString());
 				if(receivedMatch.Status == TurnBasedMatch.MatchStatus.Active)
 				{
-					P("\n Whose turn is it? " + receivedMatch.TurnStatus.ToString());
+					AppendLog("\n Whose turn is it? " + receivedMatch.TurnStatus.ToString());
 					if(receivedMatch.TurnStatus == TurnBasedMatch.MatchTurnStatus.MyTurn)
 					{
-						P("\n\t START A NEW MATCH YO! \n\n");
-                        mmc = new MultiplayerMatchChase();
+						AppendLog("\n\t START A NEW MATCH YO! \n\n");
+                        chase = new MultiplayerMatchChase();
                         // Needs at least two entries in chaseTeams.
-                        mmc.match = new Match("Multiplayer_Chase_5", new TournamentTeam(chaseTeams[0]), new TournamentTeam(chaseTeams[1]), 1, 0, 0, true, false, 1, true);
-                        mmc.match.difficulty = Match.DifficultyMode.Legend;
-                        mmc.chasingTeams = new System.Collections.Generic.List<BattingStats>();
+                        chase.match = new Match("Multiplayer_Chase_5", new TournamentTeam(chaseTeams[0]), new TournamentTeam(chaseTeams[1]), 1, 0, 0, true, false, 1, true);
+                        chase.match.difficulty = Match.DifficultyMode.Legend;
+                        chase.chasingTeams = new System.Collections.Generic.List<BattingStats>();
                         // Both slots start with the same chasingStats object. After an innings,
                         // Awake replaces the player's own slot.
-                        mmc.chasingTeams.Add(mmc.match.chasingStats);
-                        mmc.chasingTeams.Add(mmc.match.chasingStats);
-                        mmc.participantIDs = new System.Collections.Generic.List<string>();
-                        mmc.participantIDs.Add(match.Participants[0].ParticipantId);
+                        chase.chasingTeams.Add(chase.match.chasingStats);
+                        chase.chasingTeams.Add(chase.match.chasingStats);
+                        chase.participantIDs = new System.Collections.Generic.List<string>();
+                        chase.participantIDs.Add(match.Participants[0].ParticipantId);
                         // An auto-matched opponent who has not joined yet has no id: their seat is kept as null.
-                        mmc.participantIDs.Add(match.Participants.Count > 1 ? match.Participants[1].ParticipantId : null);
+                        chase.participantIDs.Add(match.Participants.Count > 1 ? match.Participants[1].ParticipantId : null);
 
-                        mmc.match.innings.Add(new Inning(mmc.match.chasing.team, mmc.match.defending.team));
+                        chase.match.innings.Add(new Inning(chase.match.chasing.team, chase.match.defending.team));
 
                         TournamentData.saveData = null;
                         PlayerData.currentTournamentType = PlayerData.TournamentType.Tournament;
-                        MatchData.match = mmc.match;
+                        MatchData.match = chase.match;
                         UnityEngine.SceneManagement.SceneManager.LoadScene("MatchFirstInning");
                         return;
 					}
@@ -286,7 +286,7 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 
 		else
 		{
-			P("\n couldn't start match for some error reason");
+			AppendLog("\n couldn't start match for some error reason");
 		}
 	}
 
@@ -296,19 +296,18 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 	/// </summary>
 	public static byte[] SerializeObject<T> (T serializableObject) {
 		
-		T Object = (T)serializableObject;
 		using (MemoryStream stream = new MemoryStream()) {
 			XmlSerializer serializer = new XmlSerializer(typeof(T));
-			serializer.Serialize(stream, Object);
+			serializer.Serialize(stream, serializableObject);
 			return stream.ToArray();
 		}
 	}
 
-	public static T DeserializeObject<T>(byte[] serilizedBytes) {
+	public static T DeserializeObject<T>(byte[] serializedBytes) {
 
 		XmlSerializer serializer = new XmlSerializer(typeof (T));
 
-		using (MemoryStream stream = new MemoryStream(serilizedBytes)) {
+		using (MemoryStream stream = new MemoryStream(serializedBytes)) {
 
 			return (T)serializer.Deserialize(stream);
 		}
@@ -322,8 +321,8 @@ public class GPGMultiplayerFunctions : MonoBehaviour
 		return SerializeObject<MultiplayerMatchChase>(serializableObject);
 	}
 	
-	public static MultiplayerMatchChase DeserializeObject(byte[] serilizedBytes)
+	public static MultiplayerMatchChase DeserializeObject(byte[] serializedBytes)
 	{
-		return DeserializeObject<MultiplayerMatchChase>(serilizedBytes);
+		return DeserializeObject<MultiplayerMatchChase>(serializedBytes);
 	}
 }
