@@ -16,10 +16,6 @@ public class GPGStr {
 	public static string ach_ChampionOfChampions = "ACHIEVEMENT_ID_CHAMPION_OF_CHAMPIONS" ;
 	public static string ach_hasFinishedCWCMatch = "ACHIEVEMENT_ID_FINISHED_CWC_MATCH" ;
 	
-	/// <summary>
-	/// These IDs follow the same rule as the ones above: each value must match a configured
-	/// achievement or the unlock has no target.
-	/// </summary>
 	public static string ach_hasLostCWC = "ACHIEVEMENT_ID_LOST_CWC" ; 
 	public static string ach_hasBoughtTeamCWC = "ACHIEVEMENT_ID_BOUGHT_TEAM_CWC" ; 
 	public static string ach_hasCrackedScreen = "ACHIEVEMENT_ID_CRACKED_SCREEN" ; 
