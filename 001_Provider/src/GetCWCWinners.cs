@@ -14,27 +14,27 @@ public class GetCWCWinners : MonoBehaviour {
 	{
 		if(DownloadTeamsData.hasDownloadedData)
 		{
-			string send = string.Empty;
+			string listText = string.Empty;
 
 			if(getUsedTeamsInstead)
 			{
-				send += "Teams used in CWC: " + PlayerData.ach.teamsUsedInCWC.Count + "/14";
+				listText += "Teams used in CWC: " + PlayerData.ach.teamsUsedInCWC.Count + "/14";
 				foreach(int t in PlayerData.ach.teamsUsedInCWC)
 				{
-					send += "\n" + MasterList.GetTeam(t).info.name;
+					listText += "\n" + MasterList.GetTeam(t).info.name;
 				}
 			}
 
 			else
 			{
-				send += "Teams won CWC: " + PlayerData.ach.teamsWonCWCWith.Count + "/14";
+				listText += "Teams won CWC: " + PlayerData.ach.teamsWonCWCWith.Count + "/14";
 				foreach(int t in PlayerData.ach.teamsWonCWCWith)
 				{
-					send += "\n" + MasterList.GetTeam(t).info.name;
+					listText += "\n" + MasterList.GetTeam(t).info.name;
 				}
 			}
 			
-			text.text = send;
+			text.text = listText;
 			this.enabled = false;
 		}
 		
