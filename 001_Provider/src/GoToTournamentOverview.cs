@@ -16,7 +16,7 @@ public class GoToTournamentOverview : MonoBehaviour {
                 if (TournamentData.saveData.tournament != null)
                 {
                     try { LoadingScreen.levelName = "TOverview_" + TournamentData.saveData.tournament.name; }
-                    catch (UnityEngine.UnityException ex) { LoadingScreen.levelName = "Menu"; }
+                    catch (UnityEngine.UnityException) { LoadingScreen.levelName = "Menu"; }
                     // The current match is the one waiting to be played, as SetData leaves it.
                     MatchData.match = TournamentData.saveData.GetCurrentMatch();
                     // A decided tournament ends once in the champions' scene.
@@ -34,7 +34,7 @@ public class GoToTournamentOverview : MonoBehaviour {
                         else
                             LoadingScreen.levelName = "Menu";
                     }
-                    catch (UnityEngine.UnityException ex) { LoadingScreen.levelName = "Menu"; }
+                    catch (UnityEngine.UnityException) { LoadingScreen.levelName = "Menu"; }
                 }
                 break;
         }
