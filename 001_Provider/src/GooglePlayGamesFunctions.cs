@@ -216,9 +216,9 @@ public class GooglePlayGamesFunctions : MonoBehaviour
             OnLoadMyScore);
     }
 
-    static void OnScoresLoad(LeaderboardScoreData obj)
+    static void OnScoresLoad(LeaderboardScoreData data)
     {
-        var scores = (PlayGamesScore[])(obj.Scores);
+        var scores = (PlayGamesScore[])(data.Scores);
         if (scores != null && scores.Length > 0)
         {
             // Retrieve just the user ids from the scores
@@ -230,7 +230,7 @@ public class GooglePlayGamesFunctions : MonoBehaviour
 
             // The list is replaced before the profiles arrive, so a reader in between sees an
             // empty list for this board.
-            topPlayersToday[obj.Id] = new List<ScoreWithUser>();
+            topPlayersToday[data.Id] = new List<ScoreWithUser>();
 
             // Load the users portraits from id
             Social.LoadUsers(listOfUserIds.ToArray(), (users) =>
@@ -239,7 +239,7 @@ public class GooglePlayGamesFunctions : MonoBehaviour
                 for (int i = 0; i < users.Length; i++)
                 {
                     Debug.LogWarning("LEADERBOARD TOP: Add " + scores[i].value);
-                    topPlayersToday[obj.Id].Add(new ScoreWithUser() { score = scores[i], profile = users[i] });
+                    topPlayersToday[data.Id].Add(new ScoreWithUser() { score = scores[i], profile = users[i] });
                 }
                 
                 Debug.LogWarning("LEADERBOARD TOP: COMPLETE");
@@ -267,28 +267,28 @@ public class GooglePlayGamesFunctions : MonoBehaviour
     /// The player-centred page also holds neighbours, so the local entry is found by matching the
     /// local user id.
     /// </summary>
-    static void OnLoadMyScore(LeaderboardScoreData obj)
+    static void OnLoadMyScore(LeaderboardScoreData data)
     {
         // Fetch my score out of the list
-        var scores = (PlayGamesScore[])(obj.Scores);
-        PlayGamesScore meScore = null;
+        var scores = (PlayGamesScore[])(data.Scores);
+        PlayGamesScore myScore = null;
 
         // A failed load has no scores, and a player with no score today has no PlayerScore.
-        for (int i = 0; scores != null && obj.PlayerScore != null && i < scores.Length; i++)
+        for (int i = 0; scores != null && data.PlayerScore != null && i < scores.Length; i++)
         {
-            Debug.LogWarning("LEADERBOARD check mine ID: " + scores[i].userID + " vs " + obj.PlayerScore.userID);
-            if (scores[i].userID == obj.PlayerScore.userID)
+            Debug.LogWarning("LEADERBOARD check mine ID: " + scores[i].userID + " vs " + data.PlayerScore.userID);
+            if (scores[i].userID == data.PlayerScore.userID)
             {
-                meScore = scores[i];
+                myScore = scores[i];
                 break;
             }
         }
 
         // With no match, any earlier entry for this board stays as it was, and the callback still
         // runs.
-        if (meScore != null)
+        if (myScore != null)
         {
-            myHighScoreToday[obj.Id] = new ScoreWithUser() { score = meScore, profile = PlayGamesPlatform.Instance.localUser};
+            myHighScoreToday[data.Id] = new ScoreWithUser() { score = myScore, profile = PlayGamesPlatform.Instance.localUser};
             Debug.LogWarning("LEADERBOARD MINE: COMPLETE");
         }
         else
