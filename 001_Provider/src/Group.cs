@@ -17,28 +17,28 @@ public class Group
     int numberAdvancingTeams;
     int pointsPerWin;
 
-    public Group(string n, List<TeamInfo> t, int _numberAdvancingTeams, int _ppw)
+    public Group(string groupName, List<TeamInfo> groupTeams, int _numberAdvancingTeams, int _pointsPerWin)
     {
-        name = n;
+        name = groupName;
         teams = new List<TournamentTeam>();
-        foreach (TeamInfo team in t)
+        foreach (TeamInfo team in groupTeams)
         {
             teams.Add(new TournamentTeam(MasterList.GetTeam(team.ID)));
         }
         numberAdvancingTeams = _numberAdvancingTeams;
-        pointsPerWin = _ppw;
+        pointsPerWin = _pointsPerWin;
     }
 
-    public Group(string n, List<TournamentTeam> t, int _numberAdvancingTeams, int _ppw)
+    public Group(string groupName, List<TournamentTeam> groupTeams, int _numberAdvancingTeams, int _pointsPerWin)
     {
-        name = n;
+        name = groupName;
         teams = new List<TournamentTeam>();
-        foreach (TournamentTeam team in t)
+        foreach (TournamentTeam team in groupTeams)
         {
             teams.Add(team);
         }
         numberAdvancingTeams = _numberAdvancingTeams;
-        pointsPerWin = _ppw;
+        pointsPerWin = _pointsPerWin;
     }
 
     public void CalculateWinners()
@@ -65,6 +65,6 @@ public class Group
     {
         // Integer division runs before the ceiling. With 2 points per win a tie is worth 1, and
         // with 3 it is 3/2 = 1. So 3 wins and 1 tie at 2 ppw gives 7.
-        return t.wins * pointsPerWin + Mathf.CeilToInt((float)(t.ties * (pointsPerWin / 2)));
+        return t.wins * pointsPerWin + Mathf.CeilToInt(t.ties * (pointsPerWin / 2));
     }
 }
