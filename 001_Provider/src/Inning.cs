@@ -106,7 +106,7 @@ public class Inning
 
     public string PrintBallData()
     {
-        string val = "(" + GetBallsBowled() + ")" + " ";
+        string text = "(" + GetBallsBowled() + ")" + " ";
         int lastBall = 0;
 
         foreach (BallData data in balls)
@@ -115,12 +115,12 @@ public class Inning
             // extras sharing that number from adding another.
             if (data.ballNumber % 6 == 0 && (data.ballNumber - 1) % 6 == 5 && data.ballNumber > lastBall)
             {
-                val += " |  ";
+                text += " |  ";
                 lastBall = data.ballNumber;
             }
-            val += data.ToString() + " ";
+            text += data.ToString() + " ";
         }
 
-        return val;
+        return text;
     }
 }
