@@ -10,7 +10,7 @@ public class KeeperStandingPosition : MonoBehaviour
     /// </summary>
     public void SetPosition(bool standUpToStumps = false)
     {
-        if (standUpToStumps == false)
+        if (!standUpToStumps)
         {
             transform.position = standingPositions[0].position;
         }
