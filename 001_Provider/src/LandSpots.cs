@@ -71,8 +71,8 @@ public class LandSpots : MonoBehaviour
             if (referee.currentBall.transform.position.y > -20)
             {
                 landingZone.transform.position = PredictGroundHit(referee.currentBall.GetComponent<Rigidbody>(), transform);
-                float d = transform.position.y - referee.currentBall.transform.position.y;
-                landingZone.transform.localScale = Vector3.Lerp(landingZone.transform.localScale, new Vector3(d * 0.7f, 0f, d * 0.7f), 2f * Time.deltaTime);
+                float height = transform.position.y - referee.currentBall.transform.position.y;
+                landingZone.transform.localScale = Vector3.Lerp(landingZone.transform.localScale, new Vector3(height * 0.7f, 0f, height * 0.7f), 2f * Time.deltaTime);
             }
         }
     }
