@@ -56,9 +56,7 @@ public class LevelXP
     /// </summary>
     public int GetLevelForXP(int _xp = -1)
     {
-        int level = 0;
-
-        level = 1;
+        int level = 1;
         for (; level < goals.Count; level++)
         {
             if (goals[level] > _xp)
