@@ -240,7 +240,7 @@ public class Match
                 accumulatedXP.Add(new XPAccumulate(winScore, "Won match", matchUniqueId, winScore / 10));
 
                 // No wickets lost earns a second award equal to the win XP.
-                if (GetInning().chasingStats.wicketsFallen < 1.0f)
+                if (GetInning().chasingStats.wicketsFallen < 1)
                 {
                     accumulatedXP.Add(new XPAccumulate(winScore, "Won by 10 wickets", matchUniqueId, 0));
                 }
@@ -305,19 +305,16 @@ public class Match
 
         accumulatedXP.Add(new XPAccumulate(winScore, "Won match", matchUniqueId, winScore/10));
         
-        if (GetInning().chasingStats.wicketsFallen < 1.0f)
+        if (GetInning().chasingStats.wicketsFallen < 1)
         {
             accumulatedXP.Add(new XPAccumulate(winScore, "Won by 10 wickets", matchUniqueId, 0));
         }
     }
 
-    /// <summary>
-    /// The parameter shadows the field, hence this.winBy.
-    /// </summary>
-    public void MatchOutcomeLose(int winBy)
+    public void MatchOutcomeLose(int margin)
     {
         outcome = MatchOutcome.Defending;
-        this.winBy = winBy;
+        winBy = margin;
     }
 
     public void MatchOutcomeTie(int matchUniqueId)
@@ -602,7 +599,7 @@ public class Match
 			{
 				// The invented bowling figures are 3 to 6 wickets (the int max is exclusive) for
 				// 35% of the target. For example, a target of 200 gives something like "4/70".
-				MOMStats = Random.Range(3, 7) + "/" +  (int) (chaseTarget*0.35f) + string.Empty;
+				MOMStats = Random.Range(3, 7) + "/" +  (int) (chaseTarget*0.35f);
 			}
 		}
 		else
