@@ -12,7 +12,7 @@ using GooglePlayGames.BasicApi.Multiplayer;
 
 public class MatchReferee : MonoBehaviour
 {
-    public float waitBetweenBalls = 1000.0f/1000.0f;
+    public float waitBetweenBalls = 1f;
     private float currentWait = -1;
     public BatHit batter;
     public BatterMove batterMove;
@@ -118,13 +118,7 @@ public class MatchReferee : MonoBehaviour
             MatchData.match.isMatchStarted = true;
 
             SetMatchUniqueID();
-            try
-            {
-                LogEventStartMatch();
-            }
-            finally
-            {
-            }
+            LogEventStartMatch();
             
 
 
@@ -145,7 +139,7 @@ public class MatchReferee : MonoBehaviour
 
 
 
-            var validInning = (!(MatchData.match.GetInning().balls == null));
+            var validInning = MatchData.match.GetInning().balls != null;
 
             if (validInning)
             {
@@ -181,8 +175,8 @@ public class MatchReferee : MonoBehaviour
 
     void SetBattingBowlingTeams()
     {
-        battingTeam = Instantiate(MasterList.GetTeam(MatchData.match.chasing.team.ID)) as Team;
-        bowlingTeam = Instantiate(MasterList.GetTeam(MatchData.match.defending.team.ID)) as Team;
+        battingTeam = Instantiate(MasterList.GetTeam(MatchData.match.chasing.team.ID));
+        bowlingTeam = Instantiate(MasterList.GetTeam(MatchData.match.defending.team.ID));
         battingTeam.info = MatchData.match.chasing.team;
         bowlingTeam.info = MatchData.match.defending.team;
         Debug.Log("Chasing: "+battingTeam.info.name+" vs "+bowlingTeam.info.name);
@@ -206,31 +200,25 @@ public class MatchReferee : MonoBehaviour
 
     void LogEventStartMatch()
     {
-        try
+        UnityAnalytics.CustomEvent("matchStart", new Dictionary<string, object>
         {
-            UnityAnalytics.CustomEvent("matchStart", new Dictionary<string, object>
-            {
-                {"playerTeam", (object) MatchData.match.chasing.team.ID },
-                {"opponentTeam", (object) MatchData.match.defending.team.ID},
-                {"overs", (object) MatchData.match.overs},
-                {"target", (object) MatchData.match.chaseTarget},
-                {"tournament", (object) MatchData.match.tournamentName}
+            {"playerTeam", MatchData.match.chasing.team.ID },
+            {"opponentTeam", MatchData.match.defending.team.ID},
+            {"overs", MatchData.match.overs},
+            {"target", MatchData.match.chaseTarget},
+            {"tournament", MatchData.match.tournamentName}
 
-            });
-        }
-        finally
-        {
-        }
+        });
         if (GoogleAnalyticsV4.instance != null)
         {
             GoogleAnalyticsV4.instance.LogEvent("Match", "Started", "playerTeam",
-                 (long) MatchData.match.chasing.team.ID);
+                 MatchData.match.chasing.team.ID);
             GoogleAnalyticsV4.instance.LogEvent("Match", "Started", "opponentTeam",
-                 (long)MatchData.match.defending.team.ID);
+                 MatchData.match.defending.team.ID);
             GoogleAnalyticsV4.instance.LogEvent("Match", "Started", "overs",
-                (long) MatchData.match.overs);
+                MatchData.match.overs);
             GoogleAnalyticsV4.instance.LogEvent("Match", "Started", "target",
-                (long)MatchData.match.chaseTarget);
+                MatchData.match.chaseTarget);
             GoogleAnalyticsV4.instance.LogEvent("Match", "Started", MatchData.match.tournamentName,
                 1);
 
@@ -259,21 +247,21 @@ public class MatchReferee : MonoBehaviour
         teamScore.GetBatter().hasFacedBall = true;
         bowler.NextBall();
         MatchData.match.accumulatedXP = new List<XPAccumulate>();
-        int xpBonusType = 1;
-        // Any mode not listed keeps a bonus type of 1.
+        int startMatchXP = 1;
+        // Any mode not listed keeps 1 XP.
         switch (difficulty)
         {
             case Match.DifficultyMode.Amateur:
-                xpBonusType = 1;
+                startMatchXP = 1;
                 break;
             case Match.DifficultyMode.Professional:
-                xpBonusType = 2;
+                startMatchXP = 2;
                 break;
             case Match.DifficultyMode.Legend:
-                xpBonusType = 3;
+                startMatchXP = 3;
                 break;
         }
-        MatchData.match.accumulatedXP.Add(new XPAccumulate(xpBonusType, "Started match", matchUniqueId, 0));
+        MatchData.match.accumulatedXP.Add(new XPAccumulate(startMatchXP, "Started match", matchUniqueId, 0));
 
         if(Boombox.Instance != null)
         {
@@ -383,7 +371,7 @@ public class MatchReferee : MonoBehaviour
         MatchData.match.GetInning().AddBallData(new BallData(result, runsScored, teamScore.GetBatter(), batter.batShotAngle, batter.batterPower, 0, teamBowling.GetBowler(), 0, 0, 0, bowler.rightSideOfWicket, fielderCaptain.currentSetup, fielderCaptain.fieldingAlgorithmVersion));
         // Each ball moves the time of day forward by one ball's share of a day. For example, with
         // 90 overs per day there are 540 balls, so each ball adds 1/540.
-        MatchData.match.timeOfDay += 1f / ((float)(MatchData.match.oversPerDay * 6));
+        MatchData.match.timeOfDay += 1f / (MatchData.match.oversPerDay * 6);
     }
 
     void OnApplicationPause(bool pauseStatus)
@@ -638,7 +626,7 @@ public class MatchReferee : MonoBehaviour
             //do nothing
         });
         // Progress is the share of 10000 career runs. For example, 2500 runs reports 0.25.
-        PlayerData.SetAchievement(true, GPGStr.ach_Runmaker, ((double)(PlayerData.statistics.overallRuns) / 10000l), (bool success) =>
+        PlayerData.SetAchievement(true, GPGStr.ach_Runmaker, ((double)PlayerData.statistics.overallRuns / 10000), (bool success) =>
         {
             //do nothing
         });
@@ -656,32 +644,26 @@ public class MatchReferee : MonoBehaviour
         // For example, 500 runs over 11 wickets gives 45.45.
         if (PlayerData.statistics.overallWickets > 10)
         {
-            PlayerData.statistics.overallBattingAverage = (float)PlayerData.statistics.overallRuns / (float)PlayerData.statistics.overallWickets;
+            PlayerData.statistics.overallBattingAverage = (float)PlayerData.statistics.overallRuns / PlayerData.statistics.overallWickets;
         }
         else
         {
             PlayerData.statistics.overallBattingAverage = 0;
         }
 
-        try
+        UnityAnalytics.CustomEvent("matchFinished", new Dictionary<string, object>
         {
-            UnityAnalytics.CustomEvent("matchFinished", new Dictionary<string, object>
-            {
-                {"playerTeam", (object) MatchData.match.chasing.team.ID },
-                {"opponentTeam", (object) MatchData.match.defending.team.ID},
-                {"outcome", (object) MatchData.match.outcome.ToString()},
-                {"overs", (object) MatchData.match.overs},
-                {"target", (object) MatchData.match.chaseTarget},
-                {"tournament", (object) MatchData.match.tournamentName},
-                {"score", (object) MatchData.match.GetInning().chasingStats.CalculateTotalScore()},
-                {"wickets", (object) MatchData.match.GetInning().chasingStats.wicketsFallen},
-                {"balls", (object) MatchData.match.GetInning().GetBallsBowled()}
+            {"playerTeam", MatchData.match.chasing.team.ID },
+            {"opponentTeam", MatchData.match.defending.team.ID},
+            {"outcome", MatchData.match.outcome.ToString()},
+            {"overs", MatchData.match.overs},
+            {"target", MatchData.match.chaseTarget},
+            {"tournament", MatchData.match.tournamentName},
+            {"score", MatchData.match.GetInning().chasingStats.CalculateTotalScore()},
+            {"wickets", MatchData.match.GetInning().chasingStats.wicketsFallen},
+            {"balls", MatchData.match.GetInning().GetBallsBowled()}
 
-            });
-        }
-        finally
-        {
-        }
+        });
         
         if (GoogleAnalyticsV4.instance != null)
         {
@@ -689,53 +671,53 @@ public class MatchReferee : MonoBehaviour
             {
                 //GOOGLE ANALYTICS
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Chased", "playerTeam",
-                     (long)MatchData.match.chasing.team.ID);
+                     MatchData.match.chasing.team.ID);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Chased", "opponentTeam",
-                     (long)MatchData.match.defending.team.ID);
+                     MatchData.match.defending.team.ID);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Chased", "overs",
-                    (long)MatchData.match.overs);
+                    MatchData.match.overs);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Chased", "target",
-                    (long)MatchData.match.chaseTarget);
+                    MatchData.match.chaseTarget);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Chased", "score",
-                    (long)MatchData.match.GetInning().chasingStats.CalculateTotalScore());
+                    MatchData.match.GetInning().chasingStats.CalculateTotalScore());
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Chased", "wickets",
-                    (long)MatchData.match.GetInning().chasingStats.wicketsFallen);
+                    MatchData.match.GetInning().chasingStats.wicketsFallen);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Chased", "balls",
-                    (long)MatchData.match.GetInning().GetBallsBowled());
+                    MatchData.match.GetInning().GetBallsBowled());
             }
             else if (MatchData.match.outcome == Match.MatchOutcome.Defending)
             {
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Defended", "playerTeam",
-                     (long)MatchData.match.chasing.team.ID);
+                     MatchData.match.chasing.team.ID);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Defended", "opponentTeam",
-                     (long)MatchData.match.defending.team.ID);
+                     MatchData.match.defending.team.ID);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Defended", "overs",
-                    (long)MatchData.match.overs);
+                    MatchData.match.overs);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Defended", "target",
-                    (long)MatchData.match.chaseTarget);
+                    MatchData.match.chaseTarget);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Defended", "score",
-                    (long)MatchData.match.GetInning().chasingStats.CalculateTotalScore());
+                    MatchData.match.GetInning().chasingStats.CalculateTotalScore());
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Defended", "wickets",
-                    (long)MatchData.match.GetInning().chasingStats.wicketsFallen);
+                    MatchData.match.GetInning().chasingStats.wicketsFallen);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Defended", "balls",
-                    (long)MatchData.match.GetInning().GetBallsBowled());
+                    MatchData.match.GetInning().GetBallsBowled());
             }
             else
             {
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Tied", "playerTeam",
-                     (long)MatchData.match.chasing.team.ID);
+                     MatchData.match.chasing.team.ID);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Tied", "opponentTeam",
-                     (long)MatchData.match.defending.team.ID);
+                     MatchData.match.defending.team.ID);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Tied", "overs",
-                    (long)MatchData.match.overs);
+                    MatchData.match.overs);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Tied", "target",
-                    (long)MatchData.match.chaseTarget);
+                    MatchData.match.chaseTarget);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Tied", "score",
-                    (long)MatchData.match.GetInning().chasingStats.CalculateTotalScore());
+                    MatchData.match.GetInning().chasingStats.CalculateTotalScore());
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Tied", "wickets",
-                    (long)MatchData.match.GetInning().chasingStats.wicketsFallen);
+                    MatchData.match.GetInning().chasingStats.wicketsFallen);
                 GoogleAnalyticsV4.instance.LogEvent("Match", "Tied", "balls",
-                    (long)MatchData.match.GetInning().GetBallsBowled());
+                    MatchData.match.GetInning().GetBallsBowled());
             }
 
             GoogleAnalyticsV4.instance.DispatchHits();     	
@@ -935,10 +917,10 @@ public class MatchReferee : MonoBehaviour
                 endOverFlag = false;
 
 
-                Debug.Log("Check if ads: "+MatchData.match.GetInning().GetBallsBowled() + "/" + ServerSettings.GetInt("adovrmodulo")*6 );
+                Debug.Log("Check if ads: "+MatchData.match.GetInning().GetBallsBowled() + "/" + ServerSettings.GetInt(ServerSettings.ADOVERMODULUS)*6 );
                 // The advert is shown only after more than "mbaig" completed matches, and only at
                 // every "adovrmodulo" overs. For example, a value of 2 gives balls % 12 == 0.
-                if (SCAdvertisement.Instance != null && PlayerData.statistics.matchesComplete > ServerSettings.GetInt("mbaig") && (MatchData.match.GetInning().GetBallsBowled() % (ServerSettings.GetIntOne("adovrmodulo") * 6)) == 0)
+                if (SCAdvertisement.Instance != null && PlayerData.statistics.matchesComplete > ServerSettings.GetInt(ServerSettings.MATCHESBEFOREADSINGAME) && (MatchData.match.GetInning().GetBallsBowled() % (ServerSettings.GetIntOne(ServerSettings.ADOVERMODULUS) * 6)) == 0)
                 {
                     GoogleAnalyticsV4.instance.LogEvent("Ads", "Interstitial", "DuringMatch", 1);
                     SCAdvertisement.Instance.ShowInterstitial();
