@@ -28,17 +28,17 @@ public class MenuCarousel : MonoBehaviour {
     {
         currentPosition = newPos;
 
-        for (int f = 0; f < buttons.Length; f ++)
+        for (int i = 0; i < buttons.Length; i ++)
         {
-            if (f == newPos)
+            if (i == newPos)
             {
                 // Index 1 is the highlight colour and index 0 the normal colour, so buttonColors
                 // needs at least two entries.
-                buttons[f].color = buttonColors[1];
+                buttons[i].color = buttonColors[1];
             }
             else
             {
-                buttons[f].color = buttonColors[0];
+                buttons[i].color = buttonColors[0];
             }
         }
 
