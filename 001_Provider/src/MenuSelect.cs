@@ -14,7 +14,7 @@ public class MenuSelect : MonoBehaviour
 
     Vector3[] scaleSize;
 
-    int	movB = -1;
+    int	stickState = -1;
     int movementVal;
 
     float stickDelay = 0.7f;
@@ -81,27 +81,27 @@ public class MenuSelect : MonoBehaviour
 
         #region STICK MOVEMENT
 
-        // movB of -1 means the stick was released, so the first push acts at once; a held stick
+        // stickState of -1 means the stick was released, so the first push acts at once; a held stick
         // repeats every stickDelay seconds.
-        if (movB == -1 || stickDelayCur <= 0)
+        if (stickState == -1 || stickDelayCur <= 0)
         {
-            if (Input.GetAxis("Vertical") > 0 || Input.GetAxis("Vertical") > 0 || Input.GetAxis("Dpad_V") > 0)
+            if (Input.GetAxis("Vertical") > 0 || Input.GetAxis("Dpad_V") > 0)
             {
                 // Pushing up moves to the previous item, so the index goes down.
                 movementVal = -1;
                 Movement();
 
             }
-            else if (Input.GetAxis("Vertical") < 0 || Input.GetAxis("Vertical") < 0 || Input.GetAxis("Dpad_V") < 0)
+            else if (Input.GetAxis("Vertical") < 0 || Input.GetAxis("Dpad_V") < 0)
             {
                 movementVal = 1;
                 Movement();
             }
 
             stickDelayCur = stickDelay;
-            // absMov is always 0, so after any read movB stays 0 until every axis is centred
+            // absMov is always 0, so after any read stickState stays 0 until every axis is centred
             // again.
-            movB = absMov;
+            stickState = absMov;
         }
         else
         {
@@ -110,10 +110,10 @@ public class MenuSelect : MonoBehaviour
 
 
         //Reset Stick
-        if (movB == absMov && Input.GetAxis("Vertical") == 0 && Input.GetAxis("Vertical") == 0 && Input.GetAxis("Dpad_V") == 0)
+        if (stickState == absMov && Input.GetAxis("Vertical") == 0 && Input.GetAxis("Dpad_V") == 0)
         {
             stickDelayCur = 0;
-            movB = -1;
+            stickState = -1;
         }
 
         #endregion
@@ -139,7 +139,7 @@ public class MenuSelect : MonoBehaviour
             SetShowHideScale(i);
             items[i].transform.localScale = Vector3.Lerp(items[i].transform.localScale, scaleSize[i], 0.099999994f);
         }
-        movB = -1;
+        stickState = -1;
     }
 
 
