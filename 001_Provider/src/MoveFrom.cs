@@ -4,7 +4,7 @@ public class MoveFrom : MonoBehaviour {
 
 	public Vector3 deltaFrom = new Vector3(0,0,-50);
 	public float speed = 5;
-	private Vector3 deltaTo;
+	private Vector3 targetPosition;
 
 	public float waitTime;
 	float waiting;
@@ -18,7 +18,7 @@ public class MoveFrom : MonoBehaviour {
 	/// </summary>
 	void Awake()
 	{
-		deltaTo = transform.position;
+		targetPosition = transform.position;
 		transform.position += deltaFrom;
 
         waiting = waitTime;
@@ -29,7 +29,7 @@ public class MoveFrom : MonoBehaviour {
 	{
         if (waiting <= 0)
         {
-            transform.position = Vector3.Lerp(transform.position, deltaTo, speed * Time.deltaTime);
+            transform.position = Vector3.Lerp(transform.position, targetPosition, speed * Time.deltaTime);
         }
         else
         {

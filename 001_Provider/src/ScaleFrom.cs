@@ -4,12 +4,12 @@ public class ScaleFrom : MonoBehaviour
 {
     public Vector3 deltaFrom = new Vector3(0f,0f,-50f);
     public float speed = 5.0f, waitTime;
-    Vector3 deltaTo;
+    Vector3 targetScale;
     float waiting;
 
     void Start()
     {
-        deltaTo = transform.localScale;
+        targetScale = transform.localScale;
         transform.localScale = Vector3.Scale(transform.localScale, deltaFrom);
         waiting = waitTime;
     }
@@ -18,7 +18,7 @@ public class ScaleFrom : MonoBehaviour
     {
         if (waiting <= 0)
         {
-            transform.localScale = Vector3.Lerp(transform.localScale, deltaTo, speed * Time.deltaTime);
+            transform.localScale = Vector3.Lerp(transform.localScale, targetScale, speed * Time.deltaTime);
         }
         else
         {
