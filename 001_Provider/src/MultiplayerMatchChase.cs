@@ -12,7 +12,6 @@ public class MultiplayerMatchChase
     
     [SerializeField]
     public ChaseStatus status = ChaseStatus.Incomplete;
-    [SerializeField]
     public enum ChaseStatus
     {
         Complete,
