@@ -28,7 +28,7 @@ public class PickClosestFielder : MonoBehaviour
     /// </summary>
     public int framesBetweenChecks = 200;
     private int currentFrame = 0;
-	private List<int> chosenInts = new List<int>();
+	private List<int> rankedFielderIndices = new List<int>();
     private List<FielderRunTo> fielders = new List<FielderRunTo>();
 
     /// <summary>
@@ -79,22 +79,22 @@ public class PickClosestFielder : MonoBehaviour
     /// </summary>
     public void Reset(Vector3 facePosition)
     {
-        int cricketerID = 0;
+        int cricketerIndex = 0;
 
         foreach (Transform child in transform)
         {
             // Skips the bowler and keeper ids, also when they are listed one after the other, so
             // neither is handed to an ordinary fielder.
-            while ((referee.bowlingTeam.info.cricketers[cricketerID].id == referee.teamBowling.GetBowler().GetCricketer().id) ||
-                referee.bowlingTeam.info.cricketers[cricketerID].id == referee.bowlingTeam.info.keeperID)
-                cricketerID++;
+            while ((referee.bowlingTeam.info.cricketers[cricketerIndex].id == referee.teamBowling.GetBowler().GetCricketer().id) ||
+                referee.bowlingTeam.info.cricketers[cricketerIndex].id == referee.bowlingTeam.info.keeperID)
+                cricketerIndex++;
             
-            if (child.transform == wicketKeeper.transform)
+            if (child == wicketKeeper.transform)
                 child.GetComponent<FielderRunTo>().Reset(facePosition, referee.bowlingTeam.info.cricketers.Find(r => r.id == referee.bowlingTeam.info.keeperID), true);
-            else if (child.transform == bowler.transform)
+            else if (child == bowler.transform)
                 child.GetComponent<FielderRunTo>().Reset(facePosition, referee.teamBowling.GetBowler().GetCricketer(), true);
             else
-                child.GetComponent<FielderRunTo>().Reset(facePosition, referee.bowlingTeam.info.cricketers[cricketerID++], false);
+                child.GetComponent<FielderRunTo>().Reset(facePosition, referee.bowlingTeam.info.cricketers[cricketerIndex++], false);
         }
         // Parks the roll target far below the ground until the next hit places it.
         rollToArea.position = Vector3.up * -100;
@@ -146,7 +146,7 @@ public class PickClosestFielder : MonoBehaviour
         {
             // i counts only ordinary fielders, so setup child i lines up with the i-th non-keeper,
             // non-bowler child.
-            if (child.transform != wicketKeeper.transform && child.transform != bowler.transform && i < transform.childCount)
+            if (child != wicketKeeper.transform && child != bowler.transform && i < transform.childCount)
             {
                 child.GetComponent<FielderRunTo>().SetResetPosition(fieldSetups.GetChild(currentSetup).GetChild(i));
                 i++;
@@ -164,12 +164,12 @@ public class PickClosestFielder : MonoBehaviour
         MasterList.teamDatabase.TryGetValue(id, out t);
         if (t != null)
         {
-            int playerID = 0;
+            int playerIndex = 0;
             foreach (FielderRunTo f in fielders)
             {
-                f.kitName.text = t.GetPlayer(playerID).PrefName().ToUpper();
-                f.kitNumber.text = t.GetPlayer(playerID).kitNumber + "";
-                playerID++;
+                f.kitName.text = t.GetPlayer(playerIndex).PrefName().ToUpper();
+                f.kitNumber.text = t.GetPlayer(playerIndex).kitNumber + "";
+                playerIndex++;
             }
         }
     }
@@ -256,13 +256,13 @@ public class PickClosestFielder : MonoBehaviour
 
     void Prediction1()
     {
-        for (int i = 0; i < Mathf.Min(4, chosenInts.Count); i++)
+        for (int i = 0; i < Mathf.Min(4, rankedFielderIndices.Count); i++)
             if (referee.currentBall.GetComponent<Rigidbody>().velocity.sqrMagnitude < 4)
-                fielders[chosenInts[i]].StartRunningTo(referee.currentBall.transform.position, false);
-            else if (Vector3.Distance(fielders[chosenInts[i]].transform.position, ballLandZone.position) < Vector3.Distance(fielders[chosenInts[i]].transform.position, rollToArea.position) / 2)
-                fielders[chosenInts[i]].StartRunningTo(ballLandZone.position, false); // First move to where the ball will land
+                fielders[rankedFielderIndices[i]].StartRunningTo(referee.currentBall.transform.position, false);
+            else if (Vector3.Distance(fielders[rankedFielderIndices[i]].transform.position, ballLandZone.position) < Vector3.Distance(fielders[rankedFielderIndices[i]].transform.position, rollToArea.position) / 2)
+                fielders[rankedFielderIndices[i]].StartRunningTo(ballLandZone.position, false); // First move to where the ball will land
             else
-                fielders[chosenInts[i]].StartRunningTo(rollToArea.position, false);
+                fielders[rankedFielderIndices[i]].StartRunningTo(rollToArea.position, false);
     }
 
 
@@ -274,9 +274,9 @@ public class PickClosestFielder : MonoBehaviour
     void Prediction2()
     {
         int i = 0;
-        while (i < Mathf.Min(3, chosenInts.Count))
+        while (i < Mathf.Min(3, rankedFielderIndices.Count))
         {
-            FielderStats fs = stats[chosenInts[i]];
+            FielderStats fs = stats[rankedFielderIndices[i]];
             if (fs != null)
             {
                 Transform t = fs.fielder;
@@ -328,19 +328,19 @@ public class PickClosestFielder : MonoBehaviour
     void Prediction3()
     {
         // Just go to the ball's landing area
-        for (int i = 0; i < Mathf.Min(4, chosenInts.Count); i++)
+        for (int i = 0; i < Mathf.Min(4, rankedFielderIndices.Count); i++)
             if (referee.currentBall.GetComponent<Rigidbody>().velocity.sqrMagnitude < 4)
-                fielders[chosenInts[i]].StartRunningTo(referee.currentBall.transform.position, false);
+                fielders[rankedFielderIndices[i]].StartRunningTo(referee.currentBall.transform.position, false);
             else
-                fielders[chosenInts[i]].StartRunningTo(rollToArea.position, false);
+                fielders[rankedFielderIndices[i]].StartRunningTo(rollToArea.position, false);
     }
 
 
     void Prediction4()
     {
-        for (int i = 0; i < Mathf.Min(3, chosenInts.Count); i++)
+        for (int i = 0; i < Mathf.Min(3, rankedFielderIndices.Count); i++)
         {
-            FielderRunTo frt = fielders[chosenInts[i]];
+            FielderRunTo frt = fielders[rankedFielderIndices[i]];
             if (frt != null)
             {
                 Transform t = frt.transform;
@@ -381,7 +381,7 @@ public class PickClosestFielder : MonoBehaviour
 	/// </summary>
 	void CalculateClosestFielder()
     {
-        chosenInts.Clear();
+        rankedFielderIndices.Clear();
         if (rollToArea)
         {
             // Scaling by (1,0,1) drops height, so the target sits at y = 0.
@@ -402,18 +402,18 @@ public class PickClosestFielder : MonoBehaviour
         }
         
         
-        List<float> closestFloats = new List<float>();
+        List<float> rankedDistances = new List<float>();
         for(int i = 0; i < fielders.Count; i++)
         {
             float dist1 = Vector3.Distance(fielders[i].transform.position, rollToArea.position);
             float dist2 = Vector3.Distance(fielders[i].transform.position, ballLandZone.position);
-			// Each fielder is inserted before the first one farther away, so chosenInts[0] is the
+			// Each fielder is inserted before the first one farther away, so rankedFielderIndices[0] is the
 			// closest and the rest follow in order of distance.
-			int rank = closestFloats.FindIndex(r => r > dist1 + dist2);
+			int rank = rankedDistances.FindIndex(r => r > dist1 + dist2);
 			if (rank < 0)
-				rank = closestFloats.Count;
-			closestFloats.Insert (rank, dist1 + dist2);
-			chosenInts.Insert (rank, i);
+				rank = rankedDistances.Count;
+			rankedDistances.Insert (rank, dist1 + dist2);
+			rankedFielderIndices.Insert (rank, i);
 		}
 	}
 
@@ -422,15 +422,14 @@ public class PickClosestFielder : MonoBehaviour
     /// <summary>
     /// Each fielder stops 2 units short of the gather point, on its own side of it.
     /// </summary>
-    public void SetGatherPoint(Transform pos)
+    public void SetGatherPoint(Transform gatherPoint)
     {
         foreach (Transform child in transform)
         {
             FielderRunTo frt = child.GetComponent<FielderRunTo>();
             
-            Vector3 pos1 = pos.position;
-            Vector3 dist = (pos.position - child.position);
-            frt.StartGatherTo(pos1 - dist.normalized * 2);
+            Vector3 offset = (gatherPoint.position - child.position);
+            frt.StartGatherTo(gatherPoint.position - offset.normalized * 2);
         }
     }
 }
