@@ -64,30 +64,30 @@ public static class PlayerData {
 	/// Upsert keyed on tournament name: an existing entry with the same name is replaced in place,
 	/// otherwise the entry is appended.
 	/// </summary>
-	public static void AddTournamentToSave(TournamentSaveData to){
+	public static void AddTournamentToSave(TournamentSaveData saveData){
 		for(int i = 0; i < currentTournaments.Count;i++){
-			if(currentTournaments[i].tournament.name == to.tournament.name){
-				currentTournaments[i] = to;
+			if(currentTournaments[i].tournament.name == saveData.tournament.name){
+				currentTournaments[i] = saveData;
 				return;
 			}
 		}
-		currentTournaments.Add(to);
+		currentTournaments.Add(saveData);
 	}
 	/// <summary>
 	/// No duplicate check, so the same ID can be listed twice; DeleteTeamFromUnlockList removes all
 	/// copies.
 	/// </summary>
-	public static void AddTeamToUnlockList(Team to){
-		unlockedTeams.Add(to.info.ID);
+	public static void AddTeamToUnlockList(Team team){
+		unlockedTeams.Add(team.info.ID);
 	}
-	public static void DeleteTeamFromUnlockList(Team to){
-		unlockedTeams.RemoveAll(r=>r == to.info.ID);
+	public static void DeleteTeamFromUnlockList(Team team){
+		unlockedTeams.RemoveAll(r=>r == team.info.ID);
 	}
-	public static void DeleteTournament(TournamentSaveData to){
-		DeleteTournament(to.tournament);
+	public static void DeleteTournament(TournamentSaveData saveData){
+		DeleteTournament(saveData.tournament);
 	}
-	public static void DeleteTournament(TournamentPool to){
-		DeleteTournament(to.ID);
+	public static void DeleteTournament(TournamentPool tournament){
+		DeleteTournament(tournament.ID);
 	}
 	/// <summary>
 	/// Removes only the first match by ID and clears TournamentData.saveData only when something
@@ -122,18 +122,18 @@ public static class PlayerData {
 		}
 		return null;
 	}
-	public static void AddSequenceMatches(SequenceMatchesData to){
+	public static void AddSequenceMatches(SequenceMatchesData sequence){
 		for(int i = 0; i < currentSequenceMatches.Count;i++){
-			if(currentSequenceMatches[i].ID == to.ID){
-				currentSequenceMatches[i] = to;
+			if(currentSequenceMatches[i].ID == sequence.ID){
+				currentSequenceMatches[i] = sequence;
 				return;
 			}
 		}
-		Debug.LogError("ADDING SEQUENEC DATA:  " + to.ToString());
-		currentSequenceMatches.Add(to);
+		Debug.LogError("ADDING SEQUENEC DATA:  " + sequence.ToString());
+		currentSequenceMatches.Add(sequence);
 	}
-	public static void DeleteSequenceMatches(SequenceMatchesData to){
-		DeleteSequenceMatches(to.ID);
+	public static void DeleteSequenceMatches(SequenceMatchesData sequence){
+		DeleteSequenceMatches(sequence.ID);
 
 	}
 	public static void DeleteSequenceMatches(string id){
