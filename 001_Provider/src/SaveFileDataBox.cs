@@ -8,9 +8,9 @@ public class SaveFileDataBox : MonoBehaviour
 
     public Button restoreFileButton;
 
-    public void Set(string _header, string infoText)
+    public void Set(string headerText, string infoText)
     {
-        header.text = _header;
+        header.text = headerText;
         info.text = infoText;
         restoreFileButton.gameObject.SetActive(true);
     }
