@@ -526,7 +526,7 @@ public class SaveLoad
     public static void CreateBackUpAndSaveNew()
     {
         if (File.Exists(filePath))
-            File.Copy(filePath, Application.persistentDataPath + "/SCHDsavefile_BROKEN_" + System.DateTime.Today.ToShortDateString().Replace("/"[0],"-"[0]) + "_" + System.DateTime.UtcNow.ToLongTimeString().Replace(":"[0],"-"[0]) + ".schd");
+            File.Copy(filePath, Application.persistentDataPath + "/SCHDsavefile_BROKEN_" + System.DateTime.Today.ToShortDateString().Replace('/','-') + "_" + System.DateTime.UtcNow.ToLongTimeString().Replace(':','-') + ".schd");
         FreshNewSave();
     }
 
