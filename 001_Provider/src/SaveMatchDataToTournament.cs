@@ -81,13 +81,10 @@ public class SaveMatchDataToTournament : MonoBehaviour
             
         }
 
-        BattingStats stats  = ObjectCopier.Clone(MatchData.match.GetInning().chasingStats);
-
-
-        scorecard.batting = stats;
+        scorecard.batting = ObjectCopier.Clone(MatchData.match.GetInning().chasingStats);
         scorecard.Trigger();
 
-        if(hasBeenTriggered == false)
+        if(!hasBeenTriggered)
         {
             for (int i = 0; i < PlayerData.xpa.xp.Count; i++)
             {
