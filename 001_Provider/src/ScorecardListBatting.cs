@@ -32,18 +32,18 @@ public class ScorecardListBatting : MonoBehaviour {
 			template.gameObject.SetActive(true);
 
 			foreach(Batter b in batting.batters) {
-				BatterCardScoreboard temp = Instantiate(template) as BatterCardScoreboard;
+				BatterCardScoreboard row = Instantiate(template);
 				// Batters at either notOut index show "not out"; a batter who never faced a ball
 				// gets empty dismissal and score text.
-				temp.SetPlayer(b.GetName(false, 0) + " " + b.GetName(false, 1).ToUpper(),(batting.batters[batting.notOut[0]] == b || batting.batters[batting.notOut[1]] == b)? "not out" : ((b.ballsFaced > 0)?((b.howOut == WicketType.Caught)?"c " +  b.secondaryWicketTaker.PrefName():string.Empty) + " b " + b.wicketTaker.PrefName():string.Empty),( b.ballsFaced > 0 || batting.batters[batting.notOut[0]] == b || batting.batters[batting.notOut[1]] == b )?b.GetScore() +  " (" + b.ballsFaced  + ")":string.Empty, (count+1).ToString());
+				row.SetPlayer(b.GetName(false, 0) + " " + b.GetName(false, 1).ToUpper(),(batting.batters[batting.notOut[0]] == b || batting.batters[batting.notOut[1]] == b)? "not out" : ((b.ballsFaced > 0)?((b.howOut == WicketType.Caught)?"c " +  b.secondaryWicketTaker.PrefName():string.Empty) + " b " + b.wicketTaker.PrefName():string.Empty),( b.ballsFaced > 0 || batting.batters[batting.notOut[0]] == b || batting.batters[batting.notOut[1]] == b )?b.GetScore() +  " (" + b.ballsFaced  + ")":string.Empty, (count+1).ToString());
 				if(batting.batters[batting.notOut[0]] == b || batting.batters[batting.notOut[1]] == b) {
-					temp.GetComponent<Image>().color = new Color(0.4f, 0.4f, 0.4f);
+					row.GetComponent<Image>().color = new Color(0.4f, 0.4f, 0.4f);
 				}
-				temp.transform.SetParent(transform);
-				temp.transform.localScale = Vector3.one;
+				row.transform.SetParent(transform);
+				row.transform.localScale = Vector3.one;
 				// The z of 1 overrides the position the clone took from the template after
 				// reparenting.
-				temp.GetComponent<RectTransform>().localPosition = new Vector3(temp.GetComponent<RectTransform>().localPosition.x, temp.GetComponent<RectTransform>().localPosition.y, 1);
+				row.GetComponent<RectTransform>().localPosition = new Vector3(row.GetComponent<RectTransform>().localPosition.x, row.GetComponent<RectTransform>().localPosition.y, 1);
 				count++;
 			}
 			template.gameObject.SetActive(false);
