@@ -81,7 +81,7 @@ public class ServerSettings
 	}
 	public static int GetInt(string settingKey)
 	{
-		int val = 0;
+		int val;
 		// TryParse writes 0 when the text is not an integer, so a bad value reads as 0.
 		int.TryParse(Get(settingKey), out val);
 		return val;
@@ -92,7 +92,7 @@ public class ServerSettings
 	/// </summary>
 	public static int GetIntOne(string settingKey)
 	{
-		int val = 1;
+		int val;
 		int.TryParse(Get(settingKey), out val);
 		if (val == 0)
 		{
@@ -133,13 +133,13 @@ public class ServerSettings
 			{
 				success = true;
 				// Seperate text into key/value pairs
-				string[] keysAndValues = www.text.Split("\n"[0]);
+				string[] keysAndValues = www.text.Split('\n');
 		
 				for (int i = 0; i < keysAndValues.Length; i++)
 				{
 					// Only the first two fields are used, so a value cannot contain a comma. Lines
 					// with fewer fields are skipped.
-					string[] kvp = keysAndValues[i].Split(","[0]);
+					string[] kvp = keysAndValues[i].Split(',');
 					if (kvp.Length < 2)
 					{
 						continue;
