@@ -20,26 +20,25 @@ public class SetColorPercentage : MonoBehaviour {
         if (wait == 0)
         {
             Color c = Color.grey;
-            string text = txt.text;
-            text = txt.text.TrimEnd(new char[] { '%' });
+            string text = txt.text.TrimEnd(new char[] { '%' });
 
 
             // The text must be a whole number after trailing '%' signs are dropped, or int.Parse
             // throws every frame.
-            int num = int.Parse(text);
-            if (num > 90)
+            int percent = int.Parse(text);
+            if (percent > 90)
             {
                 c = new Color(0.05f, 0.5f, 0.05f);
             }
-            else if (num > 85)
+            else if (percent > 85)
             {
                 c = (Color.green + Color.yellow) * 0.55f;
             }
-            else if (num > 80)
+            else if (percent > 80)
             {
                 c = new Color(1f, 0.54f, 0.1f);
             }
-            else if (num > 70)
+            else if (percent > 70)
             {
                 c = new Color(1f, 0.84f, 0.1f);
             }
@@ -47,7 +46,7 @@ public class SetColorPercentage : MonoBehaviour {
             {
                 // Below 71 the red fades with the value, e.g. 50 gives red times 1.0 and 0 gives
                 // red times about 0.29.
-                c = Color.red * (((float)num + 20f) / 70f);
+                c = Color.red * ((percent + 20f) / 70f);
             }
             txt.color = c;
             // Setting -1 stops both branches, so the colour is applied only once.
