@@ -41,8 +41,8 @@ public class SetMatchDifficulty : MonoBehaviour {
         {
             if (!PlayerPrefs.HasKey("nextmatchdifficulty"))
             {
-                // First run stores 0, which is cast back to a DifficultyMode below.
-                PlayerPrefs.SetInt("nextmatchdifficulty", 0);
+                // First run stores Amateur as an int, which is cast back to a DifficultyMode below.
+                PlayerPrefs.SetInt("nextmatchdifficulty", (int)Match.DifficultyMode.Amateur);
             }
 
             // A free match always takes the last saved choice, so Choose must save before calling
@@ -67,7 +67,7 @@ public class SetMatchDifficulty : MonoBehaviour {
         Debug.Log("MATCH DIFFICULTY UNCHANGEABLE? " + MatchData.match.setDifficultyUnchangeable);
 
         if (textDisplay)
-            textDisplay.text = MatchData.match.difficulty + string.Empty;
+            textDisplay.text = MatchData.match.difficulty.ToString();
 
         // Fewer than three star images skips the stars entirely.
         if (starsDisplay.Length >= 3)
@@ -151,23 +151,16 @@ public class SetMatchDifficulty : MonoBehaviour {
     /// </summary>
     public void Choose(int mode)
     {
-        Match.DifficultyMode dm = Match.DifficultyMode.Amateur;
+        Match.DifficultyMode difficulty = Match.DifficultyMode.Amateur;
 
         switch (mode)
         {
-            case 0: dm = Match.DifficultyMode.Amateur; break;
-            case 1: dm = Match.DifficultyMode.Professional; break;
-            case 2: dm = Match.DifficultyMode.Legend; break;
+            case 0: difficulty = Match.DifficultyMode.Amateur; break;
+            case 1: difficulty = Match.DifficultyMode.Professional; break;
+            case 2: difficulty = Match.DifficultyMode.Legend; break;
         }
-        try
-        {   
-            PlayerPrefs.SetInt("nextmatchdifficulty", (int)dm);
-            MatchData.match.difficulty = dm;
-        }
-        finally
-        {
-            
-        }
+        PlayerPrefs.SetInt("nextmatchdifficulty", (int)difficulty);
+        MatchData.match.difficulty = difficulty;
         Display();
     }
 }
