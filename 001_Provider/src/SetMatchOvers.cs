@@ -57,7 +57,7 @@ public class SetMatchOvers : MonoBehaviour {
             {
                 MatchData.match.overs = TournamentData.saveData.tournament.overs;
 
-                if (TournamentData.saveData.tournament.oversChangeable == false)
+                if (!TournamentData.saveData.tournament.oversChangeable)
                 {
                     // The lock is only ever set here, never cleared.
                     MatchData.match.oversUnchangeable = true;
@@ -86,7 +86,6 @@ public class SetMatchOvers : MonoBehaviour {
         if (PlayerPrefs.GetInt("nextmatchovers") > 0)
         {
             MatchData.match.overs = PlayerPrefs.GetInt("nextmatchovers");
-            textDisplay.text = (PlayerPrefs.GetInt("nextmatchovers") + " Overs");
         }
         else
         {
@@ -120,8 +119,7 @@ public class SetMatchOvers : MonoBehaviour {
             {
                 if (MatchData.match.overs == options[i])
                 {
-                    int next = (i + 1) % options.Length;
-                    MatchData.match.overs = options[next];
+                    MatchData.match.overs = options[(i + 1) % options.Length];
                     setOversOnce = true;
                     break;
                 }
