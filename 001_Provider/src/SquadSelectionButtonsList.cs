@@ -14,7 +14,7 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 	/// Chooses whether swaps and button labels use the chasing or the defending team.
 	/// </summary>
 	public Match.MatchOutcome whichOne;
-	TournamentTeam shown { get { return whichOne == Match.MatchOutcome.Defending ? teams.defending : teams.chasing; } }
+	TournamentTeam shownTeam { get { return whichOne == Match.MatchOutcome.Defending ? teams.defending : teams.chasing; } }
 	public int chosenSwapSpot1;
 	/// <summary>
 	/// Starts at 1 so the two swap spots differ from the first click.
@@ -53,7 +53,7 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 
 		if (!swapReady)
 		{
-			//Update: Clicked button default back to original color
+			//Clicked button default back to original color
 			//Now choose the first grey button to select for swap.
 			if (chosenSwapSpot1 < 11)
 			{
@@ -74,13 +74,13 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 			chosenSwapSpot1 = index;
 
 			if (statsCard1)
-				statsCard1.SetCardData (shown.team.cricketers[chosenSwapSpot1]);
+				statsCard1.SetCardData (shownTeam.team.cricketers[chosenSwapSpot1]);
 
 			swapReady = true;
 		}
 		else
 		{
-			//Update: Clicked button default back to original color
+			//Clicked button default back to original color
 			if (chosenSwapSpot2 < 11)
 			{
 				if (!useCustomColors)
@@ -99,13 +99,13 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 			chosenSwapSpot2 = index;
 
 			if (statsCard2)
-				statsCard2.SetCardData (shown.team.cricketers[chosenSwapSpot2]);
+				statsCard2.SetCardData (shownTeam.team.cricketers[chosenSwapSpot2]);
 
 			swapReady = false;
 		}
 
 		Color selectedColor;
-		//Update: Light colour of gray buttons
+		//Light colour of gray buttons
 		if(index < 11)
 		{
 			if (!useCustomColors)
@@ -202,18 +202,18 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 		if (transform.childCount > 1 && !initialSetupComplete)
 		{
 			if (statsCard1)
-				statsCard1.SetCardData (shown.team.cricketers [0]);
+				statsCard1.SetCardData (shownTeam.team.cricketers [0]);
 			if (statsCard2)
-				statsCard2.SetCardData (shown.team.cricketers [1]);
+				statsCard2.SetCardData (shownTeam.team.cricketers [1]);
 
 			initialSetupComplete = true;
 		}
 
-		//Updated with all players. Changes name of buttons to give button accurate info.
-		int buttonAvailable = transform.childCount;
+		//Changes name of buttons to give button accurate info.
+		int buttonCount = transform.childCount;
 
 		// Buttons beyond the team's cricketer count are hidden rather than labelled.
-		for (int i=0; i<buttonAvailable; i++) {
+		for (int i=0; i<buttonCount; i++) {
 			Cricketer cricketer = null;
 			switch (whichOne)
 			{
@@ -247,10 +247,10 @@ public class SquadSelectionButtonsList : MonoBehaviour {
 		}
 
 		if (battingOverallText != null)
-			battingOverallText.text = (int)shown.team.CalculateBattingSkill() + "";
+			battingOverallText.text = (int)shownTeam.team.CalculateBattingSkill() + "";
 
 		if (bowlingOverallText != null)
-			bowlingOverallText.text = (int)shown.team.CalculateBowlingSkill() + "";
+			bowlingOverallText.text = (int)shownTeam.team.CalculateBowlingSkill() + "";
 
 		//Set Expected Target to win.
 		SetExpectedTarget ();
