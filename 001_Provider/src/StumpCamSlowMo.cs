@@ -9,27 +9,27 @@ public class StumpCamSlowMo : MonoBehaviour {
 	public TimeEvolutionManager timer;
 	public Camera slowMoCamera;
 	public float slowMoTime = 1f;
-	float slowtime = 1f;
+	float slowMoTimeLeft = 1f;
 
 	public void Reset () {
 		slowMoCamera.gameObject.SetActive (false);
 		timer.SetDeltaSpeed (1.0f);
 		// Negative so Update turns the camera off on the next frame.
-		slowtime = -1f;
+		slowMoTimeLeft = -1f;
 	}
 
 	void OnTriggerEnter (Collider other) {
 		if (other.CompareTag (ball.gameObject.tag)) {
 			slowMoCamera.gameObject.SetActive (true);
-			slowtime = slowMoTime;
+			slowMoTimeLeft = slowMoTime;
 		}
 	}
 
 	void Update () {
 		// Once the countdown expires, Update keeps disabling the camera and resetting speed every
 		// frame.
-		if (slowtime > 0f)
-			slowtime -= Time.deltaTime;
+		if (slowMoTimeLeft > 0f)
+			slowMoTimeLeft -= Time.deltaTime;
 		else {
 			slowMoCamera.gameObject.SetActive (false);
 			timer.SetDeltaSpeed (1.0f);
