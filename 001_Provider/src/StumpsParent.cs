@@ -6,12 +6,12 @@ public class StumpsParent : MonoBehaviour
 	public MatchReferee referee;
 	public BallStatus ballStatus;
 	public StumpsReset reset;
-	bool hasTriggedThisBall;
+	bool hasTriggeredThisBall;
 	public AudioSource sfx;
 
 	public void Reset ()
 	{
-		hasTriggedThisBall = false;
+		hasTriggeredThisBall = false;
 		reset.Reset ();
 	}
 
@@ -21,14 +21,14 @@ public class StumpsParent : MonoBehaviour
 	/// </summary>
 	public void Trigger ()
 	{
-		if (referee && !hasTriggedThisBall && ballStatus.GetBallState () != BallStatus.BallState.Bowling && ballStatus.GetBallState () != BallStatus.BallState.Dead) {
+		if (referee && !hasTriggeredThisBall && ballStatus.GetBallState () != BallStatus.BallState.Bowling && ballStatus.GetBallState () != BallStatus.BallState.Dead) {
 			// Stop the ball and mark it dead before reporting the wicket, so further triggers this
 			// ball are ignored.
 			referee.currentBall.GetComponent <Rigidbody> ().velocity = Vector3.zero;
 			ballStatus.SetBallState (BallStatus.BallState.Dead);
 			referee.WicketFall (WicketType.Bowled, null);
 			reset.Explode (referee.currentBall.GetComponent <Rigidbody> ());
-			hasTriggedThisBall = true;
+			hasTriggeredThisBall = true;
 
 			if (sfx != null && !SettingsOptions.IsSettingActive ("MuteSFX"))
 				sfx.Play ();
