@@ -8,9 +8,9 @@ public class StumpsReset : MonoBehaviour
 {
 	public Rigidbody[] stumps;
 
-	List<Vector3> poss = new List<Vector3> ();
-	List<Quaternion> rots = new List<Quaternion> ();
-	List<Vector3> scals = new List<Vector3> ();
+	List<Vector3> positions = new List<Vector3> ();
+	List<Quaternion> rotations = new List<Quaternion> ();
+	List<Vector3> scales = new List<Vector3> ();
 
 	/// <summary>
 	/// Positions are world space; the stumps must not move before Awake or Reset returns them
@@ -20,9 +20,9 @@ public class StumpsReset : MonoBehaviour
 	{
 		foreach (Rigidbody stump in stumps)
 		{
-			poss.Add (stump.transform.position);
-			rots.Add (stump.transform.rotation);
-			scals.Add (stump.transform.localScale);
+			positions.Add (stump.transform.position);
+			rotations.Add (stump.transform.rotation);
+			scales.Add (stump.transform.localScale);
 		}
 	}
 
@@ -32,9 +32,9 @@ public class StumpsReset : MonoBehaviour
 		foreach (Rigidbody stump in stumps)
 		{
 			stump.velocity *= 0f;
-			stump.transform.position = poss [i];
-			stump.transform.rotation = rots [i];
-			stump.transform.localScale = scals [i];
+			stump.transform.position = positions [i];
+			stump.transform.rotation = rotations [i];
+			stump.transform.localScale = scales [i];
 			// Velocity is cleared again after moving, then the body is put to sleep so it stays
 			// still.
 			stump.velocity *= 0f;
