@@ -74,11 +74,11 @@ public class SummaryBar : MonoBehaviour
 	/// Shows the panel for the given type and starts a showDuration countdown; earlier panels stay
 	/// visible unless the case hides them.
 	/// </summary>
-	public void DisplayText (string text, SummaryType typee)
+	public void DisplayText (string text, SummaryType type)
 	{
 		showText = text;
-		currentType = typee;
-		switch (typee)
+		currentType = type;
+		switch (type)
 		{
 		// Unlike Reset, these cases need their panels assigned or they throw.
 		case SummaryType.Boundaries :
@@ -138,10 +138,10 @@ public class SummaryBar : MonoBehaviour
 	/// <summary>
 	/// Fills only as many texts as both arrays allow; extra entries on either side are ignored.
 	/// </summary>
-	public void DisplayTexts (string[] t, float duration = -1)
+	public void DisplayTexts (string[] texts, float duration = -1)
 	{
-		for (int i=0; i<Mathf.Min (t.Length, summaryTexts.Length); i++)
-			summaryTexts [i].text = t [i];
+		for (int i=0; i<Mathf.Min (texts.Length, summaryTexts.Length); i++)
+			summaryTexts [i].text = texts [i];
 
 		isShowing = true;
 		if (summaryParent != null)
