@@ -7,7 +7,7 @@ using UnityEngine.SocialPlatforms;
 /// </summary>
 public class Superbar : MonoBehaviour {
 
-	//New variables to display dialog boxes.
+	// Dialog box.
 	public Text header;
 	public Text dialog;
 	public GameObject dialogBox;
