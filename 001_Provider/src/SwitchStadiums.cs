@@ -9,10 +9,10 @@ public class SwitchStadiums : MonoBehaviour
 
     void Start()
     {
-        int stadium = Random.Range(0, stadiums.Length);
+        int chosenIndex = Random.Range(0, stadiums.Length);
         for (int i = 0; i < stadiums.Length; i++)
         {
-            stadiums[i].SetActive(i == stadium);
+            stadiums[i].SetActive(i == chosenIndex);
         }
     }
 }
