@@ -11,18 +11,18 @@ public class TakeScreenshot : MonoBehaviour {
 	void Update () {
 		if (Input.GetKeyDown ("f9")) {
 			
-			string screenShotOccurrence;
+			string fileName;
 			
 			//Find next valid screenshot filename
 			do {
 				//Increment screenshotCount to try a different number
 				screenshotCount++;
 				
-				screenShotOccurrence = "screenshot" + screenshotCount + ".png";
-			} while (File.Exists (screenShotOccurrence));
+				fileName = "screenshot" + screenshotCount + ".png";
+			} while (File.Exists (fileName));
 			
 			// Supersize 3 captures at three times the screen resolution.
-			Application.CaptureScreenshot(screenShotOccurrence, 3);
+			Application.CaptureScreenshot(fileName, 3);
 		}
 	}
 }
