@@ -45,25 +45,25 @@ public class Team : MonoBehaviour {
 		if (teamDataFile)
 		{
 			// Each line is "Key,value,..."; BattingOrder lists cricketer IDs in order.
-			string[] result = teamDataFile.text.Split ("\n"[0]);
-			for (int i=0; i<result.Length; i++)
+			string[] lines = teamDataFile.text.Split ('\n');
+			for (int i=0; i<lines.Length; i++)
 			{
 				 
-				string[] split = result [i].Split (","[0]);
+				string[] fields = lines [i].Split (',');
 				//Set where players are or are not
-				if (split [0] == "BattingOrder")
+				if (fields [0] == "BattingOrder")
 				{
-					for (int j=1; j<split.Length; j++)
-					cricketersID.Add (System.Convert.ToInt32(split [j].Trim ()));
+					for (int j=1; j<fields.Length; j++)
+					cricketersID.Add (System.Convert.ToInt32(fields [j].Trim ()));
 				}
 				//Set team name, primary key and keeper key
-				else if (split [0] == "Name")
+				else if (fields [0] == "Name")
 				{
 					// The Name line holds values at odd indices: name 1, ID 3, keeper 5, cost 7.
-					info.name = split [1].Trim ();
-					info.ID = System.Convert.ToInt32(split [3].Trim ());
-					info.keeperID = System.Convert.ToInt32(split [5].Trim ());
-					info.cost = System.Convert.ToInt32(split [7].Trim ());
+					info.name = fields [1].Trim ();
+					info.ID = System.Convert.ToInt32(fields [3].Trim ());
+					info.keeperID = System.Convert.ToInt32(fields [5].Trim ());
+					info.cost = System.Convert.ToInt32(fields [7].Trim ());
 				}
 			}
 		}
