@@ -130,9 +130,9 @@ public class TeamBatting : MonoBehaviour
     public void SwitchBatters()
     {
         Inning inning = MatchData.match.GetInning();
-        int oldFrontBatter = inning.chasingStats.notOut[1];
+        int oldNonStriker = inning.chasingStats.notOut[1];
         inning.chasingStats.notOut[1] = inning.chasingStats.notOut[0];
-        inning.chasingStats.notOut[0] = oldFrontBatter;
+        inning.chasingStats.notOut[0] = oldNonStriker;
 
     }
 
@@ -186,7 +186,7 @@ public class TeamBatting : MonoBehaviour
             {
                 if (MatchData.match.type == Match.MatchType.LimitedOvers)
                 {
-                    scoreboard_overs.text = (ConvertOvers(inning.GetBallsBowled())) + "";
+                    scoreboard_overs.text = ConvertOvers(inning.GetBallsBowled());
                 }
                 else if (MatchData.match.type == Match.MatchType.TestMatch)
                 {
@@ -218,7 +218,7 @@ public class TeamBatting : MonoBehaviour
                         {
                             // Rates are per six balls. For example, 30 needed from 24 balls gives
                             // 7.50. The current rate is 0 until a ball has been bowled.
-                            scoreboard_ToWin.text = "Reqd.RR " + ((MatchData.match.chaseTarget - CalculateTotalScore()) / (float)(MatchData.match.overs * 6 - inning.GetBallsBowled()) * 6.0f).ToString("0.00") + " Current: " + (inning.GetBallsBowled() > 0 ? (float)CalculateTotalScore() / (float)inning.GetBallsBowled() * 6.0f : 0f).ToString("0.00");
+                            scoreboard_ToWin.text = "Reqd.RR " + ((MatchData.match.chaseTarget - CalculateTotalScore()) / (float)(MatchData.match.overs * 6 - inning.GetBallsBowled()) * 6.0f).ToString("0.00") + " Current: " + (inning.GetBallsBowled() > 0 ? (float)CalculateTotalScore() / inning.GetBallsBowled() * 6.0f : 0f).ToString("0.00");
                         }
                         
                     }
@@ -280,14 +280,14 @@ public class BowlingStats
     {
         for (int i = 0; i < IDs.Length; i++)
         {
-            Cricketer cricket = DownloadTeamsData.MakeCricketer(IDs[i]);
+            Cricketer cricketer = DownloadTeamsData.MakeCricketer(IDs[i]);
             if (bowlers.Count > i)
             {
-                bowlers[i] = new Bowler(bowlers[i].myTeam, cricket);
+                bowlers[i] = new Bowler(bowlers[i].myTeam, cricketer);
             }
             else
             {
-                bowlers.Add(new Bowler(bowlers[i - 1].myTeam, cricket));
+                bowlers.Add(new Bowler(bowlers[i - 1].myTeam, cricketer));
             }
         }
     }
