@@ -78,21 +78,21 @@ public class TeamBowling : MonoBehaviour
         Inning current = MatchData.match.GetInning();
         // Draws only from the first half of the list. For example, 11 bowlers gives indexes 0 to
         // 4.
-        int nextBowler = (int)(UnityEngine.Random.value * current.defendingStats.bowlers.Count/2);
-        int tryLooping = 0;
+        int candidate = (int)(UnityEngine.Random.value * current.defendingStats.bowlers.Count/2);
+        int retries = 0;
         // Rerolls while the pick is the current bowler or has bowled more than overs*6/5 - 3
         // balls. For 10 overs that limit is 9. After 12 retries the last pick stands even if it
         // breaks these rules.
-        while (current.defendingStats.currentBowler == nextBowler || current.defendingStats.bowlers[nextBowler].ballsBowled > (MatchData.match.overs*6/5)-3)
+        while (current.defendingStats.currentBowler == candidate || current.defendingStats.bowlers[candidate].ballsBowled > (MatchData.match.overs*6/5)-3)
         {
-            nextBowler = (int)(UnityEngine.Random.value * current.defendingStats.bowlers.Count / 2);
-            tryLooping++;
-            if (tryLooping > 11)
+            candidate = (int)(UnityEngine.Random.value * current.defendingStats.bowlers.Count / 2);
+            retries++;
+            if (retries > 11)
             {
                 break;
             }
         }
-        this.nextBowler = nextBowler;
+        nextBowler = candidate;
         Debug.Log("NEW BOWLER IS " + GetNextBowler().GetCricketer().PrefName()); 
     }
 
