@@ -19,18 +19,18 @@ public class TeamInfo {
 	public float CalculateBattingSkill () {
 		float total = 0;
 
-		List<Cricketer> low = new List<Cricketer> ();
+		List<Cricketer> firstEleven = new List<Cricketer> ();
 		for (int i = 0; i < 11; i++) {
-			low.Add(cricketers [i]);
+			firstEleven.Add(cricketers [i]);
 		}
 		
 		// Sorting a clone keeps the team's batting order unchanged.
-		List<Cricketer> list = ObjectCopier.Clone(low);
+		List<Cricketer> sorted = ObjectCopier.Clone(firstEleven);
 		
-		list.Sort ((x, y) => y.GetBattingOvr ().CompareTo (x.GetBattingOvr ()));
+		sorted.Sort ((x, y) => y.GetBattingOvr ().CompareTo (x.GetBattingOvr ()));
 
 		for (int i = 0; i < 7; i++) {
-			total += list [i].GetBattingOvr ();
+			total += sorted [i].GetBattingOvr ();
 		}
 
 		total /= 7;
@@ -46,15 +46,15 @@ public class TeamInfo {
 	public float CalculateBowlingSkill ()
 	{
 		float total = 0;
-		List<Cricketer> low = new List<Cricketer> ();
+		List<Cricketer> firstEleven = new List<Cricketer> ();
 		for (int i = 0; i < 11; i++) {
-			low.Add(cricketers [i]);
+			firstEleven.Add(cricketers [i]);
 		}
-		List<Cricketer> list = ObjectCopier.Clone(low);
-		list.Sort ((x, y) => y.GetBowlingOvr ().CompareTo (x.GetBowlingOvr ()));
+		List<Cricketer> sorted = ObjectCopier.Clone(firstEleven);
+		sorted.Sort ((x, y) => y.GetBowlingOvr ().CompareTo (x.GetBowlingOvr ()));
 		
 		for (int i = 0; i < 6; i++)
-			total += list [i].GetBowlingOvr ();
+			total += sorted [i].GetBowlingOvr ();
 		
 		total /= 6;
 		
