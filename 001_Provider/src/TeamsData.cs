@@ -75,7 +75,6 @@ public class TeamsData : MonoBehaviour
             WWW www = new WWW(url);
 
             yield return www;
-            string data = string.Empty;
             if (www.error != null)
             {
                 if (PlayerData.squadData == null || PlayerData.squadData.Length < 10)
@@ -86,7 +85,6 @@ public class TeamsData : MonoBehaviour
             {
                 PlayerData.squadData = www.text;
                 PlayerData.squadVersion = onlineVersion;
-                data = PlayerData.squadData;
                 SaveLoad.Save();
                 Debug.LogWarning("Using online squad data");
             }
