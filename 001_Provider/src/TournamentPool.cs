@@ -39,8 +39,8 @@ public class TournamentPool
     public Match.DifficultyMode difficulty = Match.DifficultyMode.Professional;
     
     /// <summary>
-    /// Not serialized by Unity's rules for private fields, so it is false again after reload, and
-    /// PopulateMatches rebuilds unless it is set.
+    /// Only Unity's Inspector serialization skips this private field; the BinaryFormatter save
+    /// keeps it. PopulateMatches rebuilds unless it is set.
     /// </summary>
     private bool populated = false;
 
@@ -65,33 +65,33 @@ public class TournamentPool
 
     private void ImportFromMasterList()
     {
-        League l = MasterList.masterList.GetLeagueFromName(name);
-        ID = l.ID;
-        Debug.LogWarning("TP: Using League " + l.name + " ID: " + l.ID);
+        League league = MasterList.masterList.GetLeagueFromName(name);
+        ID = league.ID;
+        Debug.LogWarning("TP: Using League " + league.name + " ID: " + league.ID);
         List<List<TeamInfo>> teams = new List<List<TeamInfo>>();
-        Debug.LogWarning("TP: Groups: " + l.groupCount);
+        Debug.LogWarning("TP: Groups: " + league.groupCount);
         // League groups are filled round robin. For example, 6 teams in 2 groups go 0,1,0,1,0,1. A
         // groupCount of 0 fails on the modulo.
-        for (int g = 0; g < l.groupCount; g++)
+        for (int g = 0; g < league.groupCount; g++)
         {
             teams.Add(new List<TeamInfo>());
         }
 
         int group = 0;
         teamList = new List<TeamInfo>();
-        Debug.LogWarning("TP: Teams: " + l.teams.Count);
-        foreach (Team t in l.teams)
+        Debug.LogWarning("TP: Teams: " + league.teams.Count);
+        foreach (Team t in league.teams)
         {
             Debug.LogWarning("Adding Group " + group + " team " + t.name);
             teamList.Add(t.info);
             teams[group].Add(t.info);
 
             group++;
-            group %= l.groupCount;
+            group %= league.groupCount;
         }
 
         groups = new List<Group>();
-        for (int g = 0; g < l.groupCount; g++)
+        for (int g = 0; g < league.groupCount; g++)
         {
             Debug.LogWarning("TP: Add Group: " + g);
             groups.Add(new Group("Group " + g, teams[g], qualifiersFromGroup, pointsPerWin));
@@ -207,21 +207,21 @@ public class TournamentPool
                 {
                     if (chasingTeam != defendingTeam)
                     {
-                        bool match = false;
+                        bool alreadyScheduled = false;
                         foreach (Match m in g.matches)
                         {
                             if ((m.defending == chasingTeam && m.chasing == defendingTeam) || (m.defending == defendingTeam && m.chasing == chasingTeam))
                             {
-                                match = true;
+                                alreadyScheduled = true;
                                 break;
                             }
                         }
-                        if (!match)
+                        if (!alreadyScheduled)
                         {
-                            bool evenOdd = false;
+                            bool swapSides = false;
                             for (int m = 0; m < matchesAgainstEachTeamInGroup; m++)
                             {
-                                if (!evenOdd)
+                                if (!swapSides)
                                 {
                                     g.matches.Add(new Match(name, defendingTeam, chasingTeam, overs, i, matchID, true, true, 1f, oversChangeable));
                                 }
@@ -230,7 +230,7 @@ public class TournamentPool
                                     g.matches.Add(new Match(name, chasingTeam, defendingTeam, overs, i, matchID, true, true, 1f, oversChangeable));
                                 }
                                 matchID++;
-                                evenOdd = !evenOdd;
+                                swapSides = !swapSides;
                             }
                         }
                     }
@@ -274,25 +274,25 @@ public class TournamentPool
     /// </summary>
     public int[] ProcessKnockoutStage()
     {
-        int winningTeams = 0;
-        int checkAhead = 0;
+        int winnerCount = 0;
+        int firstGroup = 0;
         if (inKnockoutStages)
         {
             Debug.Log("In Knockout stage: " + groups[groups.Count - 1].matches.Count + " matches in stage");
-            checkAhead = groups.Count - 1;
+            firstGroup = groups.Count - 1;
         }
         List<TournamentTeam> allWinningTeams = new List<TournamentTeam>();
-        for (int g = checkAhead; g < groups.Count; g++)
+        for (int g = firstGroup; g < groups.Count; g++)
         {
             groups[g].CalculateWinners();
             Debug.Log(g + " Add winners: " + groups[g].winners.Count);
             allWinningTeams.AddRange(groups[g].winners);
-            winningTeams += groups[g].winners.Count;
+            winnerCount += groups[g].winners.Count;
         }
 
         inKnockoutStages = true;
-        Debug.Log("NUmber of teams through: " + winningTeams);
-        if (winningTeams == 8)
+        Debug.Log("NUmber of teams through: " + winnerCount);
+        if (winnerCount == 8)
         {
             groups.Add(new Group("Quarter-finals", allWinningTeams, 4, pointsPerWin));
             groups[groups.Count - 1].matches = new List<Match>();
@@ -303,7 +303,7 @@ public class TournamentPool
             groups[groups.Count - 1].matches.Add(new Match(name, allWinningTeams[2], allWinningTeams[5], overs, groups.Count - 1, 2, false, false, 1.05f, oversChangeable));
             groups[groups.Count - 1].matches.Add(new Match(name, allWinningTeams[3], allWinningTeams[4], overs, groups.Count - 1, 3, false, false, 1.05f, oversChangeable));
         }
-        else if (winningTeams == 4)
+        else if (winnerCount == 4)
         {
             groups.Add(new Group("Semi-finals", allWinningTeams, 2, pointsPerWin));
             Group lastGroup = groups[groups.Count - 2];
@@ -322,7 +322,7 @@ public class TournamentPool
                 groups[groups.Count - 1].matches.Add(new Match(name, allWinningTeams[1], allWinningTeams[2], overs, groups.Count - 1, 1, false, false, 1.1f, oversChangeable));
             }
         }
-        else if (winningTeams == 2)
+        else if (winnerCount == 2)
         {
             groups.Add(new Group("Final", allWinningTeams, 1, pointsPerWin));
             Group lastGroup = groups[groups.Count - 2];
@@ -336,21 +336,21 @@ public class TournamentPool
                 groups[groups.Count - 1].matches.Add(new Match(name, allWinningTeams[0], allWinningTeams[1], overs, groups.Count - 1, 0, false, false,1.15f, oversChangeable));
             }
         }
-        else if (winningTeams == 1)
+        else if (winnerCount == 1)
         {
             tournamentWinner = groups[groups.Count - 1].matches[0].GetWinner();
         }
 
         // In rounds not yet played, my team is moved to the chasing side.
-        for (int g = checkAhead; g < groups.Count; g++)
+        for (int g = firstGroup; g < groups.Count; g++)
         {
             foreach (Match m in groups[g].matches)
             {
                 if (!m.isMatchStarted && !m.isMatchComplete && m.defending.team.ID == GetMyTeam().team.ID)
                 {
-                    TournamentTeam nextTeam = m.defending;
+                    TournamentTeam me = m.defending;
                     m.defending = m.chasing;
-                    m.chasing = nextTeam;
+                    m.chasing = me;
                 }
             }
         }
