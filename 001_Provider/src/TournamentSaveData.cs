@@ -66,10 +66,10 @@ public class TournamentSaveData
     {
         if (tournament.chooseTeamsFromNextMatchOnly)
         {
-            List<TournamentTeam> us = new List<TournamentTeam>();
-            us.Add(GetCurrentMatch().chasing);
-            us.Add(GetCurrentMatch().defending);
-            return us;
+            List<TournamentTeam> teams = new List<TournamentTeam>();
+            teams.Add(GetCurrentMatch().chasing);
+            teams.Add(GetCurrentMatch().defending);
+            return teams;
         }
         else
         {
@@ -79,9 +79,9 @@ public class TournamentSaveData
 
     public bool ProcessKnockoutStages()
     {
-        int[] matchID = tournament.ProcessKnockoutStage();
-        currentGroup = matchID[0];
-        currentMatch = matchID[1];
+        int[] position = tournament.ProcessKnockoutStage();
+        currentGroup = position[0];
+        currentMatch = position[1];
         // Reports the tournament as over only when the newest group's name contains "Final" and
         // its first match is complete.
         if (tournament.groups[currentGroup].name.Contains("Final") && tournament.groups[currentGroup].matches[0].isMatchComplete)
