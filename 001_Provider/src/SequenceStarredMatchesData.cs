@@ -17,9 +17,9 @@ public class SequenceMatchesData{
 		matches = new List<StarredMatch>();
 	}
 
-	public void SetData(SequenceStarredMatchesData _pool){
-		ID = _pool.ID;
-		matches = _pool.matches;
+	public void SetData(SequenceStarredMatchesData source){
+		ID = source.ID;
+		matches = source.matches;
 		currentMatch = 0;
 	}
 
@@ -135,7 +135,7 @@ public class StarGoal {
 		if(!isComplete) {
 			if(type == Condition.ConditionType.BallsLeft || type == Condition.ConditionType.PlayerScore || type == Condition.ConditionType.ChaseTarget) {
 				isComplete = value >= this.value;
-			} else if(type == Condition.ConditionType.BallsTaken || type ==  Condition.ConditionType.PlayerBalls || (int)type == 0) {
+			} else if(type == Condition.ConditionType.BallsTaken || type ==  Condition.ConditionType.PlayerBalls || type == Condition.ConditionType.WicketsLost) {
 				isComplete = value <= this.value;
 			}
 		}
@@ -291,7 +291,7 @@ public class SequenceStarredMatchesData : MonoBehaviour{
 		
 		int onlineVersion = localVersion;
 		
-		int howLongSince = Mathf.Abs(lastDownloadTime - (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalMinutes);	//minutes since 1970, so another day counts
+		int howLongSince = Mathf.Abs(lastDownloadTime - (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalMinutes);	//minutes since 1970
 		#if UNITY_ANDROID || UNITY_IOS
 		Debug.LogWarning("Last downloaded : " + howLongSince + " min ago");
 		#endif
@@ -388,12 +388,8 @@ public class SequenceStarredMatchesData : MonoBehaviour{
 		DownloadFromFileJSON(downloadedDataString);
 		
 		SequenceMatchesData sequence = PlayerData.FindSequenceMatches(ID);
-		bool foundSequence = false;
-		if(sequence != null) {
-			foundSequence = true;
-		}
 		
-		if(foundSequence) {
+		if(sequence != null) {
 			Debug.LogError("FOUND SEQUENCE MATCH");
 			
 			SeqData.sequence = sequence;
@@ -404,7 +400,7 @@ public class SequenceStarredMatchesData : MonoBehaviour{
 		}
 		SeqData.sequence.LoadMatchesNew(matches);
 		
-		LoadSequenceData();
+		SaveSequenceData();
 		
 		SeqData.sequence.RecountStars();		//if it was done without saving after the match
 		
@@ -432,7 +428,7 @@ public class SequenceStarredMatchesData : MonoBehaviour{
 		SeqData.sequence.SetData(this);
 	}
 	
-	void LoadSequenceData() {
+	void SaveSequenceData() {
 		PlayerData.AddSequenceMatches(SeqData.sequence);
 		Debug.Log("SAVING SEQUENCE MATCHES");
 		SaveLoad.Save();
@@ -483,84 +479,82 @@ public class SequenceStarredMatchesData : MonoBehaviour{
 	
 	public void DownloadFromFileJSON(string data){
 		Debug.Log("Start downloading JSON data");
-		var N = SimpleJSON.JSON.Parse(data);
-		var M = N["matches"];
-		ID = (string)N["name"];
+		var root = SimpleJSON.JSON.Parse(data);
+		var matchesJson = root["matches"];
+		ID = (string)root["name"];
 		matches = new List<StarredMatch>();		//a new list each time, so the one a sequence took is not added to again
-		for(int i=0; i<M.Count; i++){
-			var m = M[i];
-			Debug.Log(i + ": " + (string)m["name"]);
-			Debug.Log((string)m["chasing"] + " : chaseing" + m[0].Tag.ToString() );
-			Debug.Log((string)m["defending"] + " : defending" );
-			TournamentTeam home = new TournamentTeam(MasterList.GetTeam(m["chasing"].AsInt).info);;
-			TournamentTeam away = new TournamentTeam(MasterList.GetTeam(m["defending"].AsInt).info);;
-			Match match = new Match((string)N["name"], home, away, m["overs"].AsInt, 0,0, m["allowTies"].AsBool, m["pointsCount"].AsBool, m["difficultyMultiplier"].AsFloat, true);
-			match.type = (Match.MatchType)System.Enum.Parse(typeof(Match.MatchType), (string)m["matchType"]);
-			match.ballType = m["ballType"].AsInt;
-			match.currentInning = m["currentInning"].AsInt;
+		for(int i=0; i<matchesJson.Count; i++){
+			var matchJson = matchesJson[i];
+			Debug.Log(i + ": " + (string)matchJson["name"]);
+			Debug.Log((string)matchJson["chasing"] + " : chaseing" + matchJson[0].Tag.ToString() );
+			Debug.Log((string)matchJson["defending"] + " : defending" );
+			TournamentTeam home = new TournamentTeam(MasterList.GetTeam(matchJson["chasing"].AsInt).info);
+			TournamentTeam away = new TournamentTeam(MasterList.GetTeam(matchJson["defending"].AsInt).info);
+			Match match = new Match((string)root["name"], home, away, matchJson["overs"].AsInt, 0,0, matchJson["allowTies"].AsBool, matchJson["pointsCount"].AsBool, matchJson["difficultyMultiplier"].AsFloat, true);
+			match.type = (Match.MatchType)System.Enum.Parse(typeof(Match.MatchType), (string)matchJson["matchType"]);
+			match.ballType = matchJson["ballType"].AsInt;
+			match.currentInning = matchJson["currentInning"].AsInt;
 
-			var inns = m["innings"];
+			var inningsJson = matchJson["innings"];
 			match.innings = new List<Inning>();
-			if(inns != null) {
-				for(int k=0; k<inns.Count; k++) {
+			if(inningsJson != null) {
+				for(int k=0; k<inningsJson.Count; k++) {
 					Debug.Log("Inning " + (k+1));
 					
-					Debug.Log("Get team ID: " + inns[k]["teamID"].AsInt + " vs PLAYER: " + home.team.ID);
-					if(inns[k]["teamID"].AsInt == away.team.ID) {
+					Debug.Log("Get team ID: " + inningsJson[k]["teamID"].AsInt + " vs PLAYER: " + home.team.ID);
+					if(inningsJson[k]["teamID"].AsInt == away.team.ID) {
 						match.innings.Add(new Inning(away.team, home.team));
 						Debug.Log("add inning 2: " + away.team.ID);
 					} else {
 						match.innings.Add(new Inning(home.team, away.team));
 						Debug.Log("add inning 1: " + home.team.ID);
 					}
-					int mm = 0;
-					var bbC = inns[k]["bowlers"];
-					var outBowlerID = new int[bbC.Count];
-					for(mm = 0; mm < bbC.Count; mm++) {
-						outBowlerID[mm] = inns[k]["bowlers"][mm].AsInt;
+					var bowlersJson = inningsJson[k]["bowlers"];
+					var bowlerIDs = new int[bowlersJson.Count];
+					for(int mm = 0; mm < bowlersJson.Count; mm++) {
+						bowlerIDs[mm] = inningsJson[k]["bowlers"][mm].AsInt;
 					}
 					
-					match.GetInning().defendingStats.PresetData(outBowlerID);
+					match.GetInning().defendingStats.PresetData(bowlerIDs);
 					match.GetInning().SortBowlers();
 					
-					var strBat = inns[k]["battingStats"];
-					var outBatting = new int[strBat.Count][];
-					mm=0;
-					for(mm=0; mm<strBat.Count; mm++) {
-						var strBattin = inns[k]["battingStats"][mm];
-						var outInit = new int[strBattin.Count];
-						for(int nn=0; nn<strBattin.Count; nn++) {
-							outInit[nn] = strBattin[nn].AsInt;
+					var battingJson = inningsJson[k]["battingStats"];
+					var battingStats = new int[battingJson.Count][];
+					for(int mm=0; mm<battingJson.Count; mm++) {
+						var batterJson = inningsJson[k]["battingStats"][mm];
+						var batterStats = new int[batterJson.Count];
+						for(int nn=0; nn<batterJson.Count; nn++) {
+							batterStats[nn] = batterJson[nn].AsInt;
 						}
-						outBatting[mm] = outInit;
+						battingStats[mm] = batterStats;
 					}
 
-					match.GetInning().chasingStats.PresetData(inns[k]["wicketsFallen"].AsInt, inns[k]["extras"].AsInt, new int[] { inns[k]["notOut"][0].AsInt, inns[k]["notOut"][1].AsInt} , outBatting, match.GetInning().defendingStats.bowlers);
+					match.GetInning().chasingStats.PresetData(inningsJson[k]["wicketsFallen"].AsInt, inningsJson[k]["extras"].AsInt, new int[] { inningsJson[k]["notOut"][0].AsInt, inningsJson[k]["notOut"][1].AsInt} , battingStats, match.GetInning().defendingStats.bowlers);
 				}
 
 				match.chasingStats = match.GetInning().chasingStats;
 				match.defendingStats = match.GetInning().defendingStats;
 			}
 
-			match.isMatchStarted = match.innings.Count > 0? true : false;
+			match.isMatchStarted = match.innings.Count > 0;
 
-			var difficulty = m["difficultyLevel"];
+			var difficulty = matchJson["difficultyLevel"];
 			if(difficulty != null) {
-				match.difficulty = (Match.DifficultyMode)(int)System.Enum.Parse(typeof(Match.DifficultyMode), difficulty.Value);
+				match.difficulty = (Match.DifficultyMode)System.Enum.Parse(typeof(Match.DifficultyMode), difficulty.Value);
 			}
-			var unchangeable = m["difficultyUnchangeable"];
+			var unchangeable = matchJson["difficultyUnchangeable"];
 			if(unchangeable != null) {
 				match.setDifficultyUnchangeable = unchangeable.AsBool;
 			}
 
-			var fixedOvers = m["setOvers"];
+			var fixedOvers = matchJson["setOvers"];
 			if(fixedOvers != null) {
 				match.oversUnchangeable = fixedOvers.AsBool;
 			}
 
-			var winConditions = m["winConditions"];
-			match.winConditions = new ConditionSet(m["win_allConditionsRequired"].AsBool);
-			for(int c=0; c<(int)winConditions.Count; c++){
+			var winConditions = matchJson["winConditions"];
+			match.winConditions = new ConditionSet(matchJson["win_allConditionsRequired"].AsBool);
+			for(int c=0; c<winConditions.Count; c++){
 				Condition.ConditionType conditionType = (Condition.ConditionType)System.Enum.Parse(typeof(Condition.ConditionType), (string)winConditions[c]["type"] );
 				int conditionValue =  winConditions[c]["value"].AsInt;
 				int conditionSecondaryValue = 0;
@@ -570,9 +564,9 @@ public class SequenceStarredMatchesData : MonoBehaviour{
 				match.winConditions.Add( new Condition(conditionType, conditionValue, conditionSecondaryValue));
 			}
 
-			var loseConditions = m["loseConditions"];
-			match.loseConditions = new ConditionSet(m["lose_allConditionsRequired"].AsBool);
-			for(int c=0; c<(int)loseConditions.Count; c++){
+			var loseConditions = matchJson["loseConditions"];
+			match.loseConditions = new ConditionSet(matchJson["lose_allConditionsRequired"].AsBool);
+			for(int c=0; c<loseConditions.Count; c++){
 				Condition.ConditionType conditionType = (Condition.ConditionType)System.Enum.Parse(typeof(Condition.ConditionType), (string)loseConditions[c]["type"] );
 				int conditionValue =  loseConditions[c]["value"].AsInt;
 				int conditionSecondaryValue = 0;
@@ -604,8 +598,8 @@ public class SequenceStarredMatchesData : MonoBehaviour{
 			}
 
 			List<StarGoal> starGoals = new List<StarGoal>();
-			var goals = m["starGoals"];
-			for(int j=0; j<(int)goals.Count; j++){
+			var goals = matchJson["starGoals"];
+			for(int j=0; j<goals.Count; j++){
 				StarGoal goal = new StarGoal();
 				goal.type = (Condition.ConditionType)System.Enum.Parse(typeof(Condition.ConditionType), (string)goals[j]["type"] );
 				goal.value =goals[j]["value"].AsInt;
@@ -615,7 +609,7 @@ public class SequenceStarredMatchesData : MonoBehaviour{
 				starGoals.Add(goal);
 			}
 			
-			StarredMatch starredMatch = new StarredMatch((string)m["matchID"], match, m["starsRequired"].AsInt,  starGoals, 0, (string)m["name"], (string)m["subtitle"], m["version"].AsInt);	
+			StarredMatch starredMatch = new StarredMatch((string)matchJson["matchID"], match, matchJson["starsRequired"].AsInt,  starGoals, 0, (string)matchJson["name"], (string)matchJson["subtitle"], matchJson["version"].AsInt);	
 
 			matches.Add(starredMatch);
 		}
