@@ -12,7 +12,7 @@ public class TriggerAnimation : MonoBehaviour {
     public float wait = -4.5f;
     public float animSpeed = -1;
 
-    bool timer = true;
+    bool isCountingDown = true;
 
 	// Use this for initialization
     void Awake()
@@ -20,7 +20,7 @@ public class TriggerAnimation : MonoBehaviour {
         if (onAwake)
         {
             Trigger();
-            timer = wait > 0;
+            isCountingDown = wait > 0;
         }
 
     }
@@ -32,7 +32,7 @@ public class TriggerAnimation : MonoBehaviour {
     /// </summary>
     void Update()
     {
-        if (timer)
+        if (isCountingDown)
         {
             if (wait > 0)
                 wait -= Time.deltaTime;
@@ -41,7 +41,7 @@ public class TriggerAnimation : MonoBehaviour {
 
                 Trigger();
                 wait = -5;
-                timer = false;
+                isCountingDown = false;
             }
         }
     }
