@@ -10,7 +10,7 @@ public class UIMatchNewsTicker : MonoBehaviour
 {
     public List<UIMatchReport> matchups;
     public Transform matchupsParentScroll;
-    private List<MatchNews> myMatchList;
+    private List<MatchNews> matchNews;
     public TextAsset newsArticles;
 
     List<string> hype = new List<string>();
@@ -38,7 +38,7 @@ public class UIMatchNewsTicker : MonoBehaviour
     // Start is called before the first frame update
     public void Start()
     {
-        myMatchList = new List<MatchNews>();
+        matchNews = new List<MatchNews>();
         LoadDataFromFile();
 
         // Scroll mode applies only when a scroll parent exists and no cards were assigned; the
@@ -56,9 +56,9 @@ public class UIMatchNewsTicker : MonoBehaviour
                 matchups.Add(m);
             }
 
-            for (int i = 0; i < myMatchList.Count; i++)
+            for (int i = 0; i < matchNews.Count; i++)
             {
-                if(myMatchList[i].match == TournamentData.saveData.GetCurrentMatch())
+                if(matchNews[i].match == TournamentData.saveData.GetCurrentMatch())
                 {
                     // Starts one entry before the current match so the previous result stays in
                     // view; when the current match is first, this is -1.
@@ -76,9 +76,9 @@ public class UIMatchNewsTicker : MonoBehaviour
             // current match is found in this group.
             DisplayList(currentIndex);
 
-            for (int i = 0; i < myMatchList.Count; i++)
+            for (int i = 0; i < matchNews.Count; i++)
             {
-                if (myMatchList[i].match == TournamentData.saveData.GetCurrentMatch())
+                if (matchNews[i].match == TournamentData.saveData.GetCurrentMatch())
                 {
                     currentIndex = i - 1;
                     DisplayList(i - 1);
@@ -101,7 +101,7 @@ public class UIMatchNewsTicker : MonoBehaviour
             {
                 for (int i = 1; i < fileDataAttribs.Length - 1; i++)
                 {
-                    if (fileDataAttribs[i] != string.Empty && fileDataAttribs[i].Length > 0)
+                    if (fileDataAttribs[i].Length > 0)
                     {
                         hype.Add(fileDataAttribs[i]);
                     }
@@ -111,7 +111,7 @@ public class UIMatchNewsTicker : MonoBehaviour
             {
                 for (int i = 1; i < fileDataAttribs.Length - 1; i++)
                 {
-                    if (fileDataAttribs[i] != string.Empty && fileDataAttribs[i].Length > 0)
+                    if (fileDataAttribs[i].Length > 0)
                     {
                         reportHeadline.Add(fileDataAttribs[i]);
                     }
@@ -121,7 +121,7 @@ public class UIMatchNewsTicker : MonoBehaviour
             {
                 for (int i = 1; i < fileDataAttribs.Length - 1; i++)
                 {
-                    if (fileDataAttribs[i] != string.Empty && fileDataAttribs[i].Length > 0)
+                    if (fileDataAttribs[i].Length > 0)
                     {
                         reportDesc.Add(fileDataAttribs[i]);
                     }
@@ -131,7 +131,7 @@ public class UIMatchNewsTicker : MonoBehaviour
             {
                 for (int i = 1; i < fileDataAttribs.Length - 1; i++)
                 {
-                    if (fileDataAttribs[i] != string.Empty && fileDataAttribs[i].Length > 0)
+                    if (fileDataAttribs[i].Length > 0)
                     {
                         matchTied.Add(fileDataAttribs[i]);
                     }
@@ -147,7 +147,7 @@ public class UIMatchNewsTicker : MonoBehaviour
     /// </summary>
     public void SetupContents(int groupIndex = -1, int matchIndex = 0)
     {
-        myMatchList.Clear();
+        matchNews.Clear();
 
         if(groupIndex == -1)
         {
@@ -171,9 +171,9 @@ public class UIMatchNewsTicker : MonoBehaviour
             Match m = TournamentData.saveData.tournament.groups[groupIndex].matches[i];
             // The group's match count tells SetArticle which stage this is: 1 means final, 2 means
             // semi-finals.
-            List<string> myList = SetArticle(m, i + 1, TournamentData.saveData.tournament.groups[groupIndex].matches.Count);
+            List<string> article = SetArticle(m, i + 1, TournamentData.saveData.tournament.groups[groupIndex].matches.Count);
 
-            myMatchList.Add(new MatchNews(m, myList));
+            matchNews.Add(new MatchNews(m, article));
         }
 
         if(matchIndex != 0)
@@ -188,7 +188,7 @@ public class UIMatchNewsTicker : MonoBehaviour
         // through MenuSelect.Mod with the match count.
         for (int i = index; i < index + matchups.Count; i++)
         {
-            matchups[i - index].Set(myMatchList[MenuSelect.Mod(i,myMatchList.Count)]);
+            matchups[i - index].Set(matchNews[MenuSelect.Mod(i,matchNews.Count)]);
         }
     }
 
@@ -197,13 +197,13 @@ public class UIMatchNewsTicker : MonoBehaviour
         for (int i = 0; i < matchups.Count; i++)
         {
             // Cards beyond the number of matches show "TBA".
-            if(myMatchList.Count <= i)
+            if(matchNews.Count <= i)
             {
                 matchups[i].Set(true);
             }
             else
             {
-                matchups[i].Set(myMatchList[i]);
+                matchups[i].Set(matchNews[i]);
             }
         }
 
@@ -220,7 +220,7 @@ public class UIMatchNewsTicker : MonoBehaviour
     {
         currentIndex += val;
 
-        currentIndex = MenuSelect.Mod(currentIndex, myMatchList.Count);
+        currentIndex = MenuSelect.Mod(currentIndex, matchNews.Count);
 
         DisplayList(currentIndex);
     }
@@ -285,20 +285,20 @@ public class UIMatchNewsTicker : MonoBehaviour
                 if (match.outcome == Match.MatchOutcome.Tie)
                 {
                     headline = "MATCH TIED!";
-                    description = "Match " + matchDisplayIndex + ": " + ReturnText(matchTied, match);
+                    description = "Match " + matchDisplayIndex + ": " + RandomStory(matchTied, match);
                     
                 }
                 else
                 {
-                    headline = ReturnText(reportHeadline, match);
-                    description = "Match " + matchDisplayIndex + ": " + ReturnText(reportDesc, match);
+                    headline = RandomStory(reportHeadline, match);
+                    description = "Match " + matchDisplayIndex + ": " + RandomStory(reportDesc, match);
                 }
             }
             else
             {
                 if (!match.isMatchStarted)
                 {
-                    headline = ReturnText(hype, match);
+                    headline = RandomStory(hype, match);
                     description = "Match " + matchDisplayIndex + " preview: " + match.chasing.team.name + " vs " + match.defending.team.name;
                 }
                 else
@@ -314,17 +314,17 @@ public class UIMatchNewsTicker : MonoBehaviour
 
 
 
-    string ReturnText(List<string> list, Match match)
+    string RandomStory(List<string> list, Match match)
     {
         // The pool must hold at least one line from the news file, or this indexing fails.
         // Random.Range with ints excludes the upper bound, so any entry can be picked.
-        string n = list[Random.Range(0, list.Count)];
+        string story = list[Random.Range(0, list.Count)];
 
         debugMatch = match;
 
-        n = ConvertTextToNewsStory(n, match);
+        story = ConvertTextToNewsStory(story, match);
 
-        return n;
+        return story;
     }
 
     /// <summary>
@@ -332,26 +332,26 @@ public class UIMatchNewsTicker : MonoBehaviour
     /// defending side. ^ is a random number from 5 to 19. * is the man of the match, or a random
     /// defending cricketer. @ is replaced only once the match is complete.
     /// </summary>
-    public static string ConvertTextToNewsStory(string headline, Match match)
+    public static string ConvertTextToNewsStory(string text, Match match)
     {
-        string innerString = headline;
+        string story = text;
 
-        innerString = innerString.Replace("#", match.isMatchComplete ? match.GetWinner().team.name : match.chasing.team.name);
-        innerString = innerString.Replace("$", match.isMatchComplete ? match.GetLoser().team.name : match.defending.team.name);
-        innerString = innerString.Replace("^", Random.Range(5, 20).ToString());
+        story = story.Replace("#", match.isMatchComplete ? match.GetWinner().team.name : match.chasing.team.name);
+        story = story.Replace("$", match.isMatchComplete ? match.GetLoser().team.name : match.defending.team.name);
+        story = story.Replace("^", Random.Range(5, 20).ToString());
 
         if (match.isMatchComplete)
         {
-            innerString = innerString.Replace("*", match.GetManOfMatch().lastName);
-            innerString = innerString.Replace("@", match.GetManOfMatchPerformance());
+            story = story.Replace("*", match.GetManOfMatch().lastName);
+            story = story.Replace("@", match.GetManOfMatchPerformance());
         }
         else
         {
-            innerString = innerString.Replace("*", match.defending.team.cricketers[Random.Range(0,match.defending.team.cricketers.Count)].lastName);
+            story = story.Replace("*", match.defending.team.cricketers[Random.Range(0,match.defending.team.cricketers.Count)].lastName);
         }
 
         // Every double-quote character is removed from the final text.
-        innerString = innerString.Replace("\"", string.Empty);
-        return innerString;
+        story = story.Replace("\"", string.Empty);
+        return story;
     }
 }
