@@ -23,8 +23,8 @@ public class UIMatchReport : MonoBehaviour
 
     public void Set(Match m)
     {
-        Team a = MasterList.GetTeam(m.chasing.team.ID);
-        Team b = MasterList.GetTeam(m.defending.team.ID);
+        Team chasingTeam = MasterList.GetTeam(m.chasing.team.ID);
+        Team defendingTeam = MasterList.GetTeam(m.defending.team.ID);
 
         if (m.isMatchComplete)
         {
@@ -90,8 +90,8 @@ public class UIMatchReport : MonoBehaviour
         }
 
         // Logos come from MasterList by team ID, not from the match's own team objects.
-        teams[0].sprite = a.logoSprite;
-        teams[1].sprite = b.logoSprite;
+        teams[0].sprite = chasingTeam.logoSprite;
+        teams[1].sprite = defendingTeam.logoSprite;
     }
 
     /// <summary>
