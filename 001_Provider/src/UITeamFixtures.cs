@@ -13,22 +13,20 @@ public class UITeamFixtures : MonoBehaviour
     /// </summary>
     public void Start()
     {
+        int i = 0;
+        foreach (Group g in TournamentData.saveData.tournament.groups)
         {
-            int i = 0;
-            foreach (Group g in TournamentData.saveData.tournament.groups)
+            foreach (Match m in g.matches)
             {
-                foreach (Match m in g.matches)
+                if (m.chasing.team.ID == TournamentData.saveData.GetMyTeam().team.ID || m.defending.team.ID == TournamentData.saveData.GetMyTeam().team.ID)
                 {
-                    if (m.chasing.team.ID == TournamentData.saveData.GetMyTeam().team.ID || m.defending.team.ID == TournamentData.saveData.GetMyTeam().team.ID)
+                    if (matchups.Length > i)
                     {
-                        if (matchups.Length > i)
-                        {
-                            matchups[i].Set(m);
-                            i ++;
-                        }
+                        matchups[i].Set(m);
+                        i ++;
                     }
-
                 }
+
             }
         }
     }
