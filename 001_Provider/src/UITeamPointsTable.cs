@@ -11,15 +11,15 @@ public class UITeamPointsTable : MonoBehaviour
     public bool tintIfPlayerTeam;
     public Color tintColor = Color.red;
 
-    public void Set(TournamentTeam _t, TournamentPool _pool)
+    public void Set(TournamentTeam row, TournamentPool pool)
     {
-        team = _t;
+        team = row;
 
         name.text = team.team.name;
         wins.text = team.wins + "";
         losses.text = team.losses + "";
         ties.text = team.ties + "";
-        points.text = _pool.GetPoints(team) + "";
+        points.text = pool.GetPoints(team) + "";
         logo.sprite = MasterList.GetTeam(team.team.ID).logoSprite;
         if (logo2)
         {
@@ -28,7 +28,7 @@ public class UITeamPointsTable : MonoBehaviour
 
         // Tints the row only for the player's team when tintIfPlayerTeam is on. Other rows keep
         // their existing colour.
-        if (tintIfPlayerTeam && _t.team.ID == _pool.GetMyTeam().team.ID)
+        if (tintIfPlayerTeam && row.team.ID == pool.GetMyTeam().team.ID)
         {
             this.GetComponent<Image>().color = tintColor;
         }
