@@ -7,10 +7,6 @@ using UnityEngine.UI;
 public class UI_LevelingUp : MonoBehaviour
 {
 
-    public UI_LevelingUp()
-    {
-    }
-
     // Use this for initialization
     void Start()
     {
