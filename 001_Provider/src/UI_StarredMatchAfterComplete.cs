@@ -35,16 +35,16 @@ public class UI_StarredMatchAfterComplete : MonoBehaviour
 		Debug.Log("Complete check Starred Match!");
 		// Check if you haven't played a match yet, i.e. you just downloaded the data
 		
-		bool haveJustFinishedMatch = false;
+		bool hasLastPlayedMatch = false;
 
 		if (SeqData.sequence != null && SeqData.sequence.LastPlayedMatch() != null){
 
 			Debug.Log("Previous match exists!");
             matchDetails.Set(SeqData.sequence.GetCurrentMatch());
-			haveJustFinishedMatch = true;
+			hasLastPlayedMatch = true;
 		}
 		
-		if(!haveJustFinishedMatch) {
+		if(!hasLastPlayedMatch) {
 
 
             Debug.Log("not haveJustFinishedMatch!");
