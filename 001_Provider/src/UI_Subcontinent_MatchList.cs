@@ -30,15 +30,15 @@ public class UI_Subcontinent_MatchList : MonoBehaviour
 		template.gameObject.SetActive (true);
 
 		for (int i = 0; i < data.matches.Count; i++) {
-			UI_Subcontinent_MatchCircle p = Instantiate(template);
+			UI_Subcontinent_MatchCircle circle = Instantiate(template);
             StarredMatch m = data.matches[i];
-			p.name = "Match_" + m.id;
+			circle.name = "Match_" + m.id;
 			
-			p.transform.SetParent(this.transform);
-			p.transform.localPosition = new Vector3(p.transform.localPosition.x, p.transform.localPosition.y, 0);
-			p.transform.localScale = Vector3.one;
+			circle.transform.SetParent(this.transform);
+			circle.transform.localPosition = new Vector3(circle.transform.localPosition.x, circle.transform.localPosition.y, 0);
+			circle.transform.localScale = Vector3.one;
 
-			p.SetMatch(i, m, data.starsEarned);
+			circle.SetMatch(i, m, data.starsEarned);
 			// The width allows room for i + 3 cells plus the left padding. For 5 matches that is
 			// room for 7 cells. The view then scrolls back to the start.
 			if(i == data.matches.Count - 1)
