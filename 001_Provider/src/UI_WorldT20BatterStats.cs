@@ -11,7 +11,7 @@ public class LeaderboardBatterStatObject
     public int runs;
     public int balls;
     public int teamID;
-    public int oppenentID;
+    public int opponentID;
     public Match.DifficultyMode difficulty;
 
     /// <summary>
@@ -26,7 +26,7 @@ public class LeaderboardBatterStatObject
         this.balls = balls;
         this.teamID = teamID;
         this.difficulty = difficulty;
-        this.oppenentID = teamAgainst;
+        this.opponentID = teamAgainst;
     }
 }
 
@@ -107,7 +107,7 @@ public class UI_WorldT20BatterStats : MonoBehaviour
                 {
                     // Strike rate is runs per 100 balls. For example, 45 runs off 30 balls shows
                     // "S/R: 150.00".
-                    strikerate.text = "S/R: " + (((float)stats.runs / (float)stats.balls) * 100f).ToString("0.00");
+                    strikerate.text = "S/R: " + (((float)stats.runs / stats.balls) * 100f).ToString("0.00");
                 }
                 else
                 {
@@ -148,56 +148,52 @@ public class UI_WorldT20BatterStats : MonoBehaviour
         if (playerScore != null)
         {
             string metadata = playerScore.metadata;
-            int value = (int)playerScore.value;
+            int runs = (int)playerScore.value;
 
-            string[] stringObjects = metadata.Split("-"[0]);
+            string[] fields = metadata.Split("-"[0]);
 
-            string cricketerID = stringObjects[0];
-            string strikeRate = stringObjects.Length > 1 ? stringObjects[1] : string.Empty;
-            string teamIndex = "1";
-            if (stringObjects.Length > 2)
+            string cricketerIDText = fields[0];
+            string ballsText = fields.Length > 1 ? fields[1] : string.Empty;
+            string teamIDText = "1";
+            if (fields.Length > 2)
             {
-                teamIndex = stringObjects[2];
+                teamIDText = fields[2];
 
-                int sr = 0;
+                int balls = 0;
                 // A failed TryParse stores 0, overwriting the preset default of 1.
-                int.TryParse(strikeRate, out sr);
-                int _cricketerID = 1;
-                Int32.TryParse(cricketerID, out _cricketerID);
+                int.TryParse(ballsText, out balls);
+                int cricketerID = 1;
+                int.TryParse(cricketerIDText, out cricketerID);
                 int teamID = 1;
-                Int32.TryParse(teamIndex, out teamID);
+                int.TryParse(teamIDText, out teamID);
                 Match.DifficultyMode difficulty = Match.DifficultyMode.Legend;
 
-                if (stringObjects.Length > 5)
+                if (fields.Length > 5)
                 {
                     // Enum.Parse needs an exact DifficultyMode name, otherwise it throws. Without
                     // this field, difficulty stays Legend.
-                    difficulty = (Match.DifficultyMode)Enum.Parse(typeof(Match.DifficultyMode), stringObjects[5]);
+                    difficulty = (Match.DifficultyMode)Enum.Parse(typeof(Match.DifficultyMode), fields[5]);
                 }
 
                 // The opponent defaults to the player's own team ID when the seventh field is
                 // absent.
-                int teamThemAgainst = teamID;
+                int opponentID = teamID;
 
-                if (stringObjects.Length > 6)
+                if (fields.Length > 6)
                 {
-                    int.TryParse(stringObjects[6], out teamThemAgainst);
+                    int.TryParse(fields[6], out opponentID);
                 }
 
 
 
-                Cricketer c = DownloadTeamsData.MakeCricketer(_cricketerID);
+                Cricketer c = DownloadTeamsData.MakeCricketer(cricketerID);
 
                 if (c != null)
                 {
                     // The leaderboard score value is passed as runs, and the second metadata field
                     // is passed as balls.
-                    SetValues(userName, c, value, sr, teamID, difficulty, teamThemAgainst);
+                    SetValues(userName, c, runs, balls, teamID, difficulty, opponentID);
                 }
-            }
-            else
-            {
-                return;
             }
         }
     }

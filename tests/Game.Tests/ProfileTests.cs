@@ -116,7 +116,7 @@ namespace Game.Tests
             Assert.Equal(12, Get<TeamChooseDisplay>("Canvas/Leaderboard").team.info.ID);
             LeaderboardBatterStatObject stats = Get<UI_WorldT20BatterStats>("Canvas/Leaderboard").thisGuyStats;
             Assert.Equal(Match.DifficultyMode.Legend, stats.difficulty);
-            Assert.Equal(12, stats.oppenentID);
+            Assert.Equal(12, stats.opponentID);
 
             // another account on this device, with no score today beside the player's: the load still completes
             typeof(PlayGamesLocalUser).GetField("name", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(PlayGamesPlatform.Instance.localUser, "Rival");
