@@ -82,12 +82,12 @@ public class UnlockCode
 
 	private RewardType rewardType;
 
-	public UnlockCode(int _ID, string _str, int _rew, RewardType _ty)
+	public UnlockCode(int id, string code, int value, RewardType type)
 	{
-		ID = _ID;
-		codeString = _str;
-		rewardValue = _rew;
-		rewardType = _ty;
+		ID = id;
+		codeString = code;
+		rewardValue = value;
+		rewardType = type;
 		hasBeenUsed = false;
 	}
 
@@ -97,10 +97,10 @@ public class UnlockCode
 	/// </summary>
 	public bool UseCode(string code)
 	{
-		if(hasBeenUsed == true)
+		if(hasBeenUsed)
 			return false;
 
-		if(IsCodeDifferent(code) == true)
+		if(IsCodeDifferent(code))
 			return false;
 
 		if(PlayerData.codesUsed_new.Contains(codeString))
