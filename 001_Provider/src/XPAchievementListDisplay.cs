@@ -60,12 +60,12 @@ public class XPAchievementListDisplay : MonoBehaviour {
 	}
 	
 	IEnumerator GenerateXP(){
-		yield return StartCoroutine(SASD());
+		yield return StartCoroutine(ShowXPRows());
 	
 		yield return null;
 	}
 
-	IEnumerator SASD(){
+	IEnumerator ShowXPRows(){
 		float curY=0;
 		for(int i=0;i<PlayerData.xpa.xp.Count;i++){
 			if((!onlyLastMatch)||(onlyLastMatch && PlayerData.xpa.xp[i].matchUnique==PlayerData.xpa.xp[PlayerData.xpa.xp.Count-1].matchUnique)){
@@ -74,37 +74,36 @@ public class XPAchievementListDisplay : MonoBehaviour {
 				// The template is enabled before cloning so the copy starts active. It is disabled
 				// again once the row is set up.
 				templateText.gameObject.SetActive(true);
-				Image tempSpot = (Image)Instantiate(templateText);
-				tempSpot.GetComponentsInChildren<Text>()[0].text = PlayerData.xpa.xp[i].reason;
+				Image row = Instantiate(templateText);
+				row.GetComponentsInChildren<Text>()[0].text = PlayerData.xpa.xp[i].reason;
 				// The CR part appears only when the reward is positive.
 				if(showBothXPandCR && PlayerData.xpa.xp[i].crReward>0){
-					tempSpot.GetComponentsInChildren<Text>()[1].text = PlayerData.xpa.xp[i].amount + " XP  /  "+PlayerData.xpa.xp[i].crReward+" CR";
+					row.GetComponentsInChildren<Text>()[1].text = PlayerData.xpa.xp[i].amount + " XP  /  "+PlayerData.xpa.xp[i].crReward+" CR";
 				}else{
-					tempSpot.GetComponentsInChildren<Text>()[1].text = PlayerData.xpa.xp[i].amount + " XP";
+					row.GetComponentsInChildren<Text>()[1].text = PlayerData.xpa.xp[i].amount + " XP";
 				}
 				
 				// Thresholds are strict and only affect colour. For example, 300 XP gets the grey
 				// tier, while 100 XP or less keeps the template's colours.
 				if(PlayerData.xpa.xp[i].amount>500){
-					tempSpot.GetComponentInParent<Image>().color=new Color32(154,131,55,255);
-					tempSpot.GetComponentsInChildren<Text>()[0].color=new Color32(211,150,0,255);
-					tempSpot.GetComponentsInChildren<Text>()[1].color=new Color32(221,160,0,255);
+					row.GetComponentInParent<Image>().color=new Color32(154,131,55,255);
+					row.GetComponentsInChildren<Text>()[0].color=new Color32(211,150,0,255);
+					row.GetComponentsInChildren<Text>()[1].color=new Color32(221,160,0,255);
 				}else if(PlayerData.xpa.xp[i].amount>250){
-					tempSpot.GetComponentInParent<Image>().color=new Color32(126,126,126,255);
-					tempSpot.GetComponentsInChildren<Text>()[0].color=new Color32(178,178,178,255);
-					tempSpot.GetComponentsInChildren<Text>()[1].color=new Color32(218,218,218,255);
+					row.GetComponentInParent<Image>().color=new Color32(126,126,126,255);
+					row.GetComponentsInChildren<Text>()[0].color=new Color32(178,178,178,255);
+					row.GetComponentsInChildren<Text>()[1].color=new Color32(218,218,218,255);
 				}else if(PlayerData.xpa.xp[i].amount>100){
-					tempSpot.GetComponentInParent<Image>().color=new Color32(161,117,97,255);
-					tempSpot.GetComponentsInChildren<Text>()[0].color=new Color32(99,51,24,255);
-					tempSpot.GetComponentsInChildren<Text>()[1].color=new Color32(99,51,24,255);
+					row.GetComponentInParent<Image>().color=new Color32(161,117,97,255);
+					row.GetComponentsInChildren<Text>()[0].color=new Color32(99,51,24,255);
+					row.GetComponentsInChildren<Text>()[1].color=new Color32(99,51,24,255);
 				}
-				tempSpot.transform.SetParent(transform);
-				tempSpot.transform.Translate(new Vector3(0,0,templateText.transform.position.z-tempSpot.transform.position.z));
-				tempSpot.transform.localScale=Vector3.zero;				
-				tempSpot.transform.localScale=Vector3.one;				
-				GetComponent<RectTransform>().offsetMax = new Vector2(GetComponent<RectTransform>().offsetMax.x,tempSpot.GetComponent<RectTransform>().rect.yMax);
+				row.transform.SetParent(transform);
+				row.transform.Translate(new Vector3(0,0,templateText.transform.position.z-row.transform.position.z));
+				row.transform.localScale=Vector3.one;				
+				GetComponent<RectTransform>().offsetMax = new Vector2(GetComponent<RectTransform>().offsetMax.x,row.GetComponent<RectTransform>().rect.yMax);
 				
-				tempSpot.name=""+PlayerData.xpa.xp[i].matchUnique+"_"+PlayerData.xpa.xp[i].reason+"_"+PlayerData.xpa.xp[i].amount+"XP";
+				row.name=""+PlayerData.xpa.xp[i].matchUnique+"_"+PlayerData.xpa.xp[i].reason+"_"+PlayerData.xpa.xp[i].amount+"XP";
 				templateText.gameObject.SetActive(false);
 			}
 		}
