@@ -33,7 +33,7 @@ public class MatchReferee : MonoBehaviour
     public Button buttonToShowScorecard;
     public WideSwapSides wideSwapSides;
     public SummaryBar card_Wicket;
-    public Puse pauseButton;
+    public PauseButton pauseButton;
     public Team battingTeam, bowlingTeam;
     public int matchUniqueId;
     private float waitForInningClose = 3f;
@@ -837,7 +837,7 @@ public class MatchReferee : MonoBehaviour
             else if (wicketFallFlag_Scorecard)
             {
                 summaryBar.summaryParent_Wickets.SetActive(false); //using this field to hide the card (known as card_Wicket) - it didn't seem to work unless I did this
-                GetComponent<Puse>().ButtonPressed();
+                GetComponent<PauseButton>().ButtonPressed();
 
                 PointerEventData ped = new PointerEventData(EventSystem.current);
                 ExecuteEvents.Execute(buttonToShowScorecard.gameObject, ped, ExecuteEvents.submitHandler);

@@ -57,9 +57,9 @@ public class MenuSelect : MonoBehaviour
             {
                 items[indexValue].GetComponent<OnClickGoScene>().Trigger();
             }
-            if (items[indexValue].GetComponents<Puse>().Length > 0)
+            if (items[indexValue].GetComponents<PauseButton>().Length > 0)
             {
-                items[indexValue].GetComponent<Puse>().ButtonPressed();
+                items[indexValue].GetComponent<PauseButton>().ButtonPressed();
             }
 
             if (items[indexValue].GetComponents<TriggerScript>().Length > 0)

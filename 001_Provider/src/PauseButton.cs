@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Puse : MonoBehaviour {
+public class PauseButton : MonoBehaviour {
 
     public Camera cam;
     public GameObject[] menuButton;
@@ -68,8 +68,8 @@ public class Puse : MonoBehaviour {
                     g.SetActive(true);
                     // Opening a pause button hides that button's own menu entries, so the pause
                     // menu does not stay up after resuming.
-                    if (g.GetComponent<Puse>())
-                        foreach (GameObject g1 in g.GetComponent<Puse>().menuButton)
+                    if (g.GetComponent<PauseButton>())
+                        foreach (GameObject g1 in g.GetComponent<PauseButton>().menuButton)
                             g1.SetActive(false);
 
                 }
