@@ -50,10 +50,7 @@ namespace Torlara
 				Console.Log("Torlara already initialized");
 				return;
 			}
-			if (IsSDKState(SDKState.Uninitialized))
-			{
-				Console.Log ("Torlara Inititializing with ID " + gameID + ". The SDK version is " + sdkVersion + ". The runtime environment is " + runtimeEnvironment.ToString ());
-			}
+			Console.Log ("Torlara Inititializing with ID " + gameID + ". The SDK version is " + sdkVersion + ". The runtime environment is " + runtimeEnvironment.ToString ());
 			// The state is set before the client is created, so a quit during setup goes to
 			// ForceQuit.
 			SetSDKState (SDKState.Initializing);
@@ -183,7 +180,7 @@ namespace Torlara
 		{
 			sdkState = nextState;
 			Console.Log("SDK state changed to " + sdkState);
-			Events.SDKStageChanged (sdkState);
+			Events.SDKStateChanged (sdkState);
 		}
 		#endregion
 		
@@ -228,7 +225,7 @@ namespace Torlara
 			private static QuitGameHandler OnTerminate;
 			internal delegate void QuitGameHandler();
 			
-			internal static void SDKStageChanged(SDKState newState)
+			internal static void SDKStateChanged(SDKState newState)
 			{
 				if (OnSDKStateChanged != null)
 				{
