@@ -11,10 +11,10 @@ namespace Torlara.Remote.AdServer
     /// </summary>
     internal class AdServerRequestExecutor
     {
-        internal delegate void OnRecevedResponseHandler(AdServerResponse adServerResponse);
+        internal delegate void OnReceivedResponseHandler(AdServerResponse adServerResponse);
 
         private WebClient webClient;
-        private OnRecevedResponseHandler response;
+        private OnReceivedResponseHandler response;
 
         public AdServerRequestExecutor()
         {
@@ -23,7 +23,7 @@ namespace Torlara.Remote.AdServer
 
         public void UploadValues(NameValueCollection values,
                                  string path,
-                                 OnRecevedResponseHandler response)
+                                 OnReceivedResponseHandler response)
         {
             this.response = response;
             // Removing before adding keeps a single handler when one executor is reused.

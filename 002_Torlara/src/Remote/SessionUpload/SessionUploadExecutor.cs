@@ -39,18 +39,18 @@ namespace Torlara.Remote.SessionUpload
             // An empty body counts as failure even when there is no transport error.
             if (e.Error == null && !string.IsNullOrEmpty(e.Result))
             {
-                JSONObject job = new JSONObject(e.Result, -2, false, false);
-                if (job["success"] != null && job["success"].ToString() == "true")
+                JSONObject responseJSON = new JSONObject(e.Result, -2, false, false);
+                if (responseJSON["success"] != null && responseJSON["success"].ToString() == "true")
                 {
                     OnSuccessfulUpload(e.Result);
                 } else
                 {
-                    OnUnseccessfulUpload(e.Result);
+                    OnUnsuccessfulUpload(e.Result);
                 }
             }
             else
             {
-                OnUnseccessfulUpload();
+                OnUnsuccessfulUpload();
             }
         }
 
@@ -59,7 +59,7 @@ namespace Torlara.Remote.SessionUpload
             onDoneHandler(SessionUploadResponse.Success(response));
         }
 
-        void OnUnseccessfulUpload(string response = null)
+        void OnUnsuccessfulUpload(string response = null)
         {
             onDoneHandler(SessionUploadResponse.Failure(response));
         }

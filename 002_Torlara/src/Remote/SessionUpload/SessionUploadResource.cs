@@ -54,8 +54,7 @@ namespace Torlara.Remote.SessionUpload
             // A failure does not stop the batch; later sessions are still sent.
             if (response.GetScenario() != SessionUploadResponse.Scenario.Success)
             {
-                var message = "Upload for index " + currentIndex + " failed : " + response.GetContent();
-                Console.Log(message);
+                Console.Log("Upload for index " + currentIndex + " failed : " + response.GetContent());
                 anyFailed = true;
             } else
             {
