@@ -20,7 +20,7 @@ namespace Torlara.NetSpeedTestTools
         private DateTime testStartTime; 
         private DateTime testEndTime;
         private float stagnantTime;
-        private float maxStarvationTime;
+        private float maxStagnantTime;
         private SpeedTestResult resultCallback;
 
         private NetSpeedTestResultValues completionResults;
@@ -33,7 +33,7 @@ namespace Torlara.NetSpeedTestTools
         internal void TestUsing(string url, float maxStagnantTime, SpeedTestResult resultCallback)
         {
             this.resultCallback = resultCallback;
-            this.maxStarvationTime = maxStagnantTime;
+            this.maxStagnantTime = maxStagnantTime;
 
             PrepareForTest();
             SetupListeners();
@@ -114,7 +114,7 @@ namespace Torlara.NetSpeedTestTools
 
             try
             {
-                webClient.DownloadDataAsync((new Uri(url)));
+                webClient.DownloadDataAsync(new Uri(url));
                 // The start time is taken after the async call returns, so setup time before this
                 // point is not counted.
                 testStartTime = DateTime.Now;
@@ -150,7 +150,7 @@ namespace Torlara.NetSpeedTestTools
                         stagnantTime += 1;
                         Console.Log("Download starving for : " + stagnantTime + " seconds");
 
-                        if (stagnantTime >= maxStarvationTime)
+                        if (stagnantTime >= maxStagnantTime)
                         {
                             resultCallback.resultValues(NetSpeedTestResultValues.FailureValues());
                             TerminateResources();

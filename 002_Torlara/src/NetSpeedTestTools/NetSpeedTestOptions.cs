@@ -16,21 +16,21 @@ namespace Torlara.NetSpeedTestTools
         string downloadLink;
         int maxFailCount;
         int requiredResultCount;
-        float maxStarveDuration;
+        float maxStagnantTime;
 
         /// <summary>
-        /// valueSetsRequired is the number of successful runs that get averaged into the final
+        /// requiredResultCount is the number of successful runs that get averaged into the final
         /// result.
         /// </summary>
         internal NetSpeedTestOptions(string downloadLink,
                                      int maxFailCount,
-                                     int valueSetsRequired,
-                                     float maxStarveDuration)
+                                     int requiredResultCount,
+                                     float maxStagnantTime)
         {
             this.downloadLink = downloadLink;
             this.maxFailCount = maxFailCount;
-            requiredResultCount = valueSetsRequired;
-            this.maxStarveDuration = maxStarveDuration;
+            this.requiredResultCount = requiredResultCount;
+            this.maxStagnantTime = maxStagnantTime;
         }
 
         internal static NetSpeedTestOptions Default()
@@ -44,6 +44,6 @@ namespace Torlara.NetSpeedTestTools
         internal string DownloadLink { get { return downloadLink; } }
         internal int MaxFailCount { get { return maxFailCount; } }
         internal int RequiredResultCount { get { return requiredResultCount; } }
-        internal float MaxStagnantTime { get { return maxStarveDuration; } }
+        internal float MaxStagnantTime { get { return maxStagnantTime; } }
     }
 }

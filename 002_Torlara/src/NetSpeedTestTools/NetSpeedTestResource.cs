@@ -54,7 +54,7 @@ namespace Torlara.NetSpeedTestTools
                                                         // The sum is divided by the required count, not by
                                                         // resultCount, so the two must match at this point.
                                                         NetSpeedTestResultValues averageResults = resultValueSum / requiredResultCount;
-                                                        Console.Log("Average test metrics : " + (resultValueSum / requiredResultCount).ToString());
+                                                        Console.Log("Average test metrics : " + averageResults.ToString());
                                                         resultCallback.resultValues(averageResults);
                                                     } else
                                                     {
