@@ -49,13 +49,13 @@ namespace Torlara.Runtime.Display.Data
 		/// Returns -2 when the set is empty, -1 when no similar viewable exists, otherwise the
 		/// index of the first similar one.
 		/// </summary>
-		private int IndexOf(Viewable aViewership)
+		private int IndexOf(Viewable aViewable)
 		{
 			if (viewables.Count > 0)
 			{
 				for (int i = 0; i < viewables.Count; i++)
 				{
-					if (viewables[i].AreSimilar(aViewership))
+					if (viewables[i].AreSimilar(aViewable))
 					{
 						return i;
 					}
@@ -99,18 +99,18 @@ namespace Torlara.Runtime.Display.Data
 		/// </summary>
 		internal ViewableSet Add(ViewableSet other)
 		{
-			ViewableSet tmp = new ViewableSet();
-			Viewable[] viewables1 = GetAllViewables();
-			Viewable[] viewables2 = other.GetAllViewables();
-			for (int i = 0; i < viewables2.Length; i++)
+			ViewableSet sum = new ViewableSet();
+			Viewable[] ownViewables = GetAllViewables();
+			Viewable[] otherViewables = other.GetAllViewables();
+			for (int i = 0; i < otherViewables.Length; i++)
 			{
-				tmp.Include(Copy(viewables2[i]));
+				sum.Include(Copy(otherViewables[i]));
 			}
-			for (int i = 0; i < viewables1.Length; i++)
+			for (int i = 0; i < ownViewables.Length; i++)
 			{
-				tmp.Include(Copy(viewables1[i]));
+				sum.Include(Copy(ownViewables[i]));
 			}
-			return tmp;			
+			return sum;			
 		}
 
 		private static Viewable Copy(Viewable aViewable)
