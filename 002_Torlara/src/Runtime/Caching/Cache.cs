@@ -148,8 +148,7 @@ namespace Torlara.Runtime.Caching
 
             if (string.IsNullOrEmpty(imageLoader.error))
             {
-                Texture2D loadedTexture = new Texture2D(1, 1, TextureFormat.DXT5, false);
-                loadedTexture = imageLoader.textureNonReadable;
+                Texture2D loadedTexture = imageLoader.textureNonReadable;
 
                 cachables[indexToBeCached].OnCached(loadedTexture);
                 requestedIDs.RemoveAt(0);
